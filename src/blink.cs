@@ -1,0 +1,46 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Renderer))]
+public class blink : MonoBehaviour
+{
+	private float time;
+	private int currentAmount;
+
+	[SerializeField]
+	private float interval = 0.2f;
+
+	[SerializeField]
+	private int amount = 3;
+
+	private bool visibleAtStart;
+	public float Interval { get; set; }
+	public int Amount { get; set; }
+	
+	private void Start () 
+	{
+		visibleAtStart = gameObject.renderer.enabled;	
+	}
+
+	private void Update () 
+	{
+		time += Time.deltaTime;
+
+		if ( time > interval )
+		{
+			renderer.enabled = !renderer.enabled;
+			
+			time = 0;
+
+			currentAmount ++;
+		}
+
+		//amount * 2 потомучто enabled = true и enabled = false одно мигание
+
+		if ( currentAmount >= amount * 2 )
+		{
+			renderer.enabled = visibleAtStart;
+
+			Destroy (this);
+		}
+	}
+}

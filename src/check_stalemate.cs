@@ -1,0 +1,110 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class check_stalemate : AbstractAnalyzer {
+
+    /// <summary>
+    /// для линка
+    /// </summary>
+    private void __I_AM_IOS_LINQ_HACK_FUNC() {
+        var list = new List<int>();
+    }
+
+    public override ChessMoveDecision decide(
+        board_2D_service configuration, bool whiteSide, chess_move_validator validator, ChessMoveDecision previousDecision) {
+
+        var decision = new ChessMoveDecision(previousDecision);
+        decision.isFinal = false;
+        decision.gameState = ChessMoveDecision.GameState.PROCESS;
+
+        var whiteKingInCheck = check_in_check.kingInCheck(configuration, true, validator);
+        var blackKingInCheck = check_in_check.kingInCheck(configuration, false, validator);
+
+        // While either king is in check it cannot be stalemate. The check state reported is that
+        // of the side asked about, even if the other king is the one in check.
+        if (whiteKingInCheck || blackKingInCheck) {
+            decision.gameState = whiteSide
+                ? ChessMoveDecision.GameState.WHITE_CHECK
+                : ChessMoveDecision.GameState.BLACK_CHECK;
+            return decision;
+        }
+
+        // Stalemate for either colour ends the game, whichever side is to move.
+        var whiteStealemate = decideOneSide(configuration, true, validator);
+        var blackStealemate = decideOneSide(configuration, false, validator);
+
+        if (whiteStealemate.gameState == ChessMoveDecision.GameState.STALEMATE
+            || blackStealemate.gameState == ChessMoveDecision.GameState.STALEMATE) {
+
+            decision.gameState = ChessMoveDecision.GameState.STALEMATE;
+            decision.isFinal = true;
+            decision.noMoves = true;
+        }
+
+        return decision;
+
+    }
+
+    /// <summary>
+    /// Like the checkmate test, only king moves are tried. Any other piece that could still move
+    /// does not prevent stalemate here.
+    /// </summary>
+    private ChessMoveDecision decideOneSide(
+        board_2D_service configuration, bool whiteSide, chess_move_validator validator) {
+
+        var decision = new ChessMoveDecision();
+        decision.isFinal = false;
+        decision.gameState = ChessMoveDecision.GameState.PROCESS;
+
+        //поиск короля нужного цвета
+        var xColor = whiteSide ? chess_piece.Colors.White : chess_piece.Colors.Black;
+        var pieces = configurationPieces(configuration);
+        var king =
+            (from piece in pieces
+             where piece.color == xColor && piece.type == chess_piece.Types.King
+             select piece).FirstOrDefault();
+
+        if (king == null) {
+            return decision;
+        }
+
+        var kingPos = new board_2D_position(configuration.GetBoardObjectPositionInChessNotation(king.gameObject));
+
+        //перебираем все поля, если есть хоть одна валидная позиция, то не мат
+        var ret = false;
+        for (uint x = 0; x < 8; x++) {
+            for (uint y = 0; y < 8; y++) {
+                var kingMoveTo = new board_2D_position(x, y);
+
+                if (validator.isValid(kingPos, kingMoveTo)) {
+
+                    makeMove(configuration, kingPos, kingMoveTo);
+                    var isChecked = check_in_check.kingInCheck(configuration, whiteSide, validator);
+
+                    if (!isChecked) {
+                        ret = true;
+                        takeBack(configuration);
+                        break;
+                    }
+                    takeBack(configuration);
+                }
+
+            }
+            if (ret) {
+                break;
+            }
+        }
+
+        if (!ret) {
+            decision.noMoves = true;
+            decision.isFinal = true;
+            decision.gameState = ChessMoveDecision.GameState.STALEMATE;
+        }
+
+        return decision;
+
+    }
+
+
+}

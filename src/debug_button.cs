@@ -1,0 +1,15 @@
+using UnityEngine;
+using ScriptsPause;
+
+public class debug_button : MonoBehaviour, INotPausable 
+{
+	/// <summary>
+	/// Starting from an empty handler means raising the event needs no null check.
+	/// </summary>
+	public event System.EventHandler OnPressed = (s, e) => { };
+
+	private void OnMouseUpAsButton()
+	{
+		OnPressed(this, null);
+	}
+}
