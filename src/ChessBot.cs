@@ -1,5 +1,5 @@
 using UnityEngine;
-using ScriptsPause;
+using static ScriptsPause;
 
 public abstract class AbstractAnalyzer : MonoBehaviour
 {

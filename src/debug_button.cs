@@ -1,5 +1,5 @@
 using UnityEngine;
-using ScriptsPause;
+using static ScriptsPause;
 
 public class debug_button : MonoBehaviour, INotPausable 
 {

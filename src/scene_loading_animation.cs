@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
 using System.Linq;
-using ScriptsPause;
+using static ScriptsPause;
 
 public class scene_loading_animation : MonoBehaviour, INotPausable
 {
