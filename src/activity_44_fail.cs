@@ -51,7 +51,7 @@ public class activity_44_fail : MonoBehaviour
                 gameObject,
                 highlightService,
                 global::highlight_squares_episode.Mode.Single,
-                position, prefab: highlightPrefab, useHighlightAsParent: true
+                position, highlightPrefab: highlightPrefab
             );
             // The number sounds are named by their position, counted from one.
             play_sound numberVoiceover = play_sound.addToGameObject(gameObject, (i+1).ToString(), visualManager, false, false);

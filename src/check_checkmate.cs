@@ -107,14 +107,14 @@ public class check_checkmate : AbstractAnalyzer {
             decision.noMoves = true;
             // A mated white king means Black wins, and the reverse.
             decision.gameState = whiteSide
-                ? ChessMoveDecision.GameState.BLACK_WIN
-                : ChessMoveDecision.GameState.WHITE_WIN;
+                ? ChessMoveDecision.GameState.MATE_TO_WHITE
+                : ChessMoveDecision.GameState.MATE_TO_BLACK;
         } else {
 
             decision.noMoves = false;
             decision.gameState = whiteSide
-                ? ChessMoveDecision.GameState.WHITE_CHECK
-                : ChessMoveDecision.GameState.BLACK_CHECK;
+                ? ChessMoveDecision.GameState.CHECK_TO_WHITE
+                : ChessMoveDecision.GameState.CHECK_TO_BLACK;
         }
 
         return decision;

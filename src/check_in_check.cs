@@ -20,8 +20,8 @@ public class check_in_check : AbstractAnalyzer {
 
         if (kingInCheck(configuration, whiteSide, validator)) {
             decision.gameState = whiteSide
-                ? ChessMoveDecision.GameState.WHITE_CHECK
-                : ChessMoveDecision.GameState.BLACK_CHECK;
+                ? ChessMoveDecision.GameState.CHECK_TO_WHITE
+                : ChessMoveDecision.GameState.CHECK_TO_BLACK;
         }
 
         return decision;

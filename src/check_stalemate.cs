@@ -25,8 +25,8 @@ public class check_stalemate : AbstractAnalyzer {
         // of the side asked about, even if the other king is the one in check.
         if (whiteKingInCheck || blackKingInCheck) {
             decision.gameState = whiteSide
-                ? ChessMoveDecision.GameState.WHITE_CHECK
-                : ChessMoveDecision.GameState.BLACK_CHECK;
+                ? ChessMoveDecision.GameState.CHECK_TO_WHITE
+                : ChessMoveDecision.GameState.CHECK_TO_BLACK;
             return decision;
         }
 

@@ -66,7 +66,7 @@ public class count_squares_hint : AbstractHint
 			// Each square waits for the "quants" clip to end, so the count moves at the clip's
 			// pace. IsFinished is never set here, so only a deactivator or the button ends this
 			// hint.
-			visualManager.play("quants", false, true);
+			visualManager.play("quants");
 			while (visualManager.isPlaying("quants"))
 			{
 				yield return null;

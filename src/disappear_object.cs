@@ -20,7 +20,7 @@ public class disappear_object : MonoBehaviour {
 	/// Only the root renderer's colour is sampled; children are all set to the same interpolated
 	/// colour, so their own tints are overwritten.
 	/// </summary>
-	void Start () {
+	public void Start () {
 		if( renderer != null && renderer.material != null){
 			startColor = renderer.material.GetColor(shaderColorToFade);
 		}

@@ -46,7 +46,7 @@ public class p2t9_move_sequence : consecutive_episodes_group {
                 gameObject,
                 highlightService,
                 global::highlight_squares_episode.Mode.Single,
-                position, prefab: highlightPrefab, useHighlightAsParent : true
+                position, highlightPrefab: highlightPrefab
             );
             var soundEpisode = play_sound.addToGameObject(gameObject, soundName, visualManager, false, false);
 

@@ -24,8 +24,8 @@ public class soccer_endgame : AbstractAnalyzer
             if(kings.Count() == 1)
             {
                 decision.gameState = kings.First().color == chess_piece.Colors.White ? 
-                                ChessMoveDecision.GameState.BlackWon :
-                                ChessMoveDecision.GameState.WhiteWon;
+                                ChessMoveDecision.GameState.MATE_TO_WHITE :
+                                ChessMoveDecision.GameState.MATE_TO_BLACK;
             }
 
             return decision;

@@ -684,7 +684,7 @@ public class theme14_activity31_math_in_mud : MonoBehaviour
 			if (states.firstPass())
 			{
 				setText("How many frogs?");
-				inputUtil = new native_input_utils(GetComponent<native_keyboard>(), currentMaths.result2DCollider());
+				inputUtil = new native_input_utils(GetComponent<native_keyboard>(), currentMaths.result2DCollider(), 1);
 				currentMaths.setBlinkResultBox(on: true, !GetComponent<visual_manager>().isPlaying("try_again"));
 			}
 			if (inputUtil.inputActive())
@@ -756,7 +756,7 @@ public class theme14_activity31_math_in_mud : MonoBehaviour
 		{
 			if (states.firstPass())
 			{
-				inputUtil = new native_input_utils(GetComponent<native_keyboard>(), currentMaths.result2DCollider());
+				inputUtil = new native_input_utils(GetComponent<native_keyboard>(), currentMaths.result2DCollider(), 1);
 				currentMaths.setBlinkResultBox(on: true, !GetComponent<visual_manager>().isPlaying("try_again"));
 			}
 			if (inputUtil.inputActive())
@@ -862,7 +862,7 @@ public class theme14_activity31_math_in_mud : MonoBehaviour
 		{
 			if (states.firstPass())
 			{
-				inputUtil = new native_input_utils(GetComponent<native_keyboard>(), currentMaths.result2DCollider());
+				inputUtil = new native_input_utils(GetComponent<native_keyboard>(), currentMaths.result2DCollider(), 1);
 				currentMaths.setBlinkResultBox(on: true, !GetComponent<visual_manager>().isPlaying("try_again"));
 			}
 			if (inputUtil.inputActive())
@@ -955,7 +955,7 @@ public class theme14_activity31_math_in_mud : MonoBehaviour
 		{
 			if (states.firstPass())
 			{
-				inputUtil = new native_input_utils(GetComponent<native_keyboard>(), currentMaths.result2DCollider());
+				inputUtil = new native_input_utils(GetComponent<native_keyboard>(), currentMaths.result2DCollider(), 1);
 				currentMaths.setBlinkResultBox(on: true);
 			}
 			if (inputUtil.inputActive())
@@ -1069,7 +1069,7 @@ public class theme14_activity31_math_in_mud : MonoBehaviour
 		{
 			if (states.firstPass())
 			{
-				inputUtil = new native_input_utils(GetComponent<native_keyboard>(), currentMaths.result2DCollider());
+				inputUtil = new native_input_utils(GetComponent<native_keyboard>(), currentMaths.result2DCollider(), 1);
 				currentMaths.setBlinkResultBox(on: true, !GetComponent<visual_manager>().isPlaying("try_again"));
 			}
 			if (inputUtil.inputActive())
@@ -1203,7 +1203,7 @@ public class theme14_activity31_math_in_mud : MonoBehaviour
 		{
 			if (states.firstPass())
 			{
-				inputUtil = new native_input_utils(GetComponent<native_keyboard>(), currentMaths.result2DCollider());
+				inputUtil = new native_input_utils(GetComponent<native_keyboard>(), currentMaths.result2DCollider(), 1);
 				currentMaths.setBlinkResultBox(on: true, !GetComponent<visual_manager>().isPlaying("try_again"));
 			}
 			if (inputUtil.inputActive())
