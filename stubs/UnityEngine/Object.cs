@@ -20,7 +20,8 @@ namespace UnityEngine
 
 		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 
-		static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
+		// A destroyed object, and a component made with new and never added to a GameObject, are null.
+		static bool IsNull(Object o) { return (object)o == null || o.destroyed || (o is Component c && c.owner == null); }
 
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public static bool operator ==(Object a, Object b)
