@@ -77,18 +77,14 @@ public class board_2D_sprite_highlights_service : MonoBehaviour
 
     private void HighlightSquares(List<GameObject> squares, GameObject spritePrefab)
     {
-        GameObject[,] highlights = boardService.GetSquareHighlightSprites();
+        // A new sprite replaces the one already on the square, so the last prefab given wins.
+        RemoveHighlights(squares);
 
+        GameObject[,] highlights = boardService.GetSquareHighlightSprites();
         foreach (GameObject square in squares) {
-            // A position off the board gives no square; the board service has already said so.
             if (square == null) {
                 continue;
             }
-
-            uint[] pos = SquareIndices(square);
-
-            // A new sprite replaces the one already on the square, so the last prefab given wins.
-            Destroy(highlights[pos[0], pos[1]]);
 
             GameObject highlight = Instantiate(spritePrefab) as GameObject;
 
@@ -96,6 +92,7 @@ public class board_2D_sprite_highlights_service : MonoBehaviour
             Vector2 offset = square.GetComponent<Renderer>().bounds.center - highlight.GetComponent<Renderer>().bounds.center;
             highlight.transform.position += new Vector3(offset.x, offset.y, 0f);
 
+            uint[] pos = SquareIndices(square);
             highlights[pos[0], pos[1]] = highlight;
         }
     }
@@ -105,6 +102,7 @@ public class board_2D_sprite_highlights_service : MonoBehaviour
         GameObject[,] highlights = boardService.GetSquareHighlightSprites();
 
         foreach (GameObject square in squares) {
+            // A position off the board gives no square; the board service has already said so.
             if (square == null) {
                 continue;
             }
