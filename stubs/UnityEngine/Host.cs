@@ -50,6 +50,12 @@ namespace UnityEngine
 		// An empty scene, the clock at zero, input released, preferences in a fresh temporary file.
 		public static void Reset()
 		{
+			// Objects of the old scene are destroyed, so static references to them read as null.
+			foreach (var g in objects)
+			{
+				g.destroyed = true;
+				foreach (var c in g.components) c.destroyed = true;
+			}
 			objects.Clear(); coroutines.Clear(); pendingDestroys.Clear(); pendingAwake.Clear();
 			scenes.Clear(); loads.Clear(); Levels.Clear(); Log.Clear();
 			building = 0; mouseDownTarget = null; frameCount = 0; audioTime = 0; quitRequested = false;
@@ -159,7 +165,7 @@ namespace UnityEngine
 				{
 					if (b.started || !b.awoken || !b.isActiveAndEnabled) continue;
 					b.started = any = true;
-					var routine = Call(b, "Start", null, true) as IEnumerator;
+					var routine = Call(b, "Start", null, false) as IEnumerator;
 					if (routine != null) StartCoroutine(b, routine, null);
 				}
 			}
