@@ -78,7 +78,12 @@ namespace UnityEngine
 			building++;
 			try { build(); }
 			finally { building--; }
-			if (building > 0) return;
+			if (building == 0) WakePending();
+		}
+
+		// Awake and OnEnable for what was built, once it is all in place; inactive objects wake when activated.
+		static void WakePending()
+		{
 			var woken = pendingAwake.ToList();
 			pendingAwake.Clear();
 			foreach (var b in woken)
@@ -415,13 +420,7 @@ namespace UnityEngine
 			copy.transform.position = position ?? source.transform.position;
 			copy.transform.rotation = rotation ?? source.transform.rotation;
 			copy.transform.localScale = source.transform.localScale;
-			if (building == 0)
-			{
-				var woken = pendingAwake.ToList();
-				pendingAwake.Clear();
-				foreach (var b in woken)
-					if (b && b.gameObject.activeInHierarchy) Wake(b);
-			}
+			if (building == 0) WakePending();
 			return map[original];
 		}
 
