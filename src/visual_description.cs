@@ -38,14 +38,25 @@ public class visual_description
 	[System.Xml.Serialization.XmlAttributeAttribute()]
 	public string text { get; set; }
 	
-	[System.Xml.Serialization.XmlAttributeAttribute()]
+	[System.Xml.Serialization.XmlIgnore]
 	public Nullable<float> x { get; set; }
 	
-	[System.Xml.Serialization.XmlAttributeAttribute()]
+	[System.Xml.Serialization.XmlIgnore]
 	public Nullable<float> y { get; set; }
 
-    [System.Xml.Serialization.XmlAttributeAttribute()]
+    [System.Xml.Serialization.XmlIgnore]
     public Nullable<float> maxWidth { get; set; }
+
+	// .NET's XmlSerializer takes no nullable attribute, so x, y and maxWidth are read as text.
+	[System.Xml.Serialization.XmlAttributeAttribute("x")]
+	public string xText { get { return Format(x); } set { x = Parse(value); } }
+	[System.Xml.Serialization.XmlAttributeAttribute("y")]
+	public string yText { get { return Format(y); } set { y = Parse(value); } }
+	[System.Xml.Serialization.XmlAttributeAttribute("maxWidth")]
+	public string maxWidthText { get { return Format(maxWidth); } set { maxWidth = Parse(value); } }
+
+	static string Format(float? value) { return value.HasValue ? value.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : null; }
+	static float? Parse(string text) { return float.Parse(text, System.Globalization.CultureInfo.InvariantCulture); }
 }
 /// <summary>
 /// The root &lt;descriptions_of_sound_effects&gt; holds &lt;sound_effect&gt; items, one per id.
