@@ -24,6 +24,10 @@ namespace Assets.ObbLoader.Script
 		private readonly string errorNoSpaceEnough = "Not enough space on the device. Please free some space and run the game again.";
 		private string errorFileOnServerNotFound = "Resource file not found";
 
+		// The folder of the game's file server, and the page that tells whether the Internet is reachable.
+		public string serverUrl = @"http://res.game-files.example/res/game_files/minichess/";
+		public string connectionCheckUrl = "http://google.com";
+
 		// Use this for initialization
 		void Start()
 		{
@@ -104,7 +108,7 @@ namespace Assets.ObbLoader.Script
 
 		private bool CheckInternetConnection(WWW dowloadingRequest, string url)
 		{
-			string google = GetHtmlFromUri("http://google.com");
+			string google = GetHtmlFromUri(connectionCheckUrl);
 			if (Math.Abs(dowloadingRequest.progress) <= 0.0 && !google.Contains("schema.org/WebPage"))
 			{
 				showErrorDialog.Show(errorNoInternetConnection);
@@ -138,7 +142,7 @@ namespace Assets.ObbLoader.Script
 
 			string constNameOfObbFile = GooglePlayDownloader.GetNameOfObbFile();
 			string constNameOfObbFileUrl = "main." + GooglePlayDownloader.GetObbVersion() + ".com.talrinix.game.full.minichess.obb";
-			string url = @"http://res.game-files.example/res/game_files/minichess/" + constNameOfObbFileUrl;
+			string url = serverUrl + constNameOfObbFileUrl;
 			
 			var www = new WWW(url);
 			if (!CheckInternetConnection(www, url) || !isFileExistOnServer(url))
