@@ -279,6 +279,13 @@ public class board_2D_objects_service : MonoBehaviour
 
         boardObjects[parsedCurrentPosition[0], parsedCurrentPosition[1]] = null;
 
+        // En passant takes a pawn beside the target: its slot is cleared and its square unlocked too.
+        if (moveInformation.capturedPosition != moveInformation.to)
+        {
+            boardObjects[moveInformation.capturedPosition.X, moveInformation.capturedPosition.Y] = null;
+            boardService.GetSquare(moveInformation.capturedPosition.X, moveInformation.capturedPosition.Y).GetComponent<board_2D_square>().locked = false;
+        }
+
         var moveEventArgs = new MoveEventArgs(new board_2D_position(currentPosition), new board_2D_position(targetPosition));
 
         // Runs after the animation: records the last move, raises MoveCompleted, then raises

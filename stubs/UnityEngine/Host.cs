@@ -223,6 +223,8 @@ namespace UnityEngine
 		// Press, one frame, release, one frame: a child's tap.
 		public static void Click(Vector3 worldPoint) { Press(worldPoint); Frame(); Release(); Frame(); }
 		public static void ClickScreen(Vector3 screenPoint) { PressScreen(screenPoint); Frame(); Release(); Frame(); }
+		// A right click where the mouse is, for one frame.
+		public static void RightClick() { Input.pendingRightDown = true; Frame(); }
 
 		// Types text: Input.inputString for the next frame, and into an open touch-screen keyboard.
 		public static void Type(string text)

@@ -24,7 +24,7 @@ namespace UnityEngine
 	{
 		static readonly bool[] held = new bool[3], down = new bool[3], up = new bool[3];
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-		internal static bool pendingDown, pendingUp;
+		internal static bool pendingDown, pendingUp, pendingRightDown;
 		internal static string pendingString = "";
 		internal static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>();
 
@@ -39,7 +39,7 @@ namespace UnityEngine
 
 		internal static void BeginFrame()
 		{
-			down[0] = pendingDown; up[0] = pendingUp;
+			down[0] = pendingDown; up[0] = pendingUp; down[1] = pendingRightDown; pendingRightDown = false;
 			if (pendingDown) held[0] = true;
 			if (pendingUp) held[0] = false;
 			pendingDown = pendingUp = false;
@@ -47,7 +47,7 @@ namespace UnityEngine
 			keys.Clear(); keys.UnionWith(pendingKeys); pendingKeys.Clear();
 		}
 
-		internal static void EndFrame() { down[0] = up[0] = false; inputString = ""; keys.Clear(); }
+		internal static void EndFrame() { down[0] = up[0] = down[1] = false; inputString = ""; keys.Clear(); }
 
 		internal static void Reset()
 		{

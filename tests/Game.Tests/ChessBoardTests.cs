@@ -1,0 +1,196 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ChessBoardTests : SceneTest
+{
+	// What a board scene holds: a camera, an 8x8 board set up from "square|piece" placements, the move
+	// validator, the objects service and the click mover with its invalid-move sound.
+	board_2D_service board;
+	chess_move_validator validator;
+	board_2D_objects_service objects;
+	move_pieces_service mover;
+	piece_movements_counter counter;
+	visual_manager voice;
+	static readonly string[] pieces = { "wK", "wQ", "wR", "wB", "wN", "wP", "bK", "bQ", "bR", "bB", "bN", "bP" };
+
+	void BuildBoard(params string[] placements)
+	{
+		Host.Build(() =>
+		{
+			var camera = new GameObject("camera") { tag = "MainCamera" };
+			camera.AddComponent<Camera>();
+			camera.transform.position = new Vector3(0, 0, -10);
+			var square = new GameObject("square");
+			square.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("square");
+			square.transform.position = new Vector3(100, 100, 0);
+			var prefabs = pieces.Select(name =>
+			{
+				var piece = new GameObject(name);
+				piece.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(name);
+				piece.AddComponent<Animator>();
+				var script = piece.AddComponent<chess_piece>();
+				script.color = name[0] == 'w' ? chess_piece.Colors.White : chess_piece.Colors.Black;
+				script.type = new Dictionary<char, chess_piece.Types> { { 'K', chess_piece.Types.King }, { 'Q', chess_piece.Types.Queen }, { 'R', chess_piece.Types.Rook }, { 'B', chess_piece.Types.Bishop }, { 'N', chess_piece.Types.Knight }, { 'P', chess_piece.Types.Pawn } }[name[1]];
+				piece.transform.position = new Vector3(100, 100, 0);
+				return piece;
+			}).ToArray();
+
+			var boardObject = new GameObject("board");
+			board = boardObject.AddComponent<board_2D_service>();
+			boardObject.AddComponent<board_2D_script>().squaresPrefabs = new[] { square };
+			var setup = boardObject.AddComponent<board_2D_setup_script>();
+			setup.boardObjectsPrefabs = prefabs;
+			setup.boardObjectsPositions = placements.Select(p => p.Substring(0, 2) + "|" + System.Array.IndexOf(pieces, p.Substring(3))).ToArray();
+			validator = boardObject.AddComponent<chess_move_validator>();
+			Set(validator, "boardService", board);
+			objects = boardObject.AddComponent<board_2D_objects_service>();
+			objects.boardService = board;
+			mover = boardObject.AddComponent<move_pieces_service>();
+			Set(mover, "boardService", board);
+			Set(mover, "boardObjectsService", objects);
+			Set(mover, "moveValidator", validator);
+			mover.visualizationsOfChessPiecesSelectionScripts.Add(boardObject.AddComponent<HighlightedChessPieceVisualizationType>());
+			counter = boardObject.AddComponent<piece_movements_counter>();
+			Set(counter, "boardObjectsService", objects);
+			voice = new GameObject("visual_manager").AddComponent<visual_manager>();
+			voice.themeNumber = "0";
+			var invalid = boardObject.AddComponent<invalid_move_handler>();
+			Set(invalid, "soundName", "try_again");
+			Set(invalid, "visualManager", voice);
+			Set(invalid, "moveService", mover);
+		});
+		board.CreateBoard(board.GetComponent<board_2D_script>());
+		board.SetupBoard(board.GetComponent<board_2D_setup_script>());
+		Host.Frame();
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+	}
+
+	bool Valid(string from, string to) { return validator.isValid(new board_2D_position(from), new board_2D_position(to)); }
+
+	string PieceAt(string square)
+	{
+		var piece = board.GetChessPieceAt(square);
+		return piece == null ? null : piece.name.Replace("(Clone)", "");
+	}
+
+	void ClickSquare(string square) { Host.Click(board.GetSquareByPositionInChessNotation(square).transform.position); }
+
+	[Fact]
+	public void EachPieceKindMovesByItsOwnRules()
+	{
+		BuildBoard("e1 wK", "d1 wQ", "a1 wR", "c1 wB", "g1 wN", "e2 wP", "d2 wP", "e8 bK", "d7 bP", "f3 bP");
+
+		Assert.True(Valid("d1", "d7") == false && Valid("d1", "b3") && Valid("d1", "d3") == false);   // queen: blocked by d2, diagonal free
+		Assert.True(Valid("a1", "a8") && !Valid("a1", "b2") && !Valid("a1", "e1"));                  // rook: file free, no diagonal, no own piece
+		Assert.True(!Valid("c1", "e3") && !Valid("c1", "c3"));                                        // bishop: blocked by d2, never straight
+		Assert.True(Valid("g1", "f3") && Valid("g1", "h3") && !Valid("g1", "e2") && !Valid("g1", "g3")); // knight jumps, takes, but not its own
+		Assert.True(Valid("e2", "e4") && Valid("e2", "e3") && Valid("e2", "f3") && !Valid("e2", "e5") && !Valid("e2", "d3")); // pawn
+		Assert.True(Valid("e1", "f2") && !Valid("e1", "e3"));                                        // king: one step
+		Assert.False(Valid("d7", "d8"));                                                              // black pawns go toward rank 1
+		Assert.True(Valid("d7", "d5"));
+		Assert.Contains("h3", validator.GetPossibleMoves(new board_2D_position("g1")));
+	}
+
+	[Fact]
+	public void ChecksMateAndStalemateAreToldOnSetPositions()
+	{
+		BuildBoard("h8 bK", "g7 wQ", "g6 wK");
+		Assert.True(check_in_check.kingInCheck(board, false, validator));
+		var mate = board.gameObject.AddComponent<check_checkmate>().decide(board, false, validator, new ChessMoveDecision());
+		Assert.Equal(ChessMoveDecision.GameState.MATE_TO_BLACK, mate.gameState);
+		Assert.True(mate.isFinal && mate.noMoves);
+
+		// Unprotected, the queen is taken: check, not mate.
+		BuildBoard("h8 bK", "g7 wQ", "a1 wK");
+		var check = board.gameObject.AddComponent<check_checkmate>().decide(board, false, validator, new ChessMoveDecision());
+		Assert.Equal(ChessMoveDecision.GameState.CHECK_TO_BLACK, check.gameState);
+		Assert.False(check.isFinal);
+		Assert.True(Valid("h8", "g7"));
+
+		BuildBoard("h8 bK", "g6 wQ", "a1 wK");
+		Assert.False(check_in_check.kingInCheck(board, false, validator));
+		Assert.False(Valid("h8", "g8"));
+		var stalemate = board.gameObject.AddComponent<check_stalemate>().decide(board, true, validator, new ChessMoveDecision());
+		Assert.Equal(ChessMoveDecision.GameState.STALEMATE, stalemate.gameState);
+		Assert.True(stalemate.isFinal);
+	}
+
+	[Fact]
+	public void APieceIsMovedByTwoClicksAndAnIllegalSquareIsAnsweredWithTheInvalidMoveSound()
+	{
+		BuildBoard("e1 wK", "g1 wN", "e8 bK");
+
+		ClickSquare("g1");
+		Assert.Contains("Selected", board.GetChessPieceAt("g1").GetComponent<Animator>().triggers);
+		ClickSquare("g3");
+		Host.RunSeconds(1);
+		Assert.Equal("wN", PieceAt("g1"));
+		Assert.Null(PieceAt("g3"));
+		Assert.Contains("Log: Resource 'try_again' has no descriptions or not found", Host.Log);
+		Assert.Equal(0, counter.getCounter());
+
+		ClickSquare("g1");
+		ClickSquare("f3");
+		Host.RunSeconds(1);
+		Assert.Null(PieceAt("g1"));
+		Assert.Equal("wN", PieceAt("f3"));
+		Assert.Equal(board.GetSquareByPositionInChessNotation("f3").transform.position.x, board.GetBoardObjectByPositionInChessNotation("f3").transform.position.x, 3);
+		Assert.Equal(1, counter.getCounter());
+		Assert.True(board.GetSquareByPositionInChessNotation("f3").GetComponent<board_2D_square>().locked);
+		Assert.False(board.GetSquareByPositionInChessNotation("g1").GetComponent<board_2D_square>().locked);
+	}
+
+	[Fact]
+	public void AnEnPassantCaptureTakesThePawnAndFreesItsSquare()
+	{
+		BuildBoard("e1 wK", "e5 wP", "e8 bK", "d7 bP");
+		ClickSquare("e1"); ClickSquare("f1"); Host.RunSeconds(1);
+		// Black's double step, then White takes it in passing.
+		ClickSquare("d7"); ClickSquare("d5"); Host.RunSeconds(1);
+		Assert.True(Valid("e5", "d6"));
+
+		ClickSquare("e5"); ClickSquare("d6"); Host.RunSeconds(1);
+
+		Assert.Equal("wP", PieceAt("d6"));
+		Assert.Null(PieceAt("d5"));
+		Assert.False(board.GetSquareByPositionInChessNotation("d5").GetComponent<board_2D_square>().locked);
+		Assert.DoesNotContain(Object.FindObjectsOfType<chess_piece>(), p => p.name == "bP(Clone)");
+	}
+
+	[Fact]
+	public void TheBoardCheckSceneStepsThroughCreationSetupAndClearingWithRightClicks()
+	{
+		BuildBoard();
+		var small = new GameObject("6x6").AddComponent<board_2D_script>();
+		small.squaresPrefabs = board.GetComponent<board_2D_script>().squaresPrefabs;
+		small.horizontalSquaresAmount = small.verticalSquaresAmount = 6;
+		var setup = board.GetComponent<board_2D_setup_script>();
+		setup.boardObjectsPositions = new[] { "a8|0", "h1|6" };
+		var check = board.gameObject.AddComponent<BoardCreationTest>();
+		check.boardService = board;
+		check.boardsScripts = new[] { small, board.GetComponent<board_2D_script>() };
+		check.boardsSetupScripts = new[] { setup, setup };
+		Host.Frame();
+		Assert.Equal(6, board.Width);
+
+		Host.RightClick();
+		Host.Frame();
+		Assert.Equal(64, Object.FindObjectsOfType<board_2D_square>().Length);
+		Host.RightClick(); Host.RightClick(); Host.RightClick();
+		Assert.Equal("wK", PieceAt("a8"));
+		Assert.Equal("bK", PieceAt("h1"));
+		Host.RightClick(); Host.RightClick(); Host.RightClick();
+		Assert.False(check.IsEpisodeFinished());
+		Host.RightClick();
+		Host.Frame();
+		Assert.Empty(Object.FindObjectsOfType<board_2D_square>());
+		Host.RightClick();
+		Assert.True(check.IsEpisodeFinished());
+	}
+}
