@@ -64,9 +64,10 @@ public class count_squares_hint : AbstractHint
 			}
 			
 			// Each square waits for the "quants" clip to end, so the count moves at the clip's
-			// pace. IsFinished is never set here, so only a deactivator or the button ends this
-			// hint.
+			// pace; the clip starts in visual_manager's next Update, so one frame passes first.
+			// IsFinished is never set here, so only a deactivator or the button ends this hint.
 			visualManager.play("quants");
+			yield return null;
 			while (visualManager.isPlaying("quants"))
 			{
 				yield return null;

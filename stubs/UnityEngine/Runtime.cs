@@ -175,6 +175,8 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) where T : Object { return Find(path) as T ?? Placeholder(path, typeof(T)) as T; }
 
+		internal static Object Load(string path, Type type) { var o = Find(path); return type.IsInstanceOfType(o) ? o : Placeholder(path, type); }
+
 		public static Object[] LoadAll(string path)
 		{
 			string dir = Path.Combine(Host.ResourcesPath, path);
@@ -189,7 +191,8 @@ namespace UnityEngine
 			string full = Path.Combine(Host.ResourcesPath, path);
 			string dir = Path.GetDirectoryName(full);
 			if (!Directory.Exists(dir)) return null;
-			string file = Directory.GetFiles(dir, Path.GetFileName(full) + ".*").FirstOrDefault(f => textExtensions.Contains(Path.GetExtension(f).ToLowerInvariant()));
+			string file = Directory.GetFiles(dir, Path.GetFileName(full) + ".*").FirstOrDefault(f => textExtensions.Contains(Path.GetExtension(f).ToLowerInvariant()) || f.EndsWith(".prefab"));
+			if (file != null && file.EndsWith(".prefab")) return Prefab.Read(File.ReadAllText(file));
 			return file == null ? null : new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
 		}
 
