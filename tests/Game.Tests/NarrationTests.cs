@@ -9,20 +9,24 @@ public class NarrationTests : SceneTest
 {
 	visual_manager narrator;
 
-	// The scene's narrator, with a play_sound episode that says the id; one frame starts it.
-	play_sound Narrate(string id, System.Action<GameObject> addToScene = null)
+	// The scene's narrator, with what the test adds beside it; one frame starts them.
+	void BuildScene(System.Action<GameObject> addToScene)
 	{
-		play_sound episode = null;
 		Host.Build(() =>
 		{
 			new GameObject("camera") { tag = "MainCamera" }.AddComponent<Camera>();
 			var go = new GameObject("narrator");
 			narrator = go.AddComponent<visual_manager>();
 			narrator.themeNumber = "5";
-			if (addToScene != null) addToScene(go);
-			else episode = play_sound.addToGameObject(go, id, narrator);
+			addToScene(go);
 		});
 		Host.Frame();
+	}
+
+	play_sound Narrate(string id)
+	{
+		play_sound episode = null;
+		BuildScene(go => episode = play_sound.addToGameObject(go, id, narrator));
 		return episode;
 	}
 
@@ -74,6 +78,7 @@ public class NarrationTests : SceneTest
 		Application.LoadLevel("gf_theme5");
 		Host.Frame();
 		var episode = Narrate("well_done");
+		// The placeholder clip is shorter than the cut; the reward clip is longer.
 		narrator.GetCurrentClipInfo().clip.length = 10;
 
 		Assert.Equal(1.5f, narrator.length("well_done"));
@@ -87,7 +92,7 @@ public class NarrationTests : SceneTest
 	public void TheCountHintSaysQuantsOnceForEachSquareAtTheClipsPace()
 	{
 		count_squares_hint hint = null;
-		Narrate(null, go =>
+		BuildScene(go =>
 		{
 			var square = new GameObject("square");
 			square.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("square");
