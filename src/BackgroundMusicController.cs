@@ -3,9 +3,9 @@ using UnityEngine;
 /// <summary>
 /// The background music: one AudioSource beside this script, kept across scene loads. A controller
 /// from a later scene gives way to the one already kept. Disabling the controller pauses the music.
-/// AudioPause leaves this source playing when the game pauses.
+/// AudioPause leaves this source playing when the game pauses, and ScriptsPause leaves this script on.
 /// </summary>
-public class BackgroundMusicController : MonoBehaviour
+public class BackgroundMusicController : MonoBehaviour, ScriptsPause.INotPausable
 {
     private static BackgroundMusicController instance;
 
