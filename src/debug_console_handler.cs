@@ -221,6 +221,8 @@ public class debug_console_handler : scene_event_handler {
 		// every pause.
 		sourceTimePairs.Clear ();
 		foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>()) {
+			if (!source.isPlaying)
+				continue;
 			sourceTimePairs.Add(new KeyValuePair<AudioSource, float>(source, source.time));
 			source.Pause();
 		}
@@ -228,9 +230,9 @@ public class debug_console_handler : scene_event_handler {
 	
 	private void doResumeAudio() {
 		foreach (KeyValuePair<AudioSource, float> pair in sourceTimePairs) {
-			// Each source restarts after a delay equal to its saved playback time in seconds, for
-			// example 3.5 s.
-			pair.Key.PlayDelayed(pair.Value);
+			// Each source goes on at once from its saved playback time.
+			pair.Key.time = pair.Value;
+			pair.Key.Play();
 		}	
 	}
 }
