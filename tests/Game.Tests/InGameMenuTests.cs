@@ -54,9 +54,10 @@ public class InGameMenuTests : SceneTest
 			Field(dispatcher, "asyncLoader", loader);
 			Field(dispatcher, "handlers", new scene_event_handler[] { menu });
 
-			menu.menuButton = Tappable("menu_button", MenuButtonAt);
+			menu.menuButton = Tappable("menu_button", MenuButtonAt, flow.transform);
 			menu.menuButton.AddComponent<button>();
 			var container = new GameObject("menu");
+			container.transform.parent = flow.transform;
 			Field(menu, "menuContainer", container);
 			Field(menu, "continueButton", Tappable("continue", ContinueAt, container.transform).GetComponent<Collider2D>());
 			Field(menu, "mapButton", Tappable("map", MapAt, container.transform).GetComponent<Collider2D>());
@@ -77,10 +78,14 @@ public class InGameMenuTests : SceneTest
 	{
 		rotation_script windmill = null;
 		AudioSource voice = null, music = null;
+		Animator turning = null, waving = null;
 		var menu = BuildScene(() =>
 		{
 			windmill = new GameObject("windmill").AddComponent<rotation_script>();
 			Field(windmill, "rotationPerSecond", new Vector3(0, 0, 10));
+			turning = windmill.gameObject.AddComponent<Animator>();
+			waving = new GameObject("guide").AddComponent<Animator>();
+			waving.gameObject.AddComponent<NotPausable>();
 			voice = Sound("voice");
 			music = Sound("music");
 			music.gameObject.AddComponent<BackgroundMusicController>();
@@ -97,6 +102,8 @@ public class InGameMenuTests : SceneTest
 		Assert.True(menu.IsVisible());
 		Assert.NotNull(GameObject.Find("fader(Clone)"));
 		Assert.Equal(angle, windmill.transform.eulerAngles.z);
+		Assert.False(turning.enabled);
+		Assert.True(waving.enabled);
 		Assert.Equal(0, Time.timeScale);
 		Assert.False(voice.isPlaying);
 		Assert.Equal(heard, voice.time);
@@ -107,6 +114,7 @@ public class InGameMenuTests : SceneTest
 		Assert.False(menu.IsVisible());
 		Assert.Null(GameObject.Find("fader(Clone)"));
 		Assert.NotEqual(angle, windmill.transform.eulerAngles.z);
+		Assert.True(turning.enabled);
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(voice.isPlaying);
 		Assert.InRange(voice.time, heard, heard + 0.1f);
@@ -125,5 +133,6 @@ public class InGameMenuTests : SceneTest
 
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "map_part_two_scene", 5));
 		Assert.Equal(1, Time.timeScale);
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error"));
 	}
 }
