@@ -95,7 +95,14 @@ public class CastleShopTests : SceneTest
 		Host.RunFrames(2);
 		Assert.Equal(2u, RewardsService.getCurrentCoinsAmount());
 		Assert.Equal(1, ShownStyle(part));
-		Assert.Equal(1, GamePreferences.GetInt("style_of_castle_part_0", 0));
 		Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error"));
+
+		// The next start shows the bought style.
+		string saved = Host.PrefsPath;
+		Host.Reset();
+		Host.PrefsPath = saved;
+		part = BuildCastle();
+		Host.Frame();
+		Assert.Equal(1, ShownStyle(part));
 	}
 }
