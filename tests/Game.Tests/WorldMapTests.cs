@@ -32,33 +32,40 @@ public class WorldMapTests : SceneTest
 		return marker;
 	}
 
-	// Map one as its scene holds it: 15 theme points, locked points under them, trails of two dots.
-	static map_episode BuildMapOne()
+	// A map as its scene holds it: its theme points (15 on map one, 23 on map two), locked points
+	// under them, trails of two dots, and the button to the other map.
+	static void BuildMap(bool second)
 	{
-		map_episode map = null;
-		Host.Build(() =>
-		{
-			new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-			var go = new GameObject("map");
-			var sounds = go.AddComponent<visual_manager>();
-			sounds.themeNumber = "map";
-			map = go.AddComponent<map_episode>();
-			Set(map, "activeThemePointsContainer", Row("point", 15, true));
-			Set(map, "inactiveThemePointsContainer", Row("locked", 15, true));
-			Set(map, "tracesContainer", Row("dot", 28, false));
-			Set(map, "tracesNumberBetweenThemes", new int[14] { 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2 });
-			Set(map, "unlockingAnimated", new GameObject("unlocking"));
-			Set(map, "currentThemeMarker", Marker("theme_marker"));
-			Set(map, "currentMouseMarker", Marker("mouse"));
-			Set(map, "gotoOtherMapButton", new GameObject("to_map_two"));
-			Set(map, "firstThemeArrow", new GameObject("arrow"));
-			Set(map, "visualManager", sounds);
-			Set(map, "greetingsResources", new List<string> { "map_hello" });
-			Set(map, "themesForResourcesKeys", new List<string> { "gf_theme3" });
-			Set(map, "themesForResourcesValues", new List<string> { "map_theme3" });
-			Set(map, "themesDoNotGreet", new List<string>());
-		});
-		return map;
+		int count = second ? 23 : 15;
+		var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+		camera.AddComponent<Camera>();
+		if (second) camera.AddComponent<map_two_camera_adjust>();
+		var go = new GameObject("map");
+		var sounds = go.AddComponent<visual_manager>();
+		sounds.themeNumber = "map";
+		sounds.partNumber = second ? 2 : 1;
+		var map = go.AddComponent<map_episode>();
+		var toOtherMap = new GameObject("to_other_map");
+		toOtherMap.transform.position = new Vector3(5, 3, 0);
+		toOtherMap.AddComponent<BoxCollider2D>();
+		var other = toOtherMap.AddComponent<goto_other_map>();
+		other.enabled = false;
+		toOtherMap.AddComponent<button>().onReleasedScript = other;
+		Set(map, "weWorkWithSecondMap", second);
+		Set(map, "activeThemePointsContainer", Row("point", count, true));
+		Set(map, "inactiveThemePointsContainer", Row("locked", count, true));
+		Set(map, "tracesContainer", Row("dot", 2 * count - 2, false));
+		Set(map, "tracesNumberBetweenThemes", Enumerable.Repeat(2, count - 1).ToArray());
+		Set(map, "unlockingAnimated", new GameObject("unlocking"));
+		Set(map, "currentThemeMarker", Marker("theme_marker"));
+		Set(map, "currentMouseMarker", Marker("mouse"));
+		Set(map, "gotoOtherMapButton", toOtherMap);
+		Set(map, "firstThemeArrow", new GameObject("arrow"));
+		Set(map, "visualManager", sounds);
+		Set(map, "greetingsResources", new List<string> { "map_hello" });
+		Set(map, "themesForResourcesKeys", new List<string> { "gf_theme3" });
+		Set(map, "themesForResourcesValues", new List<string> { "map_theme3" });
+		Set(map, "themesDoNotGreet", new List<string>());
 	}
 
 	[Fact]
@@ -68,7 +75,7 @@ public class WorldMapTests : SceneTest
 		GamePreferences.SetString(map_episode.THEME_SETTING_STRING, "gf_theme3");
 		GamePreferences.SetString(map_episode.LAST_PLAYED_THEME, "gf_theme2");
 		GamePreferences.SetInt(map_episode.SHOW_PROGRESS_ANIMATION, 1);
-		BuildMapOne();
+		Host.Build(() => BuildMap(false));
 		var points = GameObject.Find("point").transform;
 		var mouse = GameObject.Find("mouse").transform;
 		Host.Frame();
@@ -87,5 +94,72 @@ public class WorldMapTests : SceneTest
 		Host.Click(points.GetChild(2).position);
 		Host.RunFrames(2);
 		Assert.Equal("gf_theme3", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void PartTwosIntroOpensFromMapOneOnceThenTheMapsLeadToEachOther()
+	{
+		GamePreferences.SetInt(map_episode.PART_SETTING_STRING, 2);
+		GamePreferences.SetString(map_episode.THEME_SETTING_STRING, "gf_p2_theme0");
+		Host.RegisterScene("map_part_one_scene", () => BuildMap(false));
+		Host.RegisterScene("map_part_two_scene", () => BuildMap(true));
+		Host.Build(() =>
+		{
+			var flow = new GameObject("scene_flow");
+			flow.AddComponent<check_part_two_intro_played>();
+			flow.AddComponent<update_game_progress_handler>();
+			var dispatcher = flow.AddComponent<scene_event_dispatcher>();
+			Set(dispatcher, "useAsyncLoad", true);
+			Set(dispatcher, "asyncLoader", flow.AddComponent<async_scene_loader>());
+			Set(dispatcher, "handlers", flow.GetComponents<scene_event_handler>());
+		});
+		Application.LoadLevel("map_part_one_scene");
+		Host.RunSeconds(2);
+
+		Assert.False(GameObject.Find("to_other_map"));
+		Host.Click(GameObject.Find("point14").transform.position);
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "gf_p2_theme0", 5));
+		Host.RunSeconds(1);
+		scene_event_dispatcher.SetupNextSceneLoad("gf_p2_theme1a_cut1");
+		scene_event_dispatcher.RequestSceneChange();
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "map_part_two_scene", 5));
+		Assert.Equal(0, GamePreferences.GetInt(map_episode.WE_CAN_PLAY_PART_TWO_INTRO, 1));
+
+		var points = GameObject.Find("point").transform;
+		var mouse = GameObject.Find("mouse").transform;
+		Host.Frame();
+		Assert.Equal(points.GetChild(0).position.x, mouse.position.x, 3);
+		Assert.False(points.GetChild(0).gameObject.activeSelf);
+		Assert.Equal(-0.208f, Camera.main.transform.position.y, 2);
+		Host.RunSeconds(3);
+		Assert.Equal(points.GetChild(1).position.x, mouse.position.x, 3);
+
+		Host.Click(GameObject.Find("to_other_map").transform.position);
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "map_part_one_scene", 5));
+		Host.RunSeconds(2);
+		Assert.False(GameObject.Find("point14"));
+		Assert.True(GameObject.Find("to_other_map"));
+	}
+
+	[Fact]
+	public void OnTheFirstVisitTheMapFillsTheProgressAndPointsTheChildAtThemeOne()
+	{
+		Host.Build(() =>
+		{
+			BuildMap(false);
+			new GameObject("signal_first_map_run");
+		});
+		Host.RunSeconds(2);
+
+		Assert.False(GameObject.Find("signal_first_map_run"));
+		Assert.True(GameObject.Find("arrow"));
+		Assert.Equal(new[] { "hint_p1map1" }, AudioSource.requests);
+		Assert.Equal(1, GamePreferences.GetInt(map_episode.PART_SETTING_STRING, 0));
+		Assert.Equal("gf_theme1", GamePreferences.GetString(map_episode.THEME_SETTING_STRING, ""));
+		Assert.Equal("gf_theme1", GamePreferences.GetString(map_episode.PLAYING_THEME_FIRST_SCENE, ""));
+		Assert.False(GameObject.Find("point1"));
+		Host.Click(GameObject.Find("point0").transform.position);
+		Host.RunFrames(2);
+		Assert.Equal("gf_theme1", Application.loadedLevelName);
 	}
 }
