@@ -1,0 +1,145 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class HintsTests : SceneTest
+{
+	// Sets a serialized field, as the scene would; Unity gives an unset serialized list an empty one.
+	static T Set<T>(T target, string field, object value)
+	{
+		for (var t = target.GetType(); t != null; t = t.BaseType)
+		{
+			var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null) { f.SetValue(target, value); return target; }
+		}
+		throw new System.ArgumentException(field);
+	}
+
+	// A hint component as the scene holds it: switched off until the hint system enables it.
+	static T Hint<T>(GameObject holder) where T : AbstractHint
+	{
+		var hint = holder.AddComponent<T>();
+		hint.enabled = false;
+		return hint;
+	}
+
+	// The hint button at (5, 0) and the hint system; set_hint_episode gives it the hints when the scene starts.
+	// Made after the hints, so a click deactivator updates before the button and the press is not the click that ends the hint.
+	static void HintSystem(params AbstractHint[] hints)
+	{
+		var buttonObject = new GameObject("hint_button");
+		buttonObject.AddComponent<BoxCollider2D>();
+		buttonObject.transform.position = new Vector3(5, 0, 0);
+		Set(new GameObject("hint_system").AddComponent<hint_system>(), "hintButton", buttonObject.AddComponent<button>());
+		Set(new GameObject("set_hints").AddComponent<set_hint_episode>(), "hints", hints);
+	}
+
+	static void MainCamera()
+	{
+		var camera = new GameObject("camera") { tag = "MainCamera" };
+		camera.AddComponent<Camera>();
+		camera.transform.position = new Vector3(0, 0, -10);
+	}
+
+	static visual_manager Voice(string theme)
+	{
+		var voice = new GameObject("visual_manager").AddComponent<visual_manager>();
+		voice.themeNumber = theme;
+		return voice;
+	}
+
+	[Fact]
+	public void TheHintButtonHighlightsThePiecesBesideTheBoardWithItsSoundUntilAClickAndWorksAgain()
+	{
+		board_2D_service board = null;
+		GameObject rook = null, rookLit = null, pawn = null, pawnLit = null;
+		Host.Build(() =>
+		{
+			MainCamera();
+			var voice = Voice("1");
+			var boardObject = new GameObject("board");
+			board = boardObject.AddComponent<board_2D_service>();
+			var square = new GameObject("square");
+			square.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("square");
+			boardObject.AddComponent<board_2D_script>().squaresPrefabs = new[] { square };
+			rook = Piece("rook", out rookLit);
+			pawn = Piece("pawn", out pawnLit);
+			pawn.GetComponent<chess_piece>().type = chess_piece.Types.Target;
+			var outside = Set(new GameObject("outside").AddComponent<chess_pieces_outside_of_board_supplier>(), "boardService", board);
+			Set(outside, "filterableGameObjects", new List<GameObject> { rook, pawn });
+
+			var hints = new GameObject("hints");
+			var highlight = Set(Hint<highlight_game_objects_hint>(hints), "targetSuppliers", new List<AbstractHighlightableObjectsSupplier> { outside });
+			Set(highlight, "targetGameObjects", new List<GameObject>());
+			var sound = Set(Set(Hint<sound_hint>(hints), "visualManager", voice), "sound", "hint_pieces_outside");
+			var group = Set(Hint<hints_group>(hints), "hints", new List<AbstractHint> { highlight, sound });
+			group.hintDeactivators = new List<HintDeactivator> { hints.AddComponent<mouse_click_hint_deactivator>() };
+			HintSystem(group);
+		});
+		board.CreateBoard(board.GetComponent<board_2D_script>());
+		Host.Frame();
+
+		Host.Click(new Vector3(5, 0, 0));
+		Assert.True(rookLit.activeSelf);
+		Assert.False(pawnLit.activeSelf);
+		Assert.Equal(new[] { "hint_pieces_outside" }, AudioSource.requests);
+
+		// Tapping beside the button turns the hint off, though its sound is still playing.
+		Host.Click(new Vector3(-5, 3, 0));
+		Assert.False(rookLit.activeSelf);
+		Assert.False(Object.FindObjectOfType<visual_manager>().isPlaying("hint_pieces_outside"));
+
+		Host.Click(new Vector3(5, 0, 0));
+		Assert.True(rookLit.activeSelf);
+		Assert.Equal(2, AudioSource.requests.Count);
+	}
+
+	[Fact]
+	public void AHintSequenceShowsTheArrowThenSaysItsHintAndAPressMidwayStartsItAgain()
+	{
+		GameObject arrow = null;
+		hints_sequence sequence = null;
+		Host.Build(() =>
+		{
+			MainCamera();
+			var voice = Voice("1");
+			arrow = new GameObject("arrow");
+			arrow.SetActive(false);
+			var hints = new GameObject("hints");
+			var show = Set(Hint<enable_game_object_hint>(hints), "target", arrow);
+			show.delayToDisable = 1;
+			var sound = Set(Set(Hint<sound_hint>(hints), "visualManager", voice), "sound", "hint_pieces_outside");
+			sequence = Set(Hint<hints_sequence>(hints), "hints", new List<AbstractHint> { show, sound });
+			HintSystem(sequence);
+		});
+		Host.Frame();
+
+		Host.Click(new Vector3(5, 0, 0));
+		Assert.True(arrow.activeSelf);
+		Host.RunSeconds(0.6f);
+		// Pressed again before the arrow's second is up: the sequence starts over with the arrow.
+		Host.Click(new Vector3(5, 0, 0));
+		Host.RunSeconds(0.6f);
+		Assert.True(arrow.activeSelf);
+		Assert.Empty(AudioSource.requests);
+
+		Host.RunSeconds(0.5f);
+		Assert.False(arrow.activeSelf);
+		Assert.Equal(new[] { "hint_pieces_outside" }, AudioSource.requests);
+		Assert.True(sequence.enabled);
+		Host.RunSeconds(1.2f);
+		Assert.False(sequence.enabled);
+	}
+
+	// A piece beside the board that shows its "highlight" child when highlighted.
+	static GameObject Piece(string name, out GameObject lit)
+	{
+		var piece = new GameObject(name);
+		piece.AddComponent<chess_piece>().type = chess_piece.Types.Rook;
+		lit = new GameObject("highlight");
+		lit.transform.parent = piece.transform;
+		Set(piece.AddComponent<highlight_switcher>(), "highlightState", lit);
+		return piece;
+	}
+}
