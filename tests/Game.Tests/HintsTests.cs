@@ -6,7 +6,7 @@ using Xunit;
 public class HintsTests : SceneTest
 {
 	// Sets a serialized field, as the scene would; Unity gives an unset serialized list an empty one.
-	static T Set<T>(T target, string field, object value)
+	internal static T Set<T>(T target, string field, object value)
 	{
 		for (var t = target.GetType(); t != null; t = t.BaseType)
 		{
@@ -35,14 +35,14 @@ public class HintsTests : SceneTest
 		Set(new GameObject("set_hints").AddComponent<set_hint_episode>(), "hints", hints);
 	}
 
-	static void MainCamera()
+	internal static void MainCamera()
 	{
 		var camera = new GameObject("camera") { tag = "MainCamera" };
 		camera.AddComponent<Camera>();
 		camera.transform.position = new Vector3(0, 0, -10);
 	}
 
-	static visual_manager Voice(string theme)
+	internal static visual_manager Voice(string theme)
 	{
 		var voice = new GameObject("visual_manager").AddComponent<visual_manager>();
 		voice.themeNumber = theme;
