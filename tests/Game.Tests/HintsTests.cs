@@ -25,13 +25,15 @@ public class HintsTests : SceneTest
 	}
 
 	// The hint button at (5, 0) and the hint system; set_hint_episode gives it the hints when the scene starts.
-	// Made after the hints, so a click deactivator updates before the button and the press is not the click that ends the hint.
+	// The button answers the release, so its press is not the click that ends a hint.
 	static void HintSystem(params AbstractHint[] hints)
 	{
 		var buttonObject = new GameObject("hint_button");
 		buttonObject.AddComponent<BoxCollider2D>();
 		buttonObject.transform.position = new Vector3(5, 0, 0);
-		Set(new GameObject("hint_system").AddComponent<hint_system>(), "hintButton", buttonObject.AddComponent<button>());
+		var hintButton = buttonObject.AddComponent<button>();
+		hintButton.handleOnlyReleaseOfButton = true;
+		Set(new GameObject("hint_system").AddComponent<hint_system>(), "hintButton", hintButton);
 		Set(new GameObject("set_hints").AddComponent<set_hint_episode>(), "hints", hints);
 	}
 
@@ -81,6 +83,7 @@ public class HintsTests : SceneTest
 		Host.Frame();
 
 		Host.Click(new Vector3(5, 0, 0));
+		Host.Frame();
 		Assert.True(rookLit.activeSelf);
 		Assert.False(pawnLit.activeSelf);
 		Assert.Equal(new[] { "hint_pieces_outside" }, AudioSource.requests);
@@ -91,6 +94,7 @@ public class HintsTests : SceneTest
 		Assert.False(Object.FindObjectOfType<visual_manager>().isPlaying("hint_pieces_outside"));
 
 		Host.Click(new Vector3(5, 0, 0));
+		Host.Frame();
 		Assert.True(rookLit.activeSelf);
 		Assert.Equal(2, AudioSource.requests.Count);
 	}
