@@ -55,7 +55,7 @@ public class HintsTests : SceneTest
 	public void TheHintButtonHighlightsThePiecesBesideTheBoardWithItsSoundUntilAClickAndWorksAgain()
 	{
 		board_2D_service board = null;
-		GameObject rook = null, rookLit = null, pawn = null, pawnLit = null;
+		GameObject rook = null, rookLit = null, marker = null, markerLit = null;
 		Host.Build(() =>
 		{
 			MainCamera();
@@ -66,10 +66,10 @@ public class HintsTests : SceneTest
 			square.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("square");
 			boardObject.AddComponent<board_2D_script>().squaresPrefabs = new[] { square };
 			rook = Piece("rook", out rookLit);
-			pawn = Piece("pawn", out pawnLit);
-			pawn.GetComponent<chess_piece>().type = chess_piece.Types.Target;
+			marker = Piece("marker", out markerLit);
+			marker.GetComponent<chess_piece>().type = chess_piece.Types.Target;
 			var outside = Set(new GameObject("outside").AddComponent<chess_pieces_outside_of_board_supplier>(), "boardService", board);
-			Set(outside, "filterableGameObjects", new List<GameObject> { rook, pawn });
+			Set(outside, "filterableGameObjects", new List<GameObject> { rook, marker });
 
 			var hints = new GameObject("hints");
 			var highlight = Set(Hint<highlight_game_objects_hint>(hints), "targetSuppliers", new List<AbstractHighlightableObjectsSupplier> { outside });
@@ -85,7 +85,7 @@ public class HintsTests : SceneTest
 		Host.Click(new Vector3(5, 0, 0));
 		Host.Frame();
 		Assert.True(rookLit.activeSelf);
-		Assert.False(pawnLit.activeSelf);
+		Assert.False(markerLit.activeSelf);
 		Assert.Equal(new[] { "hint_pieces_outside" }, AudioSource.requests);
 
 		// Tapping beside the button turns the hint off, though its sound is still playing.
