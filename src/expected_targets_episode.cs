@@ -263,7 +263,7 @@ public class expected_targets_episode : AbstractEpisode
 
             var top = 0;
             // Walks Y downward. When the uint wraps past 0 to uint.MaxValue, the loop stops. The
-            // last assignment wins, so top ends up just past the blocker with the lowest Y.
+            // first blocker found is the nearest, so top ends up just past it.
             for (uint i = position.Y - 1; i < uint.MaxValue; i--)
             {
                 var piece = board.GetBoardObject(position.X, i);
@@ -271,6 +271,7 @@ public class expected_targets_episode : AbstractEpisode
                 if (piece != null && piece.GetComponent<chess_piece>() != null)
                 {
                     top = (int)i + 1;
+                    break;
                 }
             }
 

@@ -6,14 +6,14 @@ using Xunit;
 public class ChessBoardTests : SceneTest
 {
 	// What a board scene holds: a camera, an 8x8 board set up from "square|piece" placements, the move
-	// validator, the objects service and the click mover with its invalid-move sound.
+	// validator, the objects service and the click mover with its invalid-move sound, and the hint system.
 	board_2D_service board;
 	chess_move_validator validator;
 	board_2D_objects_service objects;
 	move_pieces_service mover;
 	piece_movements_counter counter;
 	visual_manager voice;
-	static readonly string[] pieces = { "wK", "wQ", "wR", "wB", "wN", "wP", "bK", "bQ", "bR", "bB", "bN", "bP" };
+	static readonly string[] pieces = { "wK", "wQ", "wR", "wB", "wN", "wP", "bK", "bQ", "bR", "bB", "bN", "bP", "bT", "bO" };
 
 	void BuildBoard(params string[] placements)
 	{
@@ -24,6 +24,7 @@ public class ChessBoardTests : SceneTest
 			camera.transform.position = new Vector3(0, 0, -10);
 			var square = new GameObject("square");
 			square.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("square");
+			square.AddComponent<BoxCollider2D>();
 			square.transform.position = new Vector3(100, 100, 0);
 			var prefabs = pieces.Select(name =>
 			{
@@ -32,7 +33,7 @@ public class ChessBoardTests : SceneTest
 				piece.AddComponent<Animator>();
 				var script = piece.AddComponent<chess_piece>();
 				script.color = name[0] == 'w' ? chess_piece.Colors.White : chess_piece.Colors.Black;
-				script.type = new Dictionary<char, chess_piece.Types> { { 'K', chess_piece.Types.King }, { 'Q', chess_piece.Types.Queen }, { 'R', chess_piece.Types.Rook }, { 'B', chess_piece.Types.Bishop }, { 'N', chess_piece.Types.Knight }, { 'P', chess_piece.Types.Pawn } }[name[1]];
+				script.type = new Dictionary<char, chess_piece.Types> { { 'K', chess_piece.Types.King }, { 'Q', chess_piece.Types.Queen }, { 'R', chess_piece.Types.Rook }, { 'B', chess_piece.Types.Bishop }, { 'N', chess_piece.Types.Knight }, { 'P', chess_piece.Types.Pawn }, { 'T', chess_piece.Types.Target }, { 'O', chess_piece.Types.Obstacle } }[name[1]];
 				piece.transform.position = new Vector3(100, 100, 0);
 				return piece;
 			}).ToArray();
@@ -60,6 +61,7 @@ public class ChessBoardTests : SceneTest
 			Set(invalid, "soundName", "try_again");
 			Set(invalid, "visualManager", voice);
 			Set(invalid, "moveService", mover);
+			Set(new GameObject("hint_system").AddComponent<hint_system>(), "hintButton", new GameObject("hint_button").AddComponent<button>());
 		});
 		board.CreateBoard(board.GetComponent<board_2D_script>());
 		board.SetupBoard(board.GetComponent<board_2D_setup_script>());
@@ -192,5 +194,74 @@ public class ChessBoardTests : SceneTest
 		Assert.Empty(Object.FindObjectsOfType<board_2D_square>());
 		Host.RightClick();
 		Assert.True(check.IsEpisodeFinished());
+	}
+
+	expected_targets_episode TargetsEpisode(int maxMovements, bool extendedCheck)
+	{
+		var settings = new BoardEpisodeExpectedTargetsSettings
+		{
+			boardService = board, boardObjectsService = objects, movePiecesService = mover, chessMoveValidator = validator,
+			pieceMovementsCounter = counter, boardSetupScript = board.GetComponent<board_2D_setup_script>(), maxMovements = maxMovements,
+			visualManager = voice, failedMovementSoundID = "try_again", expectedMovesPresenter = new GameObject("moves left").AddComponent<TextMesh>()
+		};
+		mover.pieceColorToMove = chess_piece.Colors.White;
+		var episode = board.gameObject.AddComponent<expected_targets_episode>();
+		Set(episode, "settings", settings);
+		Set(episode, "extendedCheckForTargetsThatCanNotBeCaptured", extendedCheck);
+		Host.Frame();
+		return episode;
+	}
+
+	[Fact]
+	public void TheTargetsAreCollectedWithinTheMovesAndAWrongMoveIsAnswered()
+	{
+		BuildBoard("a1 wR", "a5 bT", "e5 bT");
+		var episode = TargetsEpisode(2, false);
+
+		ClickSquare("a1"); ClickSquare("b2"); Host.RunSeconds(1);
+		Assert.Contains("Log: Resource 'try_again' has no descriptions or not found", Host.Log);
+		ClickSquare("a1"); ClickSquare("a5"); Host.RunSeconds(1);
+		Assert.Equal("1", Object.FindObjectOfType<TextMesh>().text);
+		Assert.False(episode.IsEpisodeFinished());
+		ClickSquare("a5"); ClickSquare("e5"); Host.RunSeconds(1);
+
+		Assert.True(episode.IsEpisodeFinished());
+		Assert.Equal("wR", PieceAt("e5"));
+	}
+
+	[Fact]
+	public void TheTargetsGameRestartsWhenAPawnCanNoLongerReachAnyTarget()
+	{
+		// Past the obstacle on e5 the pawn can never take d6; the target on e8 stands behind it.
+		BuildBoard("e2 wP", "e5 bO", "e8 bT", "d6 bT");
+		TargetsEpisode(0, true);
+
+		ClickSquare("e2"); ClickSquare("e3"); Host.RunSeconds(1);
+
+		Assert.Equal("wP", PieceAt("e2"));
+		Assert.Null(PieceAt("e3"));
+	}
+
+	[Fact]
+	public void AWrongSquareInTheClickExerciseIsRefusedAndTheRightOneFinishesIt()
+	{
+		BuildBoard();
+		var clicks = board.gameObject.AddComponent<expected_click_on_board_squares_script>();
+		Set(clicks, "squaresExpectingClick", new List<string>());
+		var episode = board.gameObject.AddComponent<expected_click_on_squares_episode>();
+		Set(episode, "expectedClickScript", clicks);
+		Set(episode, "squaresExpectingClick", new List<string> { "c3", "f6" });
+		Set(episode, "visualManager", voice);
+		Set(episode, "description", "find_the_square");
+		Host.Frame();
+
+		ClickSquare("d4");
+		Host.RunSeconds(1);
+		Assert.Contains("Log: Resource 'find_the_square' has no descriptions or not found", Host.Log);
+		Assert.False(episode.IsEpisodeFinished());
+
+		ClickSquare("f6");
+		Host.RunSeconds(1);
+		Assert.True(episode.IsEpisodeFinished());
 	}
 }
