@@ -1,0 +1,53 @@
+using System.Reflection;
+using UnityEngine;
+
+// What the menu and intro scenes hold: a camera, sprites that can be tapped, inspector fields.
+public static class MenuScene
+{
+	public static Camera Camera()
+	{
+		var cam = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		cam.transform.position = new Vector3(0, 0, -10);
+		return cam;
+	}
+
+	// A one-unit sprite at (x, y) with a box collider that fits it.
+	public static GameObject Sprite(string name, float x, float y, GameObject parent = null)
+	{
+		var go = parent != null ? Child(name, parent) : new GameObject(name);
+		go.transform.position = new Vector3(x, y, 0);
+		go.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("sprites/" + name);
+		go.AddComponent<BoxCollider2D>();
+		return go;
+	}
+
+	public static GameObject Child(string name, GameObject parent)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	public static TextMesh Text(string name, GameObject parent)
+	{
+		return Child(name, parent).AddComponent<TextMesh>();
+	}
+
+	// Sets an inspector field, private ones too; returns the target for chaining.
+	public static T Set<T>(this T target, string field, object value)
+	{
+		for (var t = target.GetType(); t != null; t = t.BaseType)
+		{
+			var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null) { f.SetValue(target, value); return target; }
+		}
+		throw new System.MissingFieldException(target.GetType().Name, field);
+	}
+
+	// A hint button with its hint_system, as every scene with hints holds.
+	public static hint_system Hints()
+	{
+		var hintButton = Sprite("hint_button", 7, 4).AddComponent<button>();
+		return new GameObject("hint_system").AddComponent<hint_system>().Set("hintButton", hintButton);
+	}
+}
