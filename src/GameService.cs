@@ -97,9 +97,8 @@ public static class GameService
 
 		// сброс сохранённых настроек части 21
 		GamePreferences.DeleteKey("castle_part_21_v");
-		// These keys are deleted but Save is not called here; ChangeProgress above has already
-		// saved once before these deletions.
 		GamePreferences.DeleteKey("style_of_castle_part_21");
+		GamePreferences.Save();
 	}
 
 	// сбросить прогресс сбора наград игроком

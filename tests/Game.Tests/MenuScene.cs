@@ -50,4 +50,21 @@ public static class MenuScene
 		var hintButton = Sprite("hint_button", 7, 4).AddComponent<button>();
 		return new GameObject("hint_system").AddComponent<hint_system>().Set("hintButton", hintButton);
 	}
+
+	// The main menu: Play enables main_menu_play, which picks the scene to open.
+	public static GameObject MainMenu()
+	{
+		GameObject menu = null;
+		Host.Build(() =>
+		{
+			Camera();
+			menu = new GameObject("main_menu");
+			menu.AddComponent<never_sleep>();
+			var play = Sprite("play_button", 0, 0, menu);
+			var opener = play.AddComponent<main_menu_play>().Set("openIntroIfNoPartsOpen", true).Set("openPartTwoIfAvailable", true);
+			opener.enabled = false;
+			play.AddComponent<button>().onReleasedScript = opener;
+		});
+		return menu;
+	}
 }

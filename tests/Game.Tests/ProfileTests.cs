@@ -5,27 +5,10 @@ using static MenuScene;
 
 public class ProfileTests : SceneTest
 {
-	// The main menu: Play enables main_menu_play, which picks the scene to open.
-	static GameObject BuildMainMenu()
-	{
-		GameObject menu = null;
-		Host.Build(() =>
-		{
-			Camera();
-			menu = new GameObject("main_menu");
-			menu.AddComponent<never_sleep>();
-			var play = Sprite("play_button", 0, 0, menu);
-			var opener = play.AddComponent<main_menu_play>().Set("openIntroIfNoPartsOpen", true).Set("openPartTwoIfAvailable", true);
-			opener.enabled = false;
-			play.AddComponent<button>().onReleasedScript = opener;
-		});
-		return menu;
-	}
-
 	// The main menu with its profiles button, the profiles menu and the form that adds a child.
 	static void BuildMenuWithProfiles()
 	{
-		var menu = BuildMainMenu();
+		var menu = MainMenu();
 		Host.Build(() =>
 		{
 			var profiles = new GameObject("profiles");
@@ -130,7 +113,7 @@ public class ProfileTests : SceneTest
 	[Fact]
 	public void PlayTakesAFirstChildToTheIntroWhichRefusesAnEmptyNameAndSavesTheProfile()
 	{
-		BuildMainMenu();
+		MainMenu();
 		Host.RegisterScene("intro_scene", () => BuildIntro());
 		Host.Click(Vector3.zero);
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "intro_scene", 1));
