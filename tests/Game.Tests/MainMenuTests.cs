@@ -39,4 +39,136 @@ public class MainMenuTests : SceneTest
 		Host.Frame();
 		Assert.Equal("intro_scene", Application.loadedLevelName);
 	}
+
+	// The main menu with the castle button and the tutorial's two arrows.
+	static void MenuWithTutorial()
+	{
+		var menu = MainMenu();
+		Host.Build(() =>
+		{
+			var castle = Sprite("castle_button", -4, -3, menu);
+			castle.AddComponent<load_scene_button_handler>().Set("scene", scenes_enum.Castle);
+			var arrows = new[] { Child("castle_arrow", menu), Child("play_arrow", menu) };
+			foreach (var arrow in arrows) arrow.SetActive(false);
+			menu.AddComponent<main_menu_tutorial>().Set("visualManager", Narrator()).Set("playButton", GameObject.Find("play_button"))
+				.Set("castleButton", castle).Set("castleTutorialArrow", arrows[0]).Set("playTutorialArrow", arrows[1]);
+		});
+	}
+
+	[Fact]
+	public void AfterTheFirstThemeTheMenuPointsAtTheCastleThenAfterTheCastleAtPlay()
+	{
+		GameService.EnableColliders();
+		GameService.ChangeProgress(1, "gf_theme1");
+		TutorialService.SetCompletedIn(scenes_enum.P1_1_angles);
+		Host.RegisterScene("main_menu_scene", MenuWithTutorial);
+		MenuWithTutorial();
+		Host.Frame();
+		Assert.True(GameObject.Find("castle_arrow").activeSelf);
+		Host.RunSeconds(2);
+		Host.Click(At("play_button"));
+		Assert.Equal("", Application.loadedLevelName);
+		Host.Click(At("castle_button"));
+		Host.Frame();
+		Assert.Equal("castle_build", Application.loadedLevelName);
+		Assert.Contains("extra_first_build_castle3", AudioSource.requests);
+
+		TutorialService.SetCompletedIn(scenes_enum.Castle);
+		Application.LoadLevel("main_menu_scene");
+		Host.RunSeconds(2);
+		Assert.True(GameObject.Find("play_arrow").activeSelf);
+		Assert.False(GameObject.Find("castle_button").collider2D.enabled);
+		Assert.True(TutorialService.IsCompletedIn(scenes_enum.MainMenu));
+		Host.Click(At("play_button"));
+		Host.Frame();
+		Assert.Equal("map_part_one_scene", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void DraggingTheVolumeSliderSavesTheVolumeAndLightsTheMarksBelowIt()
+	{
+		PlayerPrefs.SetFloat("sound", 0.5f);
+		Host.Build(() =>
+		{
+			Camera();
+			var bar = new GameObject("volume");
+			bar.transform.position = new Vector3(0, -3, 0);
+			var mark = new GameObject("mark");
+			mark.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("sprites/mark");
+			mark.AddComponent<highlight_object_via_sprite>().Set("sprite", Resources.Load<Sprite>("sprites/mark_lit"));
+			bar.AddComponent<slider>().Set("binder", Narrator().gameObject.AddComponent<sound_volume_binder>()).Set("width", 4f)
+				.Set("regulator", Sprite("regulator", 3, -3, bar).GetComponent<Collider2D>());
+			bar.AddComponent<slider_discrete_view>().Set("markPrefab", mark);
+		});
+		Host.Frame();
+		Assert.Equal(0f, At("regulator").x);
+
+		Host.Press(new Vector3(1.5f, -3));
+		Host.Frame();
+		Host.MoveMouse(new Vector3(-1, -3));
+		Host.Frame();
+		Assert.Equal(0.5f, PlayerPrefs.GetFloat("sound"));
+		Host.Release();
+		Host.Frame();
+
+		Host.Press(At("regulator"));
+		Host.Frame();
+		Host.MoveMouse(new Vector3(-1, -3));
+		Host.Frame();
+		Host.Release();
+		Host.Frame();
+		Assert.Equal(0.25f, PlayerPrefs.GetFloat("sound"), 3);
+		Assert.Equal(0.25f, visual_manager.GetCurrentVolume(), 3);
+		var lit = Object.FindObjectsOfType<highlight_object_via_sprite>().Where(h => h.name == "mark(Clone)").Select(h => h.IsGameObjectHighlighted());
+		Assert.Equal(new[] { true, false, false, false }, lit);
+	}
+
+	[Fact]
+	public void ButtonsCloseAWindowGoHomeAndTheMenusExitQuits()
+	{
+		Host.RegisterScene("main_menu_scene", () =>
+		{
+			var quit = new GameObject("quit");
+			quit.AddComponent<application_quit>();
+			quit.SetActive(false);
+			Sprite("exit", 4, -3, MainMenu()).AddComponent<instantiate_button_handler>().Set("prefab", quit);
+		});
+		Host.Build(() =>
+		{
+			Camera();
+			Sprite("home", 0, 0).AddComponent<home_button>();
+			var window = Sprite("window", 0, -2);
+			Sprite("close", 2, -2, window).AddComponent<destroy_button_handler>().Set("target", window);
+		});
+		Host.Frame();
+		Host.Click(new Vector3(0, -3.5f));
+		Assert.NotNull(GameObject.Find("window"));
+		Host.Click(At("close"));
+		Assert.Null(GameObject.Find("window"));
+		Host.Click(At("home"));
+		Host.Frame();
+		Assert.Equal("main_menu_scene", Application.loadedLevelName);
+
+		Host.Click(At("exit"));
+		Assert.True(Host.HasQuit);
+	}
+
+	[Fact]
+	public void TheCreditsGoOnToTheNextSceneOnceTheirTextHasScrolledAway()
+	{
+		Host.Build(() =>
+		{
+			Camera();
+			var text = Sprite("credits_text", 0, 0);
+			text.AddComponent<Rigidbody2D>();
+			text.AddComponent<credits>().Set("force", 50f);
+			new GameObject("credits").AddComponent<credits_scene>().Set("creditsTextGameObject", text).Set("nextScene", scenes_enum.MainMenu);
+		});
+		Host.RunSeconds(1);
+		Assert.Equal("", Application.loadedLevelName);
+		// The physics engine carries the text up out of the view.
+		GameObject.Find("credits_text").transform.position = new Vector3(0, 20, 0);
+		Host.RunFrames(3);
+		Assert.Equal("main_menu_scene", Application.loadedLevelName);
+	}
 }
