@@ -21,7 +21,7 @@ public class ProfileTests : SceneTest
 			var icons = Part("icon");
 			foreach (var g in names.Concat(ages)) g.AddComponent<TextMesh>();
 			foreach (var g in icons) g.AddComponent<SpriteRenderer>();
-			var closer = new GameObject("close").AddComponent<close_profiles>().Set("targetToDeactivate", profiles).Set("whatToActivateAlso", new[] { menu });
+			var closer = new GameObject("close_profiles").AddComponent<close_profiles>().Set("targetToDeactivate", profiles).Set("whatToActivateAlso", new[] { menu });
 			closer.enabled = false;
 			profiles.AddComponent<profile_choice_menu>().Set("nameTexts", names).Set("ageTexts", ages).Set("iconObjects", icons)
 				.Set("highInput", Part("highlight")).Set("createNewMeshes", Part("create_new").Select(g => g.AddComponent<TextMesh>()).ToArray())
