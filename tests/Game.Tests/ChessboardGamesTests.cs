@@ -1,0 +1,102 @@
+using UnityEngine;
+using Xunit;
+
+public class ChessboardGamesTests : SceneTest
+{
+	chessboard_object chessboard;
+	piece_configuration configuration;
+
+	// A camera over a touchable chessboard_object with its piece_configuration and decorator.
+	chessboard_decorator BuildChessboard()
+	{
+		var camera = new GameObject("camera") { tag = "MainCamera" };
+		camera.AddComponent<Camera>().orthographicSize = 6;
+		camera.transform.position = new Vector3(0, 0, -10);
+		var board = new GameObject("chessboard");
+		chessboard = board.AddComponent<chessboard_object>();
+		chessboard.boardParent = board.transform;
+		chessboard.whiteCellSprite = chessboard.blackCellSprite = Resources.Load<Sprite>("cell");
+		chessboard.touchable = true;
+		configuration = board.AddComponent<piece_configuration>();
+		configuration.chessboardComponent = chessboard;
+		configuration.initialPieces = new piece_object.Piece[0];
+		configuration.moveDuration = 0.3f;
+		var decorator = board.AddComponent<chessboard_decorator>();
+		decorator.chessboardComponent = chessboard;
+		return decorator;
+	}
+
+	void Click(string cell) { Host.Click(chessboard.getPosition(chessboard.fromString(cell), true)); }
+
+	[Fact]
+	public void TheChildsKingLetsTheComputersPawnThroughAndWhiteWinsByAGoal()
+	{
+		pawn_soccer game = null;
+		UnityEngine.Random.seed = 3;
+		Host.Build(() =>
+		{
+			var decorator = BuildChessboard();
+			game = chessboard.gameObject.AddComponent<pawn_soccer>();
+			game.configurationComponent = configuration;
+			game.decoratorComponent = decorator;
+			game.text = new GameObject("text").AddComponent<GUIText>();
+			game.playScore = new GameObject("score").AddComponent<GUIText>();
+			// The warm-up with one white pawn against the child's king: the child plays black.
+			game.gameType = pawn_soccer.GameType.WARMUP_1_PAWN_OPPOSITE;
+		});
+		Host.RunSeconds(1);
+		Assert.Equal(piece_object.Piece.BlackKing, configuration.getPiece("e8"));
+		Assert.Equal(piece_object.Piece.None, configuration.getPiece("c2"));
+
+		// The child picks the king and taps a square two steps away: the king stays.
+		Click("e8"); Click("e6");
+		Host.RunSeconds(1);
+		Assert.Equal(piece_object.Piece.BlackKing, configuration.getPiece("e8"));
+		// The king picked again steps aside, and so on while the pawn runs up the c-file.
+		for (int turn = 0; turn < 8 && game.playScore.text == "0:0"; turn++)
+		{
+			var king = configuration.getConfiguration().Find(p => p.piece == piece_object.Piece.BlackKing).position.ToString();
+			Click(king); Click(king == "f8" ? "e8" : "f8");
+			Host.RunSeconds(1);
+		}
+
+		Assert.Equal("White wins", game.playScore.text);
+		Assert.DoesNotContain(configuration.getConfiguration(), p => p.piece == piece_object.Piece.WhitePawn);
+	}
+
+	[Fact]
+	public void AWalkIntoTheObstacleStartsOverAndTakingBothTargetsHandsOnToTheNextPart()
+	{
+		chess_walking walk = null;
+		never_sleep next = null;
+		Host.Build(() =>
+		{
+			walk = BuildChessboard().gameObject.AddComponent<chess_walking>();
+			walk.configurationComponent = configuration;
+			walk.decoratorComponent = configuration.GetComponent<chessboard_decorator>();
+			walk.mainPiece = piece_object.Piece.WhiteRook;
+			walk.initialPiecePlace = new[] { "a1" };
+			walk.targetPlaces = new[] { "a5", "h1" };
+			walk.targetSprite = new[] { Resources.Load<Sprite>("target"), Resources.Load<Sprite>("target") };
+			walk.obstaclePlaces = new[] { "e1" };
+			next = new GameObject("next part").AddComponent<never_sleep>();
+			next.enabled = false;
+			walk.nextComponent = next;
+		});
+		Host.RunSeconds(0.5f);
+
+		Click("a1"); Click("e1"); Host.RunSeconds(1);
+		Assert.Equal(piece_object.Piece.WhiteRook, configuration.getPiece("a1"));
+		Assert.Equal(piece_object.Piece.Obstacle, configuration.getPiece("e1"));
+
+		foreach (var move in new[] { "a1 a5", "a5 h5", "h5 h1" })
+		{
+			Click(move.Substring(0, 2)); Click(move.Substring(3)); Host.RunSeconds(1);
+		}
+		Assert.Equal(piece_object.Piece.None, configuration.getPiece("a5"));
+		Assert.Equal(piece_object.Piece.WhiteRook, configuration.getPiece("h1"));
+		Assert.DoesNotContain(configuration.getConfiguration(), p => p.piece == piece_object.Piece.Target);
+		Assert.True(next.enabled);
+		Assert.False(walk.enabled);
+	}
+}
