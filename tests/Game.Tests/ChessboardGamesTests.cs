@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -98,5 +99,73 @@ public class ChessboardGamesTests : SceneTest
 		Assert.DoesNotContain(configuration.getConfiguration(), p => p.piece == piece_object.Piece.Target);
 		Assert.True(next.enabled);
 		Assert.False(walk.enabled);
+	}
+
+	[Fact]
+	public void PiecesDraggedOntoTheirOwnSquaresStayThereWhileAWrongSquareIsNoPlace()
+	{
+		pieces_arrange arrange = null;
+		never_sleep next = null;
+		Host.Build(() =>
+		{
+			BuildChessboard();
+			arrange = chessboard.gameObject.AddComponent<pieces_arrange>();
+			arrange.chessboardComponent = chessboard;
+			arrange.piecesTypes = new[] { piece_object.Piece.WhiteRook, piece_object.Piece.WhiteKnight };
+			arrange.initialPieces = new[] { Resources.Load<Sprite>("rook"), Resources.Load<Sprite>("knight") };
+			arrange.initialPositions = new[] { new Vector3(-5.5f, 2, 0), new Vector3(-5.5f, -2, 0) };
+			arrange.targetPositions = new[] { "a1", "b1" };
+			next = new GameObject("next part").AddComponent<never_sleep>();
+			next.enabled = false;
+			arrange.nextComponent = next;
+		});
+		Host.RunSeconds(0.5f);
+
+		// The rook is dropped on the knight's square first: it is not placed there.
+		Drag(new Vector3(-5.5f, 2, 0), "b1");
+		Assert.Equal(2, Object.FindObjectsOfType<BoxCollider2D>().Count(c => c.name == "generic_piece"));
+		Drag(chessboard.getPosition(chessboard.fromString("b1")), "a1");
+		Drag(new Vector3(-5.5f, -2, 0), "b1");
+
+		Assert.DoesNotContain(Object.FindObjectsOfType<BoxCollider2D>(), c => c.name == "generic_piece");
+		Assert.True(next.enabled);
+	}
+
+	void Drag(Vector3 from, string cell)
+	{
+		Host.Press(from); Host.Frame();
+		Host.MoveMouse(chessboard.getPosition(chessboard.fromString(cell))); Host.Frame();
+		Host.Release(); Host.Frame();
+	}
+
+	[Fact]
+	public void TheKnightMakesItsMovesWithTheCounterGoingDownAndAnIllegalSquareIsNoMove()
+	{
+		chess_moves moves = null;
+		never_sleep next = null;
+		Host.Build(() =>
+		{
+			BuildChessboard();
+			moves = chessboard.gameObject.AddComponent<chess_moves>();
+			moves.configurationComponent = configuration;
+			moves.pieceToMove = piece_object.Piece.WhiteKnight;
+			moves.movesNumber = 2;
+			moves.initialPlacing = "b1";
+			moves.boardNumbers = new[] { "0", "1", "2" }.Select(n => Resources.Load<Sprite>("numbers/" + n)).ToArray();
+			next = new GameObject("next part").AddComponent<never_sleep>();
+			next.enabled = false;
+			moves.nextComponent = next;
+		});
+		Host.RunSeconds(0.5f);
+
+		Click("b3"); Host.RunSeconds(1);
+		Assert.Equal(piece_object.Piece.WhiteKnight, configuration.getPiece("b1"));
+		Click("c3"); Host.RunSeconds(1);
+		Assert.Equal("1", Object.FindObjectsOfType<SpriteRenderer>().Single(r => r.name == "generic_board_number").sprite.texture.name);
+		Click("d5"); Host.RunSeconds(1);
+
+		Assert.Equal(piece_object.Piece.WhiteKnight, configuration.getPiece("d5"));
+		Assert.True(next.enabled);
+		Assert.DoesNotContain(Object.FindObjectsOfType<SpriteRenderer>(), r => r.name == "generic_board_number");
 	}
 }
