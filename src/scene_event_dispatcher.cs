@@ -104,12 +104,13 @@ public class scene_event_dispatcher : MonoBehaviour, ScriptsPause.INotPausable {
 
 	private void OnLevelWasLoaded(int level) {
 		newSceneLoaded = true;
+		// A request left from the old scene is dropped here, before the new scene's Starts can make theirs.
+		nextSceneStartRequested = false;
 	}
 
 	private void Update() {
 		if (newSceneLoaded) {
 			newSceneLoaded = false;
-			nextSceneStartRequested = false;
 			
 			foreach (scene_event_handler handler in handlers) {
 				handler.OnSceneFirstUpdate();

@@ -1,0 +1,52 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+// Builds what the scenes of the scene-flow and episode tests hold.
+static class SceneFlowScene
+{
+	// Sets a field, public or serialized private, as the scene's data would.
+	public static T Set<T>(this T target, string field, object value)
+	{
+		var t = target.GetType();
+		FieldInfo f = null;
+		for (; f == null; t = t.BaseType) f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		f.SetValue(target, value);
+		return target;
+	}
+
+	// The scene-flow object every scene holds: dispatcher, its async loader and its handlers.
+	public static GameObject Dispatcher(bool async, params System.Type[] handlers)
+	{
+		var go = new GameObject("scene_flow");
+		var loader = go.AddComponent<async_scene_loader>();
+		var list = handlers.Select(h => (scene_event_handler)go.AddComponent(h)).ToArray();
+		go.AddComponent<scene_event_dispatcher>().Set("useAsyncLoad", async).Set("asyncLoader", loader).Set("handlers", list);
+		return go;
+	}
+
+	public static Camera MainCamera()
+	{
+		var cam = new GameObject("Main Camera") { tag = "MainCamera" };
+		cam.transform.position = new Vector3(0, 0, -10);
+		return cam.AddComponent<Camera>();
+	}
+
+	// A tappable button at a point of the world.
+	public static button Button(string name, Vector3 at, Transform parent = null)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.position = at;
+		go.AddComponent<BoxCollider2D>();
+		return go.AddComponent<button>();
+	}
+
+	// A scene step: scripts of a scene's episodes start disabled, the manager enables them in turn.
+	public static T Episode<T>(GameObject go) where T : AbstractEpisode
+	{
+		var e = go.AddComponent<T>();
+		e.enabled = false;
+		return e;
+	}
+}
