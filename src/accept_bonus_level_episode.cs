@@ -35,6 +35,8 @@ public class accept_bonus_level_episode : AbstractEpisode {
     void onAnyButton() {
         // Both buttons are assumed to share this parent, so hiding it removes both.
         acceptButton.transform.parent.gameObject.SetActive(false);
+        // The manager hands its scene to the loader only in Start, so the choice is handed on here.
+        scene_event_dispatcher.SetupNextSceneLoad(episodesManager.nextScene);
         FinishEpisode();
     }
 

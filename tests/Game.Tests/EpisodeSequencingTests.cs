@@ -34,4 +34,34 @@ public class EpisodeSequencingTests : SceneTest
 		Assert.Contains("well_done", AudioSource.requests);
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "castle_build", 1));
 	}
+
+	[Fact]
+	public void TheBonusChoiceLoadsTheSceneThePlayerChoseAndASecondTapDoesNotChangeIt()
+	{
+		GameObject acceptEnding = null, declineEnding = null;
+		Host.Build(() =>
+		{
+			SceneFlowScene.Dispatcher(false, typeof(update_game_progress_handler), typeof(next_scene_load_animation_handler));
+			SceneFlowScene.MainCamera();
+			var choice = new GameObject("choice");
+			var accept = SceneFlowScene.Button("accept", new Vector3(-2, 0, 0), choice.transform);
+			var decline = SceneFlowScene.Button("decline", new Vector3(2, 0, 0), choice.transform);
+			acceptEnding = new GameObject("accept_ending");
+			declineEnding = new GameObject("decline_ending");
+			var go = new GameObject("scene");
+			var manager = go.AddComponent<episodes_manager>().Set("nextSceneName", "");
+			manager.episodes = new AbstractEpisode[] { SceneFlowScene.Episode<accept_bonus_level_episode>(go)
+				.Set("acceptButton", accept).Set("declineButton", decline).Set("acceptEndingEpisode", acceptEnding)
+				.Set("denyEndingEpisode", declineEnding).Set("episodesManager", manager) };
+		});
+		Host.Frame();
+
+		Host.Click(new Vector3(2, 0, 0));
+		Host.RunSeconds(0.3f);
+		Host.Click(new Vector3(-2, 0, 0));
+
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "map_part_two_scene", 3));
+		Assert.False(acceptEnding.activeSelf);
+		Assert.Equal("gf_p2theme8", GamePreferences.GetString("GF_CURRENT_THEME", ""));
+	}
 }

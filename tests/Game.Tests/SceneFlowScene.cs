@@ -21,6 +21,14 @@ static class SceneFlowScene
 		var go = new GameObject("scene_flow");
 		var loader = go.AddComponent<async_scene_loader>();
 		var list = handlers.Select(h => (scene_event_handler)go.AddComponent(h)).ToArray();
+		foreach (var h in list.OfType<next_scene_load_animation_handler>())
+		{
+			// The loading animation prefab: two squares, one after another.
+			var prefab = new GameObject("loading_animation");
+			prefab.SetActive(false);
+			prefab.AddComponent<scene_loading_animation>().Set("prefabs", new[] { new GameObject("square") }).Set("horizontalSquares", 2).Set("verticalSquares", 1);
+			h.Set("animationPrefab", prefab);
+		}
 		go.AddComponent<scene_event_dispatcher>().Set("useAsyncLoad", async).Set("asyncLoader", loader).Set("handlers", list);
 		return go;
 	}
