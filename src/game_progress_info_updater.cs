@@ -13,14 +13,14 @@ public class game_progress_info_updater : MonoBehaviour {
 
     /// <summary>
     /// Runs every frame but does work only once per scene change, as previousLevelName is set to
-    /// the old currentLevelName.
+    /// the level now loaded.
     /// </summary>
     void Update() {
         if (Application.loadedLevelName == previousLevelName) {
             return;
         }
 
-        previousLevelName = currentLevelName;
+        previousLevelName = currentLevelName = Application.loadedLevelName;
 
         if (map_episode.themeScenes.Any(theme => theme == Application.loadedLevelName)) {
             int i = map_episode.themeScenes.ToList().FindIndex(theme => theme == Application.loadedLevelName);
