@@ -55,8 +55,6 @@ public class episodes_manager : MonoBehaviour
 			print(scenePrintText);
 		}
 
-        StartFirstEpisode();
-
         // A value from the enum overrides the deprecated string field.
         if (nextScene != scenes_enum.None)
         { 
@@ -69,6 +67,9 @@ public class episodes_manager : MonoBehaviour
         {
             scene_event_dispatcher.SetupNextSceneLoad(nextSceneName);
         }
+
+        // Started after the set-up, as a manager with no episodes requests the change at once.
+        StartFirstEpisode();
 	}
 
 	/// <summary>

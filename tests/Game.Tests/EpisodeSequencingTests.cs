@@ -64,4 +64,18 @@ public class EpisodeSequencingTests : SceneTest
 		Assert.False(acceptEnding.activeSelf);
 		Assert.Equal("gf_p2theme8", GamePreferences.GetString("GF_CURRENT_THEME", ""));
 	}
+
+	[Fact]
+	public void AManagerWithNoEpisodesGoesStraightToTheNextScene()
+	{
+		Host.Build(() =>
+		{
+			SceneFlowScene.Dispatcher(false);
+			var manager = new GameObject("scene").AddComponent<episodes_manager>();
+			manager.nextScene = scenes_enum.Credits;
+			manager.episodes = new AbstractEpisode[0];
+		});
+
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "credits", 1));
+	}
 }
