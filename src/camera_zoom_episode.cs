@@ -16,10 +16,8 @@ public class camera_zoom_episode : AbstractEpisode
     }
 
     void Update(){
-        // Time is divided by duration both here and below, so the progress equals
-        // elapsed/duration² and the step ends when currentTime passes duration. Example: duration
-        // 2 takes about 8 seconds. Lerp clamps progress at 1.
-        currentTime += Time.deltaTime / duration;
+        // Lerp clamps progress at 1.
+        currentTime += Time.deltaTime;
 
         float currentTimePercents = (currentTime / duration);
 

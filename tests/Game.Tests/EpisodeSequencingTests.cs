@@ -78,4 +78,22 @@ public class EpisodeSequencingTests : SceneTest
 
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "credits", 1));
 	}
+
+	[Fact]
+	public void ACameraZoomTakesItsDuration()
+	{
+		Camera cam = null;
+		camera_zoom_episode zoom = null;
+		Host.Build(() =>
+		{
+			cam = SceneFlowScene.MainCamera();
+			zoom = new GameObject("zoom").AddComponent<camera_zoom_episode>().Set("targetPosition", new Vector2(4, 2)).Set("duration", 2f);
+		});
+
+		Host.RunSeconds(1);
+		Assert.Equal(3.5f, cam.orthographicSize, 1);
+		Assert.True(Host.RunUntil(zoom.IsEpisodeFinished, 1.2f));
+		Assert.Equal(new Vector3(4, 2, -10), cam.transform.position);
+		Assert.Equal(2f, cam.orthographicSize);
+	}
 }
