@@ -81,6 +81,8 @@ public class scene_event_dispatcher : MonoBehaviour, ScriptsPause.INotPausable {
             }
 
 			DontDestroyOnLoad(gameObject);
+			// A scene set up before this instance existed is handed on to its loader.
+			if (nextSceneNameToLoad != null) SceneLoader.SetupNextSceneLoad(nextSceneNameToLoad);
 		} else {
 			Destroy(gameObject);
         }

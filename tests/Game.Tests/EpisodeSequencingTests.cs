@@ -12,7 +12,6 @@ public class EpisodeSequencingTests : SceneTest
 		play_sound sound = null;
 		Host.Build(() =>
 		{
-			SceneFlowScene.Dispatcher(false);
 			SceneFlowScene.MainCamera();
 			var go = new GameObject("scene");
 			var voice = go.AddComponent<visual_manager>();
@@ -24,6 +23,8 @@ public class EpisodeSequencingTests : SceneTest
 			var manager = go.AddComponent<episodes_manager>();
 			manager.nextScene = scenes_enum.Credits;
 			manager.episodes = new AbstractEpisode[] { wait, act, sound };
+			// The scene-flow object starts after the scene's own scripts have set up the next scene.
+			SceneFlowScene.Dispatcher(false);
 		});
 		Host.RegisterScene("credits", () => new GameObject("credits").AddComponent<goto_castle>());
 
