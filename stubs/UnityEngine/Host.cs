@@ -515,8 +515,9 @@ namespace UnityEngine
 			if (scenes.TryGetValue(op.name, out build)) Build(build);
 			op.progress = 1;
 			op.isDone = true;
+			// OnLevelWasLoaded may be a coroutine, as Start may.
 			foreach (var b in survivors)
-				if (b) Call(b, "OnLevelWasLoaded", op.index, false);
+				if (b && Call(b, "OnLevelWasLoaded", op.index, false) is IEnumerator routine) StartCoroutine(b, routine, null);
 		}
 	}
 }
