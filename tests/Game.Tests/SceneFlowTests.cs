@@ -34,6 +34,7 @@ public class SceneFlowTests : SceneTest
 		Assert.Equal("gf_theme1", GamePreferences.GetString("GF_LAST_PLAYED_THEME", ""));
 		Assert.Equal(1, GamePreferences.GetInt("GF_SHOW_PROGRESS_ANIMATION", 0));
 		Assert.Equal(1, GamePreferences.GetInt("GF_CURRENT_PART", 0));
+		Assert.Equal("gf_theme1", GamePreferences.GetString("GF_PLAYING_THEME_FIRST_SCENE", ""));
 		Host.RunSeconds(1.5f);
 		Assert.Null(GameObject.Find("loading_animation(Clone)"));
 	}
