@@ -9,7 +9,6 @@ public class EpisodeSequencingTests : SceneTest
 	{
 		var steps = new List<string>();
 		delay wait = null;
-		play_sound sound = null;
 		Host.Build(() =>
 		{
 			SceneFlowScene.MainCamera();
@@ -19,7 +18,7 @@ public class EpisodeSequencingTests : SceneTest
 			wait = SceneFlowScene.Episode<delay>(go).Set("time", 1f);
 			var act = SceneFlowScene.Episode<execute_method_episode>(go);
 			act.action = () => steps.Add(wait.IsEpisodeFinished() ? "method after delay" : "method too early");
-			sound = SceneFlowScene.Episode<play_sound>(go).Set("fileName", "well_done").Set("visualManager", voice);
+			var sound = SceneFlowScene.Episode<play_sound>(go).Set("fileName", "well_done").Set("visualManager", voice);
 			var manager = go.AddComponent<episodes_manager>();
 			manager.nextScene = scenes_enum.Credits;
 			manager.episodes = new AbstractEpisode[] { wait, act, sound };
@@ -60,9 +59,10 @@ public class EpisodeSequencingTests : SceneTest
 		Host.Click(new Vector3(2, 0, 0));
 		Host.RunSeconds(0.3f);
 		Host.Click(new Vector3(-2, 0, 0));
+		Assert.True(declineEnding.activeSelf);
+		Assert.False(acceptEnding.activeSelf);
 
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "map_part_two_scene", 3));
-		Assert.False(acceptEnding.activeSelf);
 		Assert.Equal("gf_p2theme8", GamePreferences.GetString("GF_CURRENT_THEME", ""));
 	}
 
