@@ -81,6 +81,8 @@ public class scene_event_dispatcher : MonoBehaviour, ScriptsPause.INotPausable {
             }
 
 			DontDestroyOnLoad(gameObject);
+			// A scene set up before this instance existed is handed on to its loader.
+			if (nextSceneNameToLoad != null) SceneLoader.SetupNextSceneLoad(nextSceneNameToLoad);
 		} else {
 			Destroy(gameObject);
         }
@@ -104,12 +106,13 @@ public class scene_event_dispatcher : MonoBehaviour, ScriptsPause.INotPausable {
 
 	private void OnLevelWasLoaded(int level) {
 		newSceneLoaded = true;
+		// A request left from the old scene is dropped here, before the new scene's Starts can make theirs.
+		nextSceneStartRequested = false;
 	}
 
 	private void Update() {
 		if (newSceneLoaded) {
 			newSceneLoaded = false;
-			nextSceneStartRequested = false;
 			
 			foreach (scene_event_handler handler in handlers) {
 				handler.OnSceneFirstUpdate();
