@@ -15,10 +15,10 @@ public class EpisodeSequencingTests : SceneTest
 			var go = new GameObject("scene");
 			var voice = go.AddComponent<visual_manager>();
 			voice.themeNumber = "1";
-			wait = SceneFlowScene.Episode<delay>(go).Set("time", 1f);
+			wait = SceneFlowScene.Episode<delay>(go).With("time", 1f);
 			var act = SceneFlowScene.Episode<execute_method_episode>(go);
 			act.action = () => steps.Add(wait.IsEpisodeFinished() ? "method after delay" : "method too early");
-			var sound = SceneFlowScene.Episode<play_sound>(go).Set("fileName", "well_done").Set("visualManager", voice);
+			var sound = SceneFlowScene.Episode<play_sound>(go).With("fileName", "well_done").With("visualManager", voice);
 			var manager = go.AddComponent<episodes_manager>();
 			manager.nextScene = scenes_enum.Credits;
 			manager.episodes = new AbstractEpisode[] { wait, act, sound };
@@ -49,10 +49,10 @@ public class EpisodeSequencingTests : SceneTest
 			acceptEnding = new GameObject("accept_ending");
 			declineEnding = new GameObject("decline_ending");
 			var go = new GameObject("scene");
-			var manager = go.AddComponent<episodes_manager>().Set("nextSceneName", "");
+			var manager = go.AddComponent<episodes_manager>().With("nextSceneName", "");
 			manager.episodes = new AbstractEpisode[] { SceneFlowScene.Episode<accept_bonus_level_episode>(go)
-				.Set("acceptButton", accept).Set("declineButton", decline).Set("acceptEndingEpisode", acceptEnding)
-				.Set("denyEndingEpisode", declineEnding).Set("episodesManager", manager) };
+				.With("acceptButton", accept).With("declineButton", decline).With("acceptEndingEpisode", acceptEnding)
+				.With("denyEndingEpisode", declineEnding).With("episodesManager", manager) };
 		});
 		Host.Frame();
 
@@ -88,7 +88,7 @@ public class EpisodeSequencingTests : SceneTest
 		Host.Build(() =>
 		{
 			cam = SceneFlowScene.MainCamera();
-			zoom = new GameObject("zoom").AddComponent<camera_zoom_episode>().Set("targetPosition", new Vector2(4, 2)).Set("duration", 2f);
+			zoom = new GameObject("zoom").AddComponent<camera_zoom_episode>().With("targetPosition", new Vector2(4, 2)).With("duration", 2f);
 		});
 
 		Host.RunSeconds(1);

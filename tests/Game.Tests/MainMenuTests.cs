@@ -47,11 +47,11 @@ public class MainMenuTests : SceneTest
 		Host.Build(() =>
 		{
 			var castle = Sprite("castle_button", -4, -3, menu);
-			castle.AddComponent<load_scene_button_handler>().Set("scene", scenes_enum.Castle);
+			castle.AddComponent<load_scene_button_handler>().With("scene", scenes_enum.Castle);
 			var arrows = new[] { Child("castle_arrow", menu), Child("play_arrow", menu) };
 			foreach (var arrow in arrows) arrow.SetActive(false);
-			menu.AddComponent<main_menu_tutorial>().Set("visualManager", Narrator()).Set("playButton", GameObject.Find("play_button"))
-				.Set("castleButton", castle).Set("castleTutorialArrow", arrows[0]).Set("playTutorialArrow", arrows[1]);
+			menu.AddComponent<main_menu_tutorial>().With("visualManager", Narrator()).With("playButton", GameObject.Find("play_button"))
+				.With("castleButton", castle).With("castleTutorialArrow", arrows[0]).With("playTutorialArrow", arrows[1]);
 		});
 	}
 
@@ -95,10 +95,10 @@ public class MainMenuTests : SceneTest
 			bar.transform.position = new Vector3(0, -3, 0);
 			var mark = new GameObject("mark");
 			mark.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("sprites/mark");
-			mark.AddComponent<highlight_object_via_sprite>().Set("sprite", Resources.Load<Sprite>("sprites/mark_lit"));
-			bar.AddComponent<slider>().Set("binder", Narrator().gameObject.AddComponent<sound_volume_binder>()).Set("width", 4f)
-				.Set("regulator", Sprite("regulator", 3, -3, bar).GetComponent<Collider2D>());
-			bar.AddComponent<slider_discrete_view>().Set("markPrefab", mark);
+			mark.AddComponent<highlight_object_via_sprite>().With("sprite", Resources.Load<Sprite>("sprites/mark_lit"));
+			bar.AddComponent<slider>().With("binder", Narrator().gameObject.AddComponent<sound_volume_binder>()).With("width", 4f)
+				.With("regulator", Sprite("regulator", 3, -3, bar).GetComponent<Collider2D>());
+			bar.AddComponent<slider_discrete_view>().With("markPrefab", mark);
 		});
 		Host.Frame();
 		Assert.Equal(0f, At("regulator").x);
@@ -131,14 +131,14 @@ public class MainMenuTests : SceneTest
 			var quit = new GameObject("quit");
 			quit.AddComponent<application_quit>();
 			quit.SetActive(false);
-			Sprite("exit", 4, -3, MainMenu()).AddComponent<instantiate_button_handler>().Set("prefab", quit);
+			Sprite("exit", 4, -3, MainMenu()).AddComponent<instantiate_button_handler>().With("prefab", quit);
 		});
 		Host.Build(() =>
 		{
 			Camera();
 			Sprite("home", 0, 0).AddComponent<home_button>();
 			var window = Sprite("window", 0, -2);
-			Sprite("close", 2, -2, window).AddComponent<destroy_button_handler>().Set("target", window);
+			Sprite("close", 2, -2, window).AddComponent<destroy_button_handler>().With("target", window);
 		});
 		Host.Frame();
 		Host.Click(new Vector3(0, -3.5f));
@@ -161,8 +161,8 @@ public class MainMenuTests : SceneTest
 			Camera();
 			var text = Sprite("credits_text", 0, 0);
 			text.AddComponent<Rigidbody2D>();
-			text.AddComponent<credits>().Set("force", 50f);
-			new GameObject("credits").AddComponent<credits_scene>().Set("creditsTextGameObject", text).Set("nextScene", scenes_enum.MainMenu);
+			text.AddComponent<credits>().With("force", 50f);
+			new GameObject("credits").AddComponent<credits_scene>().With("creditsTextGameObject", text).With("nextScene", scenes_enum.MainMenu);
 		});
 		Host.RunSeconds(1);
 		Assert.Equal("", Application.loadedLevelName);

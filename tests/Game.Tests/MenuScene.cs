@@ -33,22 +33,11 @@ public static class MenuScene
 		return Child(name, parent).AddComponent<TextMesh>();
 	}
 
-	// Sets an inspector field, private ones too; returns the target for chaining.
-	public static T Set<T>(this T target, string field, object value)
-	{
-		for (var t = target.GetType(); t != null; t = t.BaseType)
-		{
-			var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(target, value); return target; }
-		}
-		throw new System.MissingFieldException(target.GetType().Name, field);
-	}
-
 	// A hint button with its hint_system, as every scene with hints holds.
 	public static hint_system Hints()
 	{
 		var hintButton = Sprite("hint_button", 7, 4).AddComponent<button>();
-		return new GameObject("hint_system").AddComponent<hint_system>().Set("hintButton", hintButton);
+		return new GameObject("hint_system").AddComponent<hint_system>().With("hintButton", hintButton);
 	}
 
 	// The main menu: Play enables main_menu_play, which picks the scene to open.
@@ -61,7 +50,7 @@ public static class MenuScene
 			menu = new GameObject("main_menu");
 			menu.AddComponent<never_sleep>();
 			var play = Sprite("play_button", 0, 0, menu);
-			var opener = play.AddComponent<main_menu_play>().Set("openIntroIfNoPartsOpen", true).Set("openPartTwoIfAvailable", true);
+			var opener = play.AddComponent<main_menu_play>().With("openIntroIfNoPartsOpen", true).With("openPartTwoIfAvailable", true);
 			opener.enabled = false;
 			play.AddComponent<button>().onReleasedScript = opener;
 		});

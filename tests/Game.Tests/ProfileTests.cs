@@ -21,30 +21,30 @@ public class ProfileTests : SceneTest
 			var icons = Part("icon");
 			foreach (var g in names.Concat(ages)) g.AddComponent<TextMesh>();
 			foreach (var g in icons) g.AddComponent<SpriteRenderer>();
-			var closer = new GameObject("close_profiles").AddComponent<close_profiles>().Set("targetToDeactivate", profiles).Set("whatToActivateAlso", new[] { menu });
+			var closer = new GameObject("close_profiles").AddComponent<close_profiles>().With("targetToDeactivate", profiles).With("whatToActivateAlso", new[] { menu });
 			closer.enabled = false;
-			profiles.AddComponent<profile_choice_menu>().Set("nameTexts", names).Set("ageTexts", ages).Set("iconObjects", icons)
-				.Set("highInput", Part("highlight")).Set("createNewMeshes", Part("create_new").Select(g => g.AddComponent<TextMesh>()).ToArray())
-				.Set("inputColliders", rows.Select(row => row.GetComponent<Collider2D>()).ToArray())
-				.Set("deleteButton", Sprite("delete", 4, -3, profiles).GetComponent<Collider2D>()).Set("changeButton", Sprite("change", 6, -3, profiles).GetComponent<Collider2D>())
-				.Set("closeScriptObject", closer.gameObject).Set("boySprite", Resources.Load<Sprite>("sprites/boy")).Set("girlSprite", Resources.Load<Sprite>("sprites/girl"))
-				.Set("confirmationMenu", confirm).Set("createUserMenu", form).Set("menusForIgnoreEvents", new[] { confirm, form })
-				.Set("yesConfirm", Sprite("yes", -1, -4, confirm).AddComponent<button>()).Set("noConfirm", Sprite("no", 1, -4, confirm).AddComponent<button>());
+			profiles.AddComponent<profile_choice_menu>().With("nameTexts", names).With("ageTexts", ages).With("iconObjects", icons)
+				.With("highInput", Part("highlight")).With("createNewMeshes", Part("create_new").Select(g => g.AddComponent<TextMesh>()).ToArray())
+				.With("inputColliders", rows.Select(row => row.GetComponent<Collider2D>()).ToArray())
+				.With("deleteButton", Sprite("delete", 4, -3, profiles).GetComponent<Collider2D>()).With("changeButton", Sprite("change", 6, -3, profiles).GetComponent<Collider2D>())
+				.With("closeScriptObject", closer.gameObject).With("boySprite", Resources.Load<Sprite>("sprites/boy")).With("girlSprite", Resources.Load<Sprite>("sprites/girl"))
+				.With("confirmationMenu", confirm).With("createUserMenu", form).With("menusForIgnoreEvents", new[] { confirm, form })
+				.With("yesConfirm", Sprite("yes", -1, -4, confirm).AddComponent<button>()).With("noConfirm", Sprite("no", 1, -4, confirm).AddComponent<button>());
 			var open = Sprite("profiles_button", -6, 4, menu);
 			open.AddComponent<button>();
-			open.AddComponent<set_active_button_handler>().Set("target", profiles).Set("active", true);
-			open.AddComponent<set_active_button_handler>().Set("target", menu).Set("active", false);
+			open.AddComponent<set_active_button_handler>().With("target", profiles).With("active", true);
+			open.AddComponent<set_active_button_handler>().With("target", menu).With("active", false);
 
 			var letters = Child("letters", form).AddComponent<native_keyboard>();
 			letters.capitalizeFirst = true;
-			form.AddComponent<add_user_menu>().Set("boy", new GameObject("boy_on")).Set("girl", new GameObject("girl_on"))
-				.Set("activeName", new GameObject("name_on")).Set("activeAge", new GameObject("age_on")).Set("previousMenu", profiles)
-				.Set("saveButton", Sprite("save", 4, -4, form).GetComponent<Collider2D>()).Set("closeButton", Sprite("close", 6, 4, form).GetComponent<Collider2D>())
-				.Set("nameField", Sprite("name_field", 0, 2, form).GetComponent<Collider2D>()).Set("ageField", Sprite("age_field", 0, 0, form).GetComponent<Collider2D>())
-				.Set("boyInactive", Sprite("boy", -3, -2, form).GetComponent<Collider2D>()).Set("girlInactive", Sprite("girl", 3, -2, form).GetComponent<Collider2D>())
-				.Set("nameText", Text("name_text", form)).Set("ageText", Text("age_text", form))
-				.Set("nameInput", letters).Set("ageInput", Child("digits", form).AddComponent<native_keyboard>())
-				.Set("menusForIgnoreEvents", new GameObject[0]);
+			form.AddComponent<add_user_menu>().With("boy", new GameObject("boy_on")).With("girl", new GameObject("girl_on"))
+				.With("activeName", new GameObject("name_on")).With("activeAge", new GameObject("age_on")).With("previousMenu", profiles)
+				.With("saveButton", Sprite("save", 4, -4, form).GetComponent<Collider2D>()).With("closeButton", Sprite("close", 6, 4, form).GetComponent<Collider2D>())
+				.With("nameField", Sprite("name_field", 0, 2, form).GetComponent<Collider2D>()).With("ageField", Sprite("age_field", 0, 0, form).GetComponent<Collider2D>())
+				.With("boyInactive", Sprite("boy", -3, -2, form).GetComponent<Collider2D>()).With("girlInactive", Sprite("girl", 3, -2, form).GetComponent<Collider2D>())
+				.With("nameText", Text("name_text", form)).With("ageText", Text("age_text", form))
+				.With("nameInput", letters).With("ageInput", Child("digits", form).AddComponent<native_keyboard>())
+				.With("menusForIgnoreEvents", new GameObject[0]);
 			foreach (var g in new[] { profiles, form, confirm }) g.SetActive(false);
 		});
 	}
@@ -92,8 +92,8 @@ public class ProfileTests : SceneTest
 			var hint = new GameObject("hint").AddComponent<hint_empty>();
 			hint.enabled = false;
 			var hints = new System.Collections.Generic.List<AbstractHint> { hint };
-			intro.Set("sexInputHints", hints).Set("nameInputHints", hints).Set("ageInputHints", hints);
-			intro.Set("restartSceneButton", Sprite("restart", 0, 0));
+			intro.With("sexInputHints", hints).With("nameInputHints", hints).With("ageInputHints", hints);
+			intro.With("restartSceneButton", Sprite("restart", 0, 0));
 		});
 		return intro;
 	}

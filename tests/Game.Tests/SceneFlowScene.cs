@@ -5,16 +5,6 @@ using UnityEngine;
 // Builds what the scenes of the scene-flow and episode tests hold.
 static class SceneFlowScene
 {
-	// Sets a field, public or serialized private, as the scene's data would.
-	public static T Set<T>(this T target, string field, object value)
-	{
-		var t = target.GetType();
-		FieldInfo f = null;
-		for (; f == null; t = t.BaseType) f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-		f.SetValue(target, value);
-		return target;
-	}
-
 	// The scene-flow object every scene holds: dispatcher, its async loader and its handlers.
 	public static GameObject Dispatcher(bool async, params System.Type[] handlers)
 	{
@@ -26,10 +16,10 @@ static class SceneFlowScene
 			// The loading animation prefab: two squares, one after another.
 			var prefab = new GameObject("loading_animation");
 			prefab.SetActive(false);
-			prefab.AddComponent<scene_loading_animation>().Set("prefabs", new[] { new GameObject("square") }).Set("horizontalSquares", 2).Set("verticalSquares", 1);
-			h.Set("animationPrefab", prefab);
+			prefab.AddComponent<scene_loading_animation>().With("prefabs", new[] { new GameObject("square") }).With("horizontalSquares", 2).With("verticalSquares", 1);
+			h.With("animationPrefab", prefab);
 		}
-		go.AddComponent<scene_event_dispatcher>().Set("useAsyncLoad", async).Set("asyncLoader", loader).Set("handlers", list);
+		go.AddComponent<scene_event_dispatcher>().With("useAsyncLoad", async).With("asyncLoader", loader).With("handlers", list);
 		return go;
 	}
 
