@@ -1,0 +1,86 @@
+using UnityEngine;
+using Xunit;
+
+public class RooksVsKingTests : BoardScene
+{
+	rooks_vs_king_chessgame game;
+
+	public RooksVsKingTests() { theme = "20"; }
+
+	// The rooks game's scene: the board with the child's black rooks, the computer's analyzers, the
+	// yes/no window prefab and the episode, which sets up the board from its setups on Start.
+	void BuildGame(params string[] placements)
+	{
+		BuildBoard();
+		mover.pieceColorToMove = chess_piece.Colors.Black;
+		Host.Build(() =>
+		{
+			var setup = board.gameObject.AddComponent<board_2D_setup_script>();
+			setup.boardObjectsPrefabs = board.GetComponent<board_2D_setup_script>().boardObjectsPrefabs;
+			setup.boardObjectsPositions = Placements(placements);
+			var bot = new GameObject("bot");
+			var decisions = bot.AddComponent<ChessMoveDecisionMaker>();
+			Set(decisions, "analyzers", new AbstractAnalyzer[] { bot.AddComponent<check_checkmate>(), bot.AddComponent<check_stalemate>(), bot.AddComponent<check_king_takes>(), bot.AddComponent<king_move_to_rook>(), bot.AddComponent<rook_escapes>(), bot.AddComponent<rook_attacks>() });
+			Set(decisions, "boardService", board);
+			Set(decisions, "validator", validator);
+
+			// A prefab is not in the scene: it waits under an inactive holder.
+			var prefabs = new GameObject("prefabs");
+			prefabs.SetActive(false);
+			var window = new GameObject("yes_no_window");
+			window.transform.SetParent(prefabs.transform, false);
+			var script = window.AddComponent<yes_no_window>();
+			Set(script, "okButton", Button("yes", new Vector3(-2, -30, 0), window.transform));
+			Set(script, "noButton", Button("no", new Vector3(2, -30, 0), window.transform));
+
+			game = new GameObject("game").AddComponent<rooks_vs_king_chessgame>();
+			Set(game, "yesNoWindowPrefab", window);
+			Set(game, "whatToDisableIfSkipAndLost", new System.Collections.Generic.List<GameObject>());
+			Set(game, "objects_service", objects);
+			Set(game, "move_service", mover);
+			Set(game, "initialSetup", setup);
+			Set(game, "decisionMakerScript", decisions);
+			Set(game, "visualManager", voice);
+			Set(game, "playOnCheck", "rooks_check");
+			Set(game, "playOnCapture", "rooks_capture");
+			Set(game, "playOnStale", "rooks_stalemate");
+			Set(game, "setups", new[] { setup });
+		});
+	}
+
+	static button Button(string name, Vector3 position, Transform parent)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		go.transform.localPosition = position;
+		go.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(name);
+		go.AddComponent<BoxCollider2D>();
+		return go.AddComponent<button>();
+	}
+
+	[Fact]
+	public void TheChildMatesWithTwoRooksIsAskedToPlayAgainAndYesSetsUpTheBoardAnew()
+	{
+		BuildGame("h1 wK", "a2 bR", "b8 bR");
+		Host.RunSeconds(1);
+		// The computer's king has one safe square.
+		Assert.Equal("wK", PieceAt("g1"));
+
+		ClickSquare("b8"); ClickSquare("c7"); Host.RunSeconds(1);
+		Assert.Contains("Log: Resource 'try_again' has no descriptions or not found", Host.Log);
+		Assert.Equal("bR", PieceAt("b8"));
+
+		ClickSquare("b8"); ClickSquare("b1"); Host.RunSeconds(1);
+		Assert.True(yes_no_window.instantiated());
+		Assert.Equal("play_more", voice.currentPlayingId());
+
+		Host.Click(new Vector3(-2, -30, 0));
+		Host.RunSeconds(2);
+		Assert.False(yes_no_window.instantiated());
+		// The board is set up anew and the new game has begun with the king's move.
+		Assert.Equal("bR", PieceAt("b8"));
+		Assert.Null(PieceAt("b1"));
+		Assert.Equal("wK", PieceAt("g1"));
+		Assert.True(mover.enabled);
+	}
+}
