@@ -190,6 +190,8 @@ public class rooks_vs_king_chessgame : AbstractEpisode
         // answered.
         if (decision.noMoves || waitOK)
         {
+            // The stale clip starts once, as the game ends, so that the prompt can follow it.
+            bool ending = decision.noMoves && !waitOK;
             if (decision.noMoves)
             {
                 waitOK = true;
@@ -204,7 +206,7 @@ public class rooks_vs_king_chessgame : AbstractEpisode
             else
             {
                 playerIsWinner = false;
-                if(playOnStale != string.Empty)
+                if(ending && playOnStale != string.Empty)
                     visualManager.play(playOnStale, 0, float.MaxValue);
                 // The prompt appears only once no clip is playing, so a stalemate clip delays it.
                 if (!visualManager.isPlaying())

@@ -4,6 +4,7 @@ using Xunit;
 public class RooksVsKingTests : BoardScene
 {
 	rooks_vs_king_chessgame game;
+	GameObject hiddenOnLoss;
 
 	public RooksVsKingTests() { theme = "20"; }
 
@@ -20,7 +21,7 @@ public class RooksVsKingTests : BoardScene
 			setup.boardObjectsPositions = Placements(placements);
 			var bot = new GameObject("bot");
 			var decisions = bot.AddComponent<ChessMoveDecisionMaker>();
-			Set(decisions, "analyzers", new AbstractAnalyzer[] { bot.AddComponent<check_checkmate>(), bot.AddComponent<check_stalemate>(), bot.AddComponent<check_king_takes>(), bot.AddComponent<king_move_to_rook>(), bot.AddComponent<rook_escapes>(), bot.AddComponent<rook_attacks>() });
+			Set(decisions, "analyzers", new AbstractAnalyzer[] { bot.AddComponent<check_checkmate>(), bot.AddComponent<check_stalemate>(), bot.AddComponent<check_king_takes>(), bot.AddComponent<king_move_to_rook>(), bot.AddComponent<RandomMoveAnalyzer>() });
 			Set(decisions, "boardService", board);
 			Set(decisions, "validator", validator);
 
@@ -35,7 +36,8 @@ public class RooksVsKingTests : BoardScene
 
 			game = new GameObject("game").AddComponent<rooks_vs_king_chessgame>();
 			Set(game, "yesNoWindowPrefab", window);
-			Set(game, "whatToDisableIfSkipAndLost", new System.Collections.Generic.List<GameObject>());
+			hiddenOnLoss = new GameObject("hiddenOnLoss");
+			Set(game, "whatToDisableIfSkipAndLost", new System.Collections.Generic.List<GameObject> { hiddenOnLoss });
 			Set(game, "objects_service", objects);
 			Set(game, "move_service", mover);
 			Set(game, "initialSetup", setup);
@@ -82,5 +84,35 @@ public class RooksVsKingTests : BoardScene
 		Assert.Null(PieceAt("b1"));
 		Assert.Equal("wK", PieceAt("g1"));
 		Assert.True(mover.enabled);
+	}
+
+	[Fact]
+	public void AStalemateIsToldByItsClipThenThePromptComesAndNoAfterItEndsTheEpisode()
+	{
+		BuildGame("h2 wK", "g8 bR", "a3 bR");
+		Host.RunSeconds(1);
+		Assert.Equal("wK", PieceAt("h1"));
+
+		ClickSquare("a3"); ClickSquare("a2");
+		Assert.True(Host.RunUntil(() => voice.currentPlayingId() == "rooks_stalemate", 2));
+		Assert.False(yes_no_window.instantiated());
+		Assert.True(Host.RunUntil(() => yes_no_window.instantiated(), 3));
+
+		Host.Click(new Vector3(2, -30, 0));
+		Assert.True(game.IsEpisodeFinished());
+		Assert.False(hiddenOnLoss.activeSelf);
+	}
+
+	[Fact]
+	public void ARookLeftUndefendedIsTakenAndTheCaptureClipPlaysBeforeThePrompt()
+	{
+		BuildGame("h1 wK", "a2 bR", "b8 bR");
+		Host.RunSeconds(1);
+		ClickSquare("a2"); ClickSquare("g2");
+		Assert.True(Host.RunUntil(() => voice.currentPlayingId() == "rooks_capture", 2));
+		Assert.Equal("wK", PieceAt("g2"));
+		Assert.False(yes_no_window.instantiated());
+		Assert.True(Host.RunUntil(() => yes_no_window.instantiated(), 2));
+		Assert.False(mover.enabled);
 	}
 }
