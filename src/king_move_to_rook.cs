@@ -72,8 +72,8 @@ public class king_move_to_rook : AbstractAnalyzer
                 }
             }
 
-            // Compares references, so it is true only once farthetsMove has been reassigned to
-            // some kingMoveTo.
+            // Positions compare by square, and the king's own square is never one of its moves, so
+            // this is true only once a nearer safe square was found.
             if(farthetsMove != kingPos)
             {
                 previousDecision.fromPosition = kingPos.PosInChessNotation;

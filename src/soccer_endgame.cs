@@ -24,8 +24,8 @@ public class soccer_endgame : AbstractAnalyzer
             if(kings.Count() == 1)
             {
                 decision.gameState = kings.First().color == chess_piece.Colors.White ? 
-                                ChessMoveDecision.GameState.MATE_TO_WHITE :
-                                ChessMoveDecision.GameState.MATE_TO_BLACK;
+                                ChessMoveDecision.GameState.MATE_TO_BLACK :
+                                ChessMoveDecision.GameState.MATE_TO_WHITE;
             }
 
             return decision;

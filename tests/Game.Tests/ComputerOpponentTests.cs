@@ -1,0 +1,79 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ComputerOpponentTests : BoardScene
+{
+	// The computer's move as the game asks for it: a decision maker walks its analyzers in order.
+	ChessMoveDecision Decide(bool whiteSide, params System.Type[] analyzers)
+	{
+		var bot = new GameObject("bot");
+		var maker = bot.AddComponent<ChessMoveDecisionMaker>();
+		Set(maker, "analyzers", analyzers.Select(type => (AbstractAnalyzer)bot.AddComponent(type)).ToArray());
+		Set(maker, "boardService", board);
+		Set(maker, "validator", validator);
+		return maker.getNextMove(whiteSide);
+	}
+
+	static string Move(ChessMoveDecision decision) { return decision.fromPosition + decision.toPosition; }
+
+	[Fact]
+	public void TheQueenTakesTheUnguardedPawnAndAPawnOnTheLastRankWins()
+	{
+		var queen = new[] { typeof(queen_check_pawns_win), typeof(queen_check_capture) };
+		// c4 is guarded by b3; f5 is not.
+		BuildBoard("d5 bQ", "b3 wP", "c4 wP", "f5 wP");
+		Assert.Equal("d5f5", Move(Decide(false, queen)));
+
+		BuildBoard("d5 bQ", "b3 wP", "c8 wP");
+		var end = Decide(false, queen);
+		Assert.True(end.noMoves);
+		Assert.Equal(ChessMoveDecision.GameState.MATE_TO_BLACK, end.gameState);
+	}
+
+	[Fact]
+	public void TheKingTakesAnUnguardedRookElseStepsTowardTheNearerRookElseMovesAtRandom()
+	{
+		var king = new[] { typeof(check_checkmate), typeof(check_stalemate), typeof(check_king_takes), typeof(king_move_to_rook), typeof(RandomMoveAnalyzer) };
+		BuildBoard("e4 wK", "e5 bR", "a8 bR");
+		var take = Decide(true, king);
+		Assert.Equal("e4e5", Move(take));
+		Assert.Equal(ChessMoveDecision.GameState.CHECK_TO_WHITE, take.gameState);
+
+		BuildBoard("c3 wK", "a8 bR", "h2 bR");
+		Assert.Equal("c3d3", Move(Decide(true, king)));
+
+		// No safe square is nearer the rook than h2: the king's step is left to the random mover.
+		BuildBoard("h2 wK", "g8 bR", "a3 bR");
+		Assert.Equal("h2h1", Move(Decide(true, king)));
+		Assert.Contains("RandomMoveAnalyzer", Host.Log.Last());
+	}
+
+	[Fact]
+	public void AnAttackedRookRunsOutOfTheKingsReachElseTheRooksMate()
+	{
+		var rooks = new[] { typeof(rook_escapes), typeof(rook_attacks) };
+		BuildBoard("e4 wK", "e5 bR", "a1 bR");
+		var run = Decide(false, rooks);
+		Assert.Equal("e5", run.fromPosition);
+		Assert.False(validator.isValid(new board_2D_position("e4"), new board_2D_position(run.toPosition)));
+
+		BuildBoard("g1 wK", "a2 bR", "b8 bR");
+		Assert.Equal("b8b1", Move(Decide(false, rooks)));
+	}
+
+	[Fact]
+	public void ASoccerPawnOnTheSeventhScoresAndTheSideWithTheLastKingWins()
+	{
+		var soccer = new[] { typeof(soccer_endgame), typeof(soccer_pawn_scores) };
+		BuildBoard("e1 wK", "e8 bK", "c7 wP", "a5 bP");
+		var goal = Decide(true, soccer);
+		Assert.Equal("c7c8", Move(goal));
+		Assert.Equal(ChessMoveDecision.GameState.SOCCER_PROMOTE, goal.gameState);
+
+		BuildBoard("e1 wK", "a2 wP", "a5 bP");
+		var end = Decide(true, soccer);
+		Assert.True(end.noMoves);
+		Assert.Equal(ChessMoveDecision.GameState.MATE_TO_BLACK, end.gameState);
+	}
+}
