@@ -11,7 +11,7 @@ using ExtensionMethods;
 public class pawn_group_move : AbstractAnalyzer
 {
     /// <summary>
-    /// Static, so it is shared by every instance; it is only read here.
+    /// Static, so it is shared by every instance; the first best move played clears it.
     /// </summary>
     public static bool firstMove = true;
     [SerializeField]
@@ -107,6 +107,7 @@ public class pawn_group_move : AbstractAnalyzer
                 }    
             }
 
+            firstMove = false;
             Debug.Log("Function: " + maxMove.Value.ToString());
             return maxMove.Key;
         }

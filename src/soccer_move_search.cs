@@ -119,6 +119,7 @@ public class soccer_move_search : AbstractAnalyzer
 				movesPointsList.Add(new KeyValuePair<ChessMoveDecision, float>(decisionVal, deepValue));
 			}
 		}
+		firstMove = false;
 		if (movesPointsList.Any())
 		{
 			// Ascending sort: the best move ends up last, the worst first.

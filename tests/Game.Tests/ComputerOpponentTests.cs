@@ -76,4 +76,28 @@ public class ComputerOpponentTests : BoardScene
 		Assert.True(end.noMoves);
 		Assert.Equal(ChessMoveDecision.GameState.MATE_TO_BLACK, end.gameState);
 	}
+
+	[Fact]
+	public void TheSoccerSearchLeavesTheKingOutOfTheFirstMoveOnly()
+	{
+		soccer_move_search.firstMove = true;
+		BuildBoard("e1 wK", "e8 bK", "a4 wP", "a5 bP", "c2 wP");
+		Assert.Equal("c2", Decide(true, typeof(soccer_move_search)).fromPosition);
+
+		// The pawns are blocked: the king moves.
+		BuildBoard("e1 wK", "e8 bK", "a4 wP", "a5 bP");
+		var king = Decide(true, typeof(soccer_move_search));
+		Assert.False(king.noMoves);
+		Assert.Equal("e1", king.fromPosition);
+	}
+
+	[Fact]
+	public void ThePawnsPlayTheirBestMoveFirstAndOneOfTheBestAtRandomAfter()
+	{
+		pawn_group_move.firstMove = true;
+		BuildBoard("h1 wQ", "a7 bP", "b7 bP", "c7 bP", "d7 bP", "e7 bP");
+		System.Func<int, string> play = seed => { Random.seed = seed; return Move(Decide(false, typeof(pawn_group_move))); };
+		play(0);
+		Assert.True(Enumerable.Range(0, 8).Select(play).Distinct().Count() > 1);
+	}
 }
