@@ -115,4 +115,52 @@ public class RooksVsKingTests : BoardScene
 		Assert.True(Host.RunUntil(() => yes_no_window.instantiated(), 2));
 		Assert.False(mover.enabled);
 	}
+
+	// The older game on piece_configuration: the king moves at random, the child picks a rook and
+	// its square; a check, a mate or a stalemate is told by text and the board is set up again.
+	[Fact]
+	public void TheOlderGameTellsTheChildsCheckAndSetsTheBoardUpAgain()
+	{
+		chessboard_object chessboard = null;
+		piece_configuration pieces = null;
+		GUIText text = null;
+		Host.Build(() =>
+		{
+			new GameObject("camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
+			chessboard = new GameObject("chessboard").AddComponent<chessboard_object>();
+			chessboard.boardParent = chessboard.transform;
+			chessboard.whiteCellSprite = Resources.Load<Sprite>("white_cell");
+			chessboard.blackCellSprite = Resources.Load<Sprite>("black_cell");
+			chessboard.touchable = true;
+			pieces = chessboard.gameObject.AddComponent<piece_configuration>();
+			pieces.chessboardComponent = chessboard;
+			pieces.pieceSprites = new Sprite[14];
+			pieces.initialPieces = new[] { piece_object.Piece.WhiteKing, piece_object.Piece.BlackRook, piece_object.Piece.BlackRook };
+			pieces.initialPositions = new[] { "e1", "a8", "h8" };
+			pieces.moveDuration = 0.3f;
+			var decorator = chessboard.gameObject.AddComponent<chessboard_decorator>();
+			decorator.chessboardComponent = chessboard;
+			text = new GameObject("text").AddComponent<GUIText>();
+			var game = chessboard.gameObject.AddComponent<rooks_vs_king>();
+			game.configurationComponent = pieces;
+			game.decoratorComponent = decorator;
+			game.text = text;
+		});
+		System.Action<string> click = cell => Host.Click(chessboard.getPosition(chessboard.fromString(cell)));
+		Host.RunSeconds(1);
+		var king = pieces.getConfiguration().Find(x => x.piece == piece_object.Piece.WhiteKing).position;
+		Assert.NotEqual("d5", king.ToString());
+
+		click("a7"); click("b6"); Host.RunSeconds(1);
+		Assert.Equal(piece_object.Piece.BlackRook, pieces.getPiece("a7"));
+		Assert.Equal("", text.text ?? "");
+		Assert.NotNull(GameObject.Find("generic_glow"));   // the rook stays picked, its squares lit
+
+		click("a" + (king.y + 1));
+		Host.Frame();
+		Assert.Equal("check", text.text);
+		Host.RunSeconds(3.5f);
+		Assert.Equal("", text.text);
+		Assert.Equal(piece_object.Piece.BlackRook, pieces.getPiece("a7"));
+	}
 }
