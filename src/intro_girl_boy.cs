@@ -156,6 +156,8 @@ public class intro_girl_boy : MonoBehaviour {
         if (states.stateName() == "boy_girl_input") {
             if (states.firstPass()) {
                 hint_system.SetHints(sexInputHints.ToArray());
+                // The hint button has just appeared: its tutorial teaches the child to press it.
+                tutorial.enabled = true;
             }
         }
 
