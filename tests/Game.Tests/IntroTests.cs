@@ -63,13 +63,7 @@ public class IntroTests : StorySceneTest
 			ageBox = Tappable("age_box", scene, 3, -1);
 			var texts = new[] { "name", "lastname", "age" }.Select(n => new GameObject(n).AddComponent<TextMesh>()).ToArray();
 			nameText = texts[0];
-			var hints = new GameObject("hints");
-			hintButton = Tappable("hint_button", hints, 8, 4, false);
-			hintButton.AddComponent<Animator>();
-			hints.AddComponent<hint_system>().With("hintButton", hintButton.AddComponent<button>());
-			var hint = hints.AddComponent<hint_empty>();
-			hint.enabled = false;
-			var hintList = new List<AbstractHint> { hint };
+			var hintList = HintSystem(out hintButton);
 
 			go = new GameObject("scene_processor");
 			var narrator = Narrator(go, "0");

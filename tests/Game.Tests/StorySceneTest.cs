@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 // Helpers for the part 1 story scenes: objects with a sprite of a given size, the main camera,
@@ -35,6 +36,18 @@ public abstract class StorySceneTest : SceneTest
 		var narrator = go.AddComponent<visual_manager>();
 		narrator.themeNumber = theme;
 		return narrator;
+	}
+
+	// The hint system with its button (hidden until hints are set) and one hint that the scene's lists hold.
+	protected static List<AbstractHint> HintSystem(out GameObject hintButton)
+	{
+		var hints = new GameObject("hints");
+		hintButton = Tappable("hint_button", hints, 8, 4, false);
+		hintButton.AddComponent<Animator>();
+		hints.AddComponent<hint_system>().With("hintButton", hintButton.AddComponent<button>());
+		var hint = hints.AddComponent<hint_empty>();
+		hint.enabled = false;
+		return new List<AbstractHint> { hint };
 	}
 
 	// An inactive comic prefab; each page shows one picture that plays the given narration.
