@@ -44,7 +44,11 @@ namespace UnityEngine
 		public override Bounds bounds { get { return WorldBounds(transform, sprite == null ? new Bounds() : sprite.bounds); } }
 	}
 
-	public class MeshRenderer : Renderer { }
+	// Its mesh is Unity's built-in quad: one unit square around the object's centre.
+	public class MeshRenderer : Renderer
+	{
+		public override Bounds bounds { get { return WorldBounds(transform, new Bounds(Vector3.zero, new Vector3(1, 1, 0))); } }
+	}
 
 	public enum SpriteAlignment { Center, TopLeft, TopCenter, TopRight, LeftCenter, RightCenter, BottomLeft, BottomCenter, BottomRight, Custom }
 

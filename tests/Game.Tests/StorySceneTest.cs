@@ -38,6 +38,15 @@ public abstract class StorySceneTest : SceneTest
 		return narrator;
 	}
 
+	// The reward system of RewardsTests (its camera and scene flow with it); gives the star counter.
+	protected static TextMesh RewardSystem()
+	{
+		TextMesh counter;
+		List<GameObject> coins;
+		RewardsTests.BuildRewardScene(reward_enum.None, out counter, out coins);
+		return counter;
+	}
+
 	// The hint system with its button (hidden until hints are set) and one hint that the scene's lists hold.
 	protected static List<AbstractHint> HintSystem(out GameObject hintButton)
 	{

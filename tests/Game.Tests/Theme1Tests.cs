@@ -35,10 +35,7 @@ public class Theme1Tests : StorySceneTest
 		GameObject arrow = null, snail = null, hintButton = null;
 		Host.Build(() =>
 		{
-			TextMesh label;
-			List<GameObject> coins;
-			RewardsTests.BuildRewardScene(reward_enum.None, out label, out coins);
-			counter = label;
+			counter = RewardSystem();
 			GameObject button;
 			var hints = HintSystem(out button);
 			hintButton = button;
