@@ -15,13 +15,9 @@ public class AnglesTests : StorySceneTest
 		{
 			// The reward scene's own camera and scene flow give way to the menu's, built first.
 			counter = RewardSystem();
-			GameObject button;
-			var hints = HintSystem(out button);
-			var prefabs = new GameObject("prefabs");
-			prefabs.SetActive(false);
-			var go = new GameObject("scene_processor");
-			Narrator(go, "1");
-			scene = go.AddComponent<process_scene_gf1_angles>();
+			List<AbstractHint> hints;
+			GameObject prefabs;
+			scene = SceneScript<process_scene_gf1_angles>("1", out hints, out prefabs);
 			scene.backgroundObject = new GameObject("background");
 			scene.backgroundObject.AddComponent<MeshRenderer>();
 			scene.backgroundObject.transform.localScale = new Vector3(19.2f, 10.8f, 1);

@@ -59,6 +59,18 @@ public abstract class StorySceneTest : SceneTest
 		return new List<AbstractHint> { hint };
 	}
 
+	// The scene's script beside its narrator, the hint system, and an inactive holder whose children are prefabs.
+	protected static T SceneScript<T>(string theme, out List<AbstractHint> hints, out GameObject prefabs) where T : Component
+	{
+		GameObject button;
+		hints = HintSystem(out button);
+		prefabs = new GameObject("prefabs");
+		prefabs.SetActive(false);
+		var go = new GameObject("scene_processor");
+		Narrator(go, theme);
+		return go.AddComponent<T>();
+	}
+
 	// An inactive comic prefab; each page shows one picture that plays the given narration.
 	protected static GameObject Comic(string name, params string[] pageSounds)
 	{
