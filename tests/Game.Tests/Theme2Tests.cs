@@ -29,6 +29,9 @@ public class Theme2Tests : StorySceneTest
 		Host.Build(() =>
 		{
 			counter = RewardSystem();
+			var flow = Object.FindObjectOfType<scene_event_dispatcher>();
+			var handlers = new List<scene_event_handler>(flow.GetComponentsInChildren<scene_event_handler>()) { flow.gameObject.AddComponent<update_game_progress_handler>() };
+			flow.With("handlers", handlers.ToArray());
 			List<AbstractHint> hints;
 			GameObject prefabs;
 			scene = SceneScript<move_camera_theme2>("2", out hints, out prefabs);
@@ -101,5 +104,6 @@ public class Theme2Tests : StorySceneTest
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "map_part_one_scene", 10));
 		Assert.True(new[] { reward_enum.Game_05, reward_enum.Game_06, reward_enum.Game_07 }.All(RewardsService.isAlreadyRewarded));
 		Assert.Equal("4", counter.text);
+		Assert.Equal("gf_theme3", GamePreferences.GetString("GF_CURRENT_THEME", ""));
 	}
 }
