@@ -40,10 +40,8 @@ public class MazeStoryTests : StoryScene
 			maze = Camera.main.gameObject.AddComponent<theme6_activity16_maze>();
 			maze.enabled = false;
 			maze.mazeObject = walls;
-			maze.moleObject = Put("mole", -3, 1);
-			maze.moleObject.AddComponent<BoxCollider2D>();
-			maze.houseObject = Put("house", 3, 1);
-			maze.houseObject.AddComponent<BoxCollider2D>();
+			maze.moleObject = Tappable("mole", -3, 1);
+			maze.houseObject = Tappable("house", 3, 1);
 			maze.sceneContainer = new GameObject("maze_container");
 			maze.With("soundHint", processor.AddComponent<sound_hint>().With("visualManager", narrator).With("sound", "maze_intro"));
 		});

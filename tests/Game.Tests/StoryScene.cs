@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
+using Xunit;
 using UnityEngine;
 
 // What a part-1 story scene holds beside its own scripts: the camera, the rewards system and the
@@ -36,6 +37,23 @@ public abstract class StoryScene : SceneTest
 		if (parent != null) go.transform.parent = parent.transform;
 		return go;
 	}
+
+	protected static GameObject Hidden(string name, float x, float y, GameObject parent = null)
+	{
+		var go = Put(name, x, y, parent);
+		go.SetActive(false);
+		return go;
+	}
+
+	protected static GameObject Tappable(string name, float x, float y, GameObject parent = null)
+	{
+		var go = Put(name, x, y, parent);
+		go.AddComponent<BoxCollider2D>();
+		return go;
+	}
+
+	// Runs the scene until it asks for the narration id.
+	protected static void Ask(string id) { Assert.True(Host.RunUntil(() => AudioSource.requests.Contains(id), 30), id); }
 
 	// A comic with no pages: it ends as soon as it is played.
 	protected static GameObject Comic()
