@@ -52,7 +52,7 @@ public class theme8_cut3_squares : MonoBehaviour {
                 this.GetComponent<visual_manager>().play("small_centre", 0.0f, float.MaxValue);
             }
 
-            if (!this.GetComponent<visual_manager>().isPlaying("small_centre")) {
+            if (!this.GetComponent<visual_manager>().isPlaying()) {
                 states.nextState(true);
             }//end if
 
@@ -64,7 +64,7 @@ public class theme8_cut3_squares : MonoBehaviour {
                 this.GetComponent<visual_manager>().play("large_centre", 0.0f, 3.0f);
             }
 
-            if (!this.GetComponent<visual_manager>().isPlaying("large_centre")) {
+            if (!this.GetComponent<visual_manager>().isPlaying()) {
                 greenCentre.SetActive(false);
                 foreach (GameObject smallCenterSquare in smallCenterSquares) {
                     smallCenterSquare.SetActive(false);
