@@ -17,6 +17,9 @@ public abstract class StoryScene : SceneTest
 			TextMesh counter;
 			List<GameObject> coins;
 			RewardsTests.BuildRewardScene(reward_enum.None, out counter, out coins);
+			// A third coin, for the games that pay three.
+			coins.Add((GameObject)Object.Instantiate(coins[0]));
+			coins[2].transform.parent = coins[0].transform.parent;
 			var hint = new GameObject("hint_button");
 			hint.transform.position = new Vector3(100, 100, 0);
 			hint.AddComponent<BoxCollider2D>();
