@@ -41,7 +41,7 @@ public class CentreStoryTests : StoryScene
 			centre.highRightUp = Hidden("high_right_up", 0.5f, 0.5f);
 			centre.highRightDown = Hidden("high_right_down", 0.5f, -0.5f);
 			centre.With("expectedSquareTagName", "centre");
-			centre.hint = processor.AddComponent<sound_hint>().With("visualManager", narrator).With("sound", "touch_centre");
+			centre.hint = Hint(processor, "touch_centre");
 
 			var lesson = processor.AddComponent<theme8_cut3_squares>();
 			lesson.enabled = false;

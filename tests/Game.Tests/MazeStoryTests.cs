@@ -43,7 +43,7 @@ public class MazeStoryTests : StoryScene
 			maze.moleObject = Tappable("mole", -3, 1);
 			maze.houseObject = Tappable("house", 3, 1);
 			maze.sceneContainer = new GameObject("maze_container");
-			maze.With("soundHint", processor.AddComponent<sound_hint>().With("visualManager", narrator).With("sound", "maze_intro"));
+			maze.With("soundHint", Hint(processor, "maze_intro"));
 		});
 
 		// The comic, then dialogs 2 to 9 one after another, then the maze.

@@ -59,7 +59,7 @@ public class ParkStoryTests : StoryScene
 			bears.bearScene = Hidden("bears", 0, 0);
 			bear = bears.centralBear = Tappable("bear_centre", 0, 0, bears.bearScene);
 			bears.incorrectColliders = new List<Collider2D> { Tappable("bear_left", -3, 0, bears.bearScene).GetComponent<Collider2D>() };
-			bears.With("correctGameObjectHint", processor.AddComponent<sound_hint>().With("visualManager", narrator).With("sound", "bears_task"));
+			bears.With("correctGameObjectHint", Hint(processor, "bears_task"));
 			bears.hints = new List<AbstractHint>();
 			bears.mouseBear = Hidden("chedder_bear", 0, 0);
 			bears.chedderWalkingWithBear = Hidden("chedder_walking_bear", 0, 0);
@@ -82,7 +82,7 @@ public class ParkStoryTests : StoryScene
 			clown.clownAqua = Put("clown_aqua", 0, 2, clown.clownScene);
 			clown.clownAqua.AddComponent<Animator>().enabled = false;
 			clown.clownEyes = Put("clown_eyes", 0, 2, clown.clownScene);
-			clown.hint = processor.AddComponent<sound_hint>().With("visualManager", narrator).With("sound", "clown_task");
+			clown.hint = Hint(processor, "clown_task");
 
 			var balloons = processor.AddComponent<theme7_activity17_balloons>();
 			balloons.enabled = false;
@@ -97,7 +97,7 @@ public class ParkStoryTests : StoryScene
 			wrongBalloon = Tappable("balloon", 3, 0, Put("balloon_right", 3, 0, balloons.otherBalloonsContainer));
 			balloons.balloonTaped = Hidden("balloon_taped", 0, 0, balloons.balloonsScene);
 			balloons.chedderBallons = Put("chedder_balloons", 0, 0);
-			balloons.hint = processor.AddComponent<sound_hint>().With("visualManager", narrator).With("sound", "balloon_task");
+			balloons.hint = Hint(processor, "balloon_task");
 			balloons.comicsPrefab = Comic();
 		});
 

@@ -55,6 +55,14 @@ public abstract class StoryScene : SceneTest
 		return go;
 	}
 
+	// A sound hint, off until the hint system turns it on.
+	protected sound_hint Hint(GameObject processor, string sound)
+	{
+		var hint = processor.AddComponent<sound_hint>().With("visualManager", narrator).With("sound", sound);
+		hint.enabled = false;
+		return hint;
+	}
+
 	// Runs the scene until it asks for the narration id.
 	protected static void Ask(string id) { Assert.True(Host.RunUntil(() => AudioSource.requests.Contains(id), 30), id); }
 
