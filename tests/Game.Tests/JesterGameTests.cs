@@ -1,0 +1,186 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Part 2, theme 2: the jester's exposition scene, then his two-level game of the pieces he asks for.
+public class JesterGameTests : SceneTest
+{
+	internal static visual_manager Narrator(GameObject holder)
+	{
+		var voice = holder.AddComponent<visual_manager>();
+		voice.themeNumber = "2";
+		voice.partNumber = 2;
+		return voice;
+	}
+
+	// An episode as the scene holds it: switched off until episodes_manager starts it.
+	static T Episode<T>(GameObject holder) where T : AbstractEpisode
+	{
+		var episode = holder.AddComponent<T>();
+		episode.enabled = false;
+		return episode;
+	}
+
+	static episodes_manager Manager(GameObject holder, scenes_enum next, params AbstractEpisode[] episodes)
+	{
+		var manager = holder.AddComponent<episodes_manager>();
+		manager.episodes = episodes;
+		manager.nextScene = next;
+		return manager;
+	}
+
+	// A piece beside the board that the child drags, and that goes back to its place when it is refused.
+	internal static GameObject Piece(string name, chess_piece.Types type, chess_piece.Colors color, Vector3 at, Transform parent)
+	{
+		var piece = new GameObject(name);
+		piece.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(name);
+		piece.AddComponent<BoxCollider2D>();
+		var script = piece.AddComponent<chess_piece>();
+		script.type = type;
+		script.color = color;
+		piece.transform.position = at;
+		piece.transform.parent = parent;
+		piece.AddComponent<drag_and_drop_script>();
+		piece.AddComponent<position_2D_monitor>();
+		piece.AddComponent<self_return_script>();
+		return piece;
+	}
+
+	internal static void Drag(GameObject piece, Vector3 to)
+	{
+		Host.Press(piece.transform.position);
+		Host.Frame();
+		Host.MoveMouse(to);
+		Host.Frame();
+		Host.Release();
+		Host.RunSeconds(2);
+	}
+
+	void BuildExposition()
+	{
+		HintsTests.MainCamera();
+		var scene = new GameObject("exposition");
+		Narrator(scene);
+		var jester = new GameObject("jester");
+		jester.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("jester");
+		var appears = Episode<P2Theme2ExpositionEpisodeJesterAppearance>(scene);
+		appears.jesterPrefab = jester;
+		var falls = Episode<P2Theme2ExpositionEpisodeJesterFallsDown>(scene);
+		falls.jesterPrefab = jester;
+		falls.soundExcusal = "jester_excusal";
+		var stands = Episode<P2Theme2ExpositionEpisodeJesterStands>(scene);
+		stands.jesterPrefab = jester;
+		stands.soundHelpRequest = "jester_help_request";
+		Manager(scene, scenes_enum.P2_2_activity, appears, falls, stands);
+	}
+
+	board_2D_service board;
+	GameObject knight, bishop, rook, ok;
+
+	// The game: the board is made, each level tells its task and waits for the piece the jester asks for.
+	void BuildActivity()
+	{
+		HintsTests.MainCamera();
+		var scene = new GameObject("activity");
+		var game = scene.AddComponent<P2Theme2MiniGameManager>();
+		game.visualManager = Narrator(scene);
+		board = game.boardService = scene.AddComponent<board_2D_service>();
+		var square = new GameObject("square");
+		square.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("square");
+		square.AddComponent<BoxCollider2D>();
+		square.transform.position = new Vector3(100, 100, 0);
+		var boardScript = scene.AddComponent<board_2D_script>();
+		boardScript.squaresPrefabs = new[] { square };
+		var creation = Episode<board_creation_episode>(scene);
+		creation.boardService = board;
+		creation.boardScript = boardScript;
+		game.highlightService = scene.AddComponent<board_2D_color_highlights_service>();
+		game.highlightService.boardService = board;
+		var objects = scene.AddComponent<board_2D_objects_service>();
+		objects.boardService = board;
+		var outside = new GameObject("pieces").transform;
+		knight = Piece("wN", chess_piece.Types.Knight, chess_piece.Colors.White, new Vector3(-6, 2, 0), outside);
+		bishop = Piece("wB", chess_piece.Types.Bishop, chess_piece.Colors.White, new Vector3(-6, 0, 0), outside);
+		rook = Piece("bR", chess_piece.Types.Rook, chess_piece.Colors.Black, new Vector3(-6, -2, 0), outside);
+
+		var panel = new GameObject("control_panel");
+		ok = new GameObject("ok");
+		ok.AddComponent<BoxCollider2D>();
+		ok.transform.position = new Vector3(6, 2, 0);
+		ok.transform.parent = panel.transform;
+		var cancel = new GameObject("cancel");
+		cancel.AddComponent<BoxCollider2D>();
+		cancel.transform.position = new Vector3(6, -2, 0);
+		cancel.transform.parent = panel.transform;
+		panel.SetActive(false);
+
+		var between = Episode<P2Theme2ActivityEpisodeBetweenTwoMiniGameLevels>(scene);
+		between.sounds = new[] { "level_one_done", "level_two_question" };
+		between.controlPanel = panel;
+		between.controlPanelButtonOk = ok;
+		between.controlPanelButtonCancel = cancel;
+		between.visualManager = game.visualManager;
+		var level1 = Level(scene, game, "task_knight", new ExpectedChessPiece(chess_piece.Types.Knight, chess_piece.Colors.White, "c3"), knight);
+		var level2 = Level(scene, game, "task_rook", new ExpectedChessPiece(chess_piece.Types.Rook, chess_piece.Colors.Black, "f6"), rook);
+		between.episodesManager = Manager(scene, scenes_enum.P2_3, new AbstractEpisode[] { creation }.Concat(level1).Concat(new[] { between }).Concat(level2).ToArray());
+	}
+
+	// A level: the task is told over its highlighted column, then the game waits for the piece, lit beside the board.
+	static AbstractEpisode[] Level(GameObject scene, P2Theme2MiniGameManager game, string task, ExpectedChessPiece asked, GameObject piece)
+	{
+		var expected = scene.AddComponent<expected_chess_pieces_script>()
+			.With("boardObjectsService", scene.GetComponent<board_2D_objects_service>())
+			.With("expectedChessPieces", new List<ExpectedChessPiece> { asked });
+		expected.enabled = false;
+		var description = Episode<P2Theme2ActivityEpisodeTaskDescription>(scene);
+		description.sounds = new[] { task };
+		var waiting = Episode<P2Theme2ActivityEpisodeChessPieceWaiting>(scene).With("expectedChessPiecesScript", expected);
+		waiting.sound = "piece_found";
+		waiting.highlightedChessPiecesOutside = new[] { piece };
+		foreach (var episode in new P2Theme2BaseClassForActivityEpisodes[] { description, waiting })
+		{
+			episode.miniGameManager = game;
+			episode.highlightedColumns = new[] { (int)asked.position[0] - 'a' };
+			episode.highlightedChessPiecesOutside = episode.highlightedChessPiecesOutside ?? new GameObject[0];
+			episode.highlightedChessPiecesOnBoard = new int[0];
+		}
+		return new AbstractEpisode[] { description, waiting };
+	}
+
+	Vector3 Square(string position) { return board.GetSquareByPositionInChessNotation(position).transform.position; }
+
+	[Fact]
+	public void TheJesterAsksForTwoPiecesAWrongOneGoesBackAndAfterTheSecondLevelTheNextThemeIsAskedFor()
+	{
+		Host.RegisterScene(scenes_enum.P2_2_activity.AsString(), BuildActivity);
+		Host.Build(BuildExposition);
+		Host.RunSeconds(2.5f);
+		Assert.NotNull(GameObject.Find("jester(Clone)"));
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "GF_p2theme2_Activity", 10));
+		Assert.Equal(new[] { "jester_excusal", "jester_help_request" }, AudioSource.requests);
+
+		Host.RunUntil(() => AudioSource.requests.Last() == "task_knight", 5);
+		Assert.Equal(Color.yellow, board.GetSquareByPositionInChessNotation("c8").GetComponent<SpriteRenderer>().color);
+		Host.RunSeconds(2);
+		Assert.Equal(Color.yellow, knight.GetComponent<SpriteRenderer>().color);
+
+		// The bishop is not the piece he asked for: it goes back beside the board.
+		Drag(bishop, Square("c3"));
+		Assert.Equal(new Vector3(-6, 0, 0), bishop.transform.position);
+		Assert.Null(board.GetBoardObjectByPositionInChessNotation("c3"));
+		Drag(knight, Square("c3"));
+		Assert.Equal(knight, board.GetBoardObjectByPositionInChessNotation("c3"));
+
+		Assert.True(Host.RunUntil(() => GameObject.Find("control_panel") != null, 5));
+		Host.Click(ok.transform.position);
+		Host.RunUntil(() => AudioSource.requests.Last() == "task_rook", 5);
+		Host.RunSeconds(2);
+		Drag(rook, Square("f6"));
+		Assert.Equal(rook, board.GetBoardObjectByPositionInChessNotation("f6"));
+
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName != "GF_p2theme2_Activity", 5));
+		Assert.Equal("piece_found", AudioSource.requests.Last());
+		Assert.Equal("map_part_two_scene", Application.loadedLevelName);
+	}
+}
