@@ -6,7 +6,7 @@ using Xunit;
 // Part 2, theme 2: the jester's exposition scene, then his two-level game of the pieces he asks for.
 public class JesterGameTests : SceneTest
 {
-	internal static visual_manager Narrator(GameObject holder)
+	static visual_manager Narrator(GameObject holder)
 	{
 		var voice = holder.AddComponent<visual_manager>();
 		voice.themeNumber = "2";
@@ -31,7 +31,7 @@ public class JesterGameTests : SceneTest
 	}
 
 	// A piece beside the board that the child drags, and that goes back to its place when it is refused.
-	internal static GameObject Piece(string name, chess_piece.Types type, chess_piece.Colors color, Vector3 at, Transform parent)
+	static GameObject Piece(string name, chess_piece.Types type, chess_piece.Colors color, Vector3 at, Transform parent)
 	{
 		var piece = new GameObject(name);
 		piece.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(name);
@@ -47,7 +47,7 @@ public class JesterGameTests : SceneTest
 		return piece;
 	}
 
-	internal static void Drag(GameObject piece, Vector3 to)
+	static void Drag(GameObject piece, Vector3 to)
 	{
 		Host.Press(piece.transform.position);
 		Host.Frame();
@@ -76,9 +76,13 @@ public class JesterGameTests : SceneTest
 	}
 
 	board_2D_service board;
-	GameObject knight, bishop, rook, ok;
+	GameObject knight, bishop, rook, ok, hintButton;
+	board_creation_episode creation;
+	P2Theme2ActivityEpisodeBetweenTwoMiniGameLevels between;
+	AbstractEpisode[] level1, level2;
 
-	// The game: the board is made, each level tells its task and waits for the piece the jester asks for.
+	// The game: the board is made, each level tells its task and waits for the pieces the jester asks
+	// for, with its own fail handler and hint; the first level asks for one piece, the second for a pattern.
 	void BuildActivity()
 	{
 		HintsTests.MainCamera();
@@ -92,17 +96,25 @@ public class JesterGameTests : SceneTest
 		square.transform.position = new Vector3(100, 100, 0);
 		var boardScript = scene.AddComponent<board_2D_script>();
 		boardScript.squaresPrefabs = new[] { square };
-		var creation = Episode<board_creation_episode>(scene);
+		creation = Episode<board_creation_episode>(scene);
 		creation.boardService = board;
 		creation.boardScript = boardScript;
 		game.highlightService = scene.AddComponent<board_2D_color_highlights_service>();
 		game.highlightService.boardService = board;
-		var objects = scene.AddComponent<board_2D_objects_service>();
-		objects.boardService = board;
-		var outside = new GameObject("pieces").transform;
-		knight = Piece("wN", chess_piece.Types.Knight, chess_piece.Colors.White, new Vector3(-6, 2, 0), outside);
-		bishop = Piece("wB", chess_piece.Types.Bishop, chess_piece.Colors.White, new Vector3(-6, 0, 0), outside);
-		rook = Piece("bR", chess_piece.Types.Rook, chess_piece.Colors.Black, new Vector3(-6, -2, 0), outside);
+		scene.AddComponent<board_2D_objects_service>().boardService = board;
+		var outside = new GameObject("pieces");
+		knight = Piece("wN", chess_piece.Types.Knight, chess_piece.Colors.White, new Vector3(-6, 2, 0), outside.transform);
+		bishop = Piece("wB", chess_piece.Types.Bishop, chess_piece.Colors.White, new Vector3(-6, 0, 0), outside.transform);
+		rook = Piece("bR", chess_piece.Types.Rook, chess_piece.Colors.Black, new Vector3(-6, -2, 0), outside.transform);
+
+		// The hint button, and the highlight each kind of piece gets when a hint points at it.
+		hintButton = new GameObject("hint_button");
+		hintButton.AddComponent<BoxCollider2D>();
+		hintButton.transform.position = new Vector3(6, -4, 0);
+		new GameObject("hint_system").AddComponent<hint_system>().With("hintButton", hintButton.AddComponent<button>());
+		var kinds = new[] { knight, bishop, rook }.Select(p => p.GetComponent<chess_piece>()).ToArray();
+		var map = scene.AddComponent<prefab_by_piece_map>().With("pieces", kinds).With("prefab", kinds.Select(k => new GameObject("glow")).ToArray());
+		var highlights = scene.AddComponent<chess_piece_highlight_service>().With("highlightMap", map);
 
 		var panel = new GameObject("control_panel");
 		ok = new GameObject("ok");
@@ -115,34 +127,53 @@ public class JesterGameTests : SceneTest
 		cancel.transform.parent = panel.transform;
 		panel.SetActive(false);
 
-		var between = Episode<P2Theme2ActivityEpisodeBetweenTwoMiniGameLevels>(scene);
+		between = Episode<P2Theme2ActivityEpisodeBetweenTwoMiniGameLevels>(scene);
 		between.sounds = new[] { "level_one_done", "level_two_question" };
 		between.controlPanel = panel;
 		between.controlPanelButtonOk = ok;
 		between.controlPanelButtonCancel = cancel;
 		between.visualManager = game.visualManager;
-		var level1 = Level(scene, game, "task_knight", new ExpectedChessPiece(chess_piece.Types.Knight, chess_piece.Colors.White, "c3"), knight);
-		var level2 = Level(scene, game, "task_rook", new ExpectedChessPiece(chess_piece.Types.Rook, chess_piece.Colors.Black, "f6"), rook);
-		between.episodesManager = Manager(scene, scenes_enum.P2_3, new AbstractEpisode[] { creation }.Concat(level1).Concat(new[] { between }).Concat(level2).ToArray());
+
+		var expected = Expected(scene, true, new ExpectedChessPiece(chess_piece.Types.Knight, chess_piece.Colors.White, "c3"));
+		AbstractHint hint = Hint<activity_34_lvl1_hint>(scene).With("pieceParent", outside).With("expectedPiecesScript", expected).With("pieceHighlightService", highlights);
+		level1 = Level(scene, game, "task_knight", expected, hint, 5);
+		expected = Expected(scene, false, new ExpectedChessPiece(chess_piece.Types.Rook, chess_piece.Colors.Black, "f6"), new ExpectedChessPiece(chess_piece.Types.Bishop, chess_piece.Colors.White, "c6"));
+		hint = Hint<activity_34_lvl2_hint>(scene).With("piecesOutsideParent", outside).With("expectedPiecesScript", expected).With("pieceHighlightService", highlights).With("boardService", board);
+		level2 = Level(scene, game, "task_pattern", expected, hint, 2);
 	}
 
-	// A level: the task is told over its highlighted column, then the game waits for the piece, lit beside the board.
-	static AbstractEpisode[] Level(GameObject scene, P2Theme2MiniGameManager game, string task, ExpectedChessPiece asked, GameObject piece)
+	// The pieces a level expects, and the fail handler of its level that answers a wrong one.
+	static expected_chess_pieces_script Expected(GameObject scene, bool firstLevel, params ExpectedChessPiece[] pieces)
 	{
-		var expected = scene.AddComponent<expected_chess_pieces_script>()
+		var holder = new GameObject("expected_pieces");
+		var expected = holder.AddComponent<expected_chess_pieces_script>()
 			.With("boardObjectsService", scene.GetComponent<board_2D_objects_service>())
-			.With("expectedChessPieces", new List<ExpectedChessPiece> { asked });
+			.With("expectedChessPieces", pieces.ToList());
 		expected.enabled = false;
+		holder.AddComponent<activity_34_fail_handler>().With("visualManager", scene.GetComponent<visual_manager>()).With("firstLevel", firstLevel);
+		return expected;
+	}
+
+	static T Hint<T>(GameObject scene) where T : AbstractHint
+	{
+		var hint = scene.AddComponent<T>();
+		hint.enabled = false;
+		hint.delayToDisable = AbstractHint.DEFAULT_DURATION;
+		return hint;
+	}
+
+	// A level: the task is told over its highlighted row, then the game waits for the pieces.
+	static AbstractEpisode[] Level(GameObject scene, P2Theme2MiniGameManager game, string task, expected_chess_pieces_script expected, AbstractHint hint, int row)
+	{
 		var description = Episode<P2Theme2ActivityEpisodeTaskDescription>(scene);
 		description.sounds = new[] { task };
-		var waiting = Episode<P2Theme2ActivityEpisodeChessPieceWaiting>(scene).With("expectedChessPiecesScript", expected);
+		var waiting = Episode<P2Theme2ActivityEpisodeChessPieceWaiting>(scene).With("expectedChessPiecesScript", expected).With("hint", hint);
 		waiting.sound = "piece_found";
-		waiting.highlightedChessPiecesOutside = new[] { piece };
 		foreach (var episode in new P2Theme2BaseClassForActivityEpisodes[] { description, waiting })
 		{
 			episode.miniGameManager = game;
-			episode.highlightedColumns = new[] { (int)asked.position[0] - 'a' };
-			episode.highlightedChessPiecesOutside = episode.highlightedChessPiecesOutside ?? new GameObject[0];
+			episode.highlightedRows = new[] { row };
+			episode.highlightedChessPiecesOutside = new GameObject[0];
 			episode.highlightedChessPiecesOnBoard = new int[0];
 		}
 		return new AbstractEpisode[] { description, waiting };
@@ -150,10 +181,20 @@ public class JesterGameTests : SceneTest
 
 	Vector3 Square(string position) { return board.GetSquareByPositionInChessNotation(position).transform.position; }
 
-	[Fact]
-	public void TheJesterAsksForTwoPiecesAWrongOneGoesBackAndAfterTheSecondLevelTheNextThemeIsAskedFor()
+	static bool Lit(GameObject piece)
 	{
-		Host.RegisterScene(scenes_enum.P2_2_activity.AsString(), BuildActivity);
+		var glow = piece.transform.Find("glow(Clone)");
+		return glow != null && glow.gameObject.activeSelf;
+	}
+
+	[Fact]
+	public void TheJesterAsksForTwoLevelsOfPiecesAWrongOneGoesBackAndThenTheNextThemeIsAskedFor()
+	{
+		Host.RegisterScene(scenes_enum.P2_2_activity.AsString(), () =>
+		{
+			BuildActivity();
+			between.episodesManager = Manager(creation.gameObject, scenes_enum.P2_3, new AbstractEpisode[] { creation }.Concat(level1).Concat(new[] { between }).Concat(level2).ToArray());
+		});
 		Host.Build(BuildExposition);
 		Host.RunSeconds(2.5f);
 		Assert.NotNull(GameObject.Find("jester(Clone)"));
@@ -161,12 +202,14 @@ public class JesterGameTests : SceneTest
 		Assert.Equal(new[] { "jester_excusal", "jester_help_request" }, AudioSource.requests);
 
 		Host.RunUntil(() => AudioSource.requests.Last() == "task_knight", 5);
-		Assert.Equal(Color.yellow, board.GetSquareByPositionInChessNotation("c8").GetComponent<SpriteRenderer>().color);
+		Assert.Equal(Color.yellow, board.GetSquareByPositionInChessNotation("h3").GetComponent<SpriteRenderer>().color);
 		Host.RunSeconds(2);
-		Assert.Equal(Color.yellow, knight.GetComponent<SpriteRenderer>().color);
+		Host.Click(hintButton.transform.position);
+		Assert.True(Lit(knight) && !Lit(bishop));
 
-		// The bishop is not the piece he asked for: it goes back beside the board.
+		// The bishop is not the piece he asked for: he says so and it goes back beside the board.
 		Drag(bishop, Square("c3"));
+		Assert.Equal("incorrect_patern1", AudioSource.requests.Last());
 		Assert.Equal(new Vector3(-6, 0, 0), bishop.transform.position);
 		Assert.Null(board.GetBoardObjectByPositionInChessNotation("c3"));
 		Drag(knight, Square("c3"));
@@ -174,13 +217,37 @@ public class JesterGameTests : SceneTest
 
 		Assert.True(Host.RunUntil(() => GameObject.Find("control_panel") != null, 5));
 		Host.Click(ok.transform.position);
-		Host.RunUntil(() => AudioSource.requests.Last() == "task_rook", 5);
+		Host.RunUntil(() => AudioSource.requests.Last() == "task_pattern", 5);
 		Host.RunSeconds(2);
 		Drag(rook, Square("f6"));
-		Assert.Equal(rook, board.GetBoardObjectByPositionInChessNotation("f6"));
+		Drag(bishop, Square("c6"));
 
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName != "GF_p2theme2_Activity", 5));
 		Assert.Equal("piece_found", AudioSource.requests.Last());
 		Assert.Equal("map_part_two_scene", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void InThePatternAWrongPieceAndAWrongSquareAreToldApartAndTheHintLightsThePiecesStillMissing()
+	{
+		Host.Build(() =>
+		{
+			BuildActivity();
+			Manager(creation.gameObject, scenes_enum.P2_3, new AbstractEpisode[] { creation }.Concat(level2).ToArray());
+		});
+		Host.RunUntil(() => AudioSource.requests.Contains("task_pattern"), 5);
+		Host.RunSeconds(2);
+
+		Drag(knight, Square("c6"));
+		Assert.Equal("incorrect_patern3", AudioSource.requests.Last());
+		Drag(rook, Square("c6"));
+		Assert.Equal("incorrect_patern4", AudioSource.requests.Last());
+		Assert.Equal(new Vector3(-6, -2, 0), rook.transform.position);
+
+		Host.Click(hintButton.transform.position);
+		Assert.True(Lit(rook) && Lit(bishop) && !Lit(knight));
+		Drag(rook, Square("f6"));
+		Drag(bishop, Square("c6"));
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "map_part_two_scene", 5));
 	}
 }
