@@ -70,8 +70,10 @@ public class camera_utils
     /// <returns></returns>
     public static Bounds getCameraBounds()
     {
+        // The z centre and depth come from the clip plane distances alone and are not offset by
+        // the camera's z. Only x and y follow the camera position.
         return new Bounds(new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y,
-                                        Camera.main.transform.position.z + (Camera.main.farClipPlane + Camera.main.nearClipPlane) * 0.5f),
+                                        (Camera.main.farClipPlane + Camera.main.nearClipPlane) * 0.5f),
                            new Vector3(getCameraWidth(), Camera.main.orthographicSize * 2, Camera.main.farClipPlane - Camera.main.nearClipPlane)
         );
     }

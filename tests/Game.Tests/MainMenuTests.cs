@@ -159,7 +159,9 @@ public class MainMenuTests : SceneTest
 		Host.Build(() =>
 		{
 			Camera();
+			// The text stands inside the depth the view box covers (z 0.15 to 1000 here).
 			var text = Sprite("credits_text", 0, 0);
+			text.transform.position = new Vector3(0, 0, 1);
 			text.AddComponent<Rigidbody2D>();
 			text.AddComponent<credits>().With("force", 50f);
 			new GameObject("credits").AddComponent<credits_scene>().With("creditsTextGameObject", text).With("nextScene", scenes_enum.MainMenu);
@@ -167,7 +169,7 @@ public class MainMenuTests : SceneTest
 		Host.RunSeconds(1);
 		Assert.Equal("", Application.loadedLevelName);
 		// The physics engine carries the text up out of the view.
-		GameObject.Find("credits_text").transform.position = new Vector3(0, 20, 0);
+		GameObject.Find("credits_text").transform.position = new Vector3(0, 20, 1);
 		Host.RunFrames(3);
 		Assert.Equal("main_menu_scene", Application.loadedLevelName);
 	}

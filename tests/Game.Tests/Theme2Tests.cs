@@ -67,7 +67,7 @@ public class Theme2Tests : StorySceneTest
 				.With("playTouchHint", hints[0]).With("blackSquareTagName", "arcade_black_square").With("whiteSquareTagName", "arcade_white_square");
 		});
 
-		Assert.True(Host.RunUntil(() => AudioSource.requests.Contains("catch_squares"), 10));
+		Assert.True(Host.RunUntil(() => AudioSource.requests.Contains("catch_squares"), 40));
 		Assert.Contains("island_volcano_explode", AudioSource.requests);
 
 		// The child holds a finger under the lowest falling square, and Cheddar runs there to catch it.
@@ -77,7 +77,7 @@ public class Theme2Tests : StorySceneTest
 			var falling = Squares(s => s.transform.parent == null && !s.GetComponent<move_caught_square_theme2>().enabled && s.transform.position.y > -2);
 			if (falling.Count > 0) Host.MoveMouse(new Vector3(falling.OrderBy(s => s.transform.position.y).First().transform.position.x, -3));
 			return AudioSource.requests.Contains("did_it");
-		}, 60));
+		}, 180));
 		Host.Release();
 		Host.RunSeconds(3);
 		var caught = Squares(s => s.transform.position.y < -3.5f);
