@@ -14,6 +14,7 @@ public class StateProcessor<T>
     // True until a frame in which the state was handled has ended.
     private bool first = true;
     private bool handled;
+    private float handledAt;
 
     public void addStates(params T[] newStates)
     {
@@ -59,7 +60,11 @@ public class StateProcessor<T>
     // True in the first frame in which the script handles the current state.
     public bool firstPass()
     {
+        // A later frame ends the first pass even when the script skipped updateTime.
+        if (handled && Time.time != handledAt)
+            first = false;
         handled = true;
+        handledAt = Time.time;
         return first;
     }
 
@@ -69,9 +74,11 @@ public class StateProcessor<T>
         return current >= states.Count;
     }
 
+    // Moves on only when the condition holds.
     public void nextState(bool inActivity = true)
     {
-        enter(current + 1);
+        if (inActivity)
+            enter(current + 1);
     }
 
     public void prevState()

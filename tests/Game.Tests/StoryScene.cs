@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+// What every story scene holds beside its own scripts: the main camera, the hint system with its
+// button, and the rewards system with three coins; and what a test reads back from the scene flow.
+public static class StoryScene
+{
+	public static void AddCommonParts()
+	{
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().orthographicSize = 5;
+		new GameObject("hints").AddComponent<hint_system>().With("hintButton", Sprite("hint_button", new Vector3(-7, 4, 0), 1).AddComponent<button>());
+		var system = new GameObject("rewards_system");
+		var coins = new List<GameObject>();
+		for (int i = 0; i < 3; i++)
+		{
+			var coin = new GameObject("coin" + i);
+			coin.transform.parent = system.transform;
+			var mover = coin.AddComponent<object_movement_script>();
+			mover.moveDuration = 0.2f;
+			coin.AddComponent<appearance_of_game_object_on_scene_by_shot>().movementScript = mover;
+			coin.AddComponent<disappearance_of_game_object_from_scene_by_shot>().movementScript = mover;
+			coin.AddComponent<Animator>();
+			var fireworks = new GameObject("fireworks");
+			fireworks.transform.parent = coin.transform;
+			fireworks.AddComponent<fireworks_via_animation>().With("animator", fireworks.AddComponent<Animator>());
+			coin.AddComponent<reward_object>().With("fireworks", fireworks);
+			coin.SetActive(false);
+			coins.Add(coin);
+		}
+		system.AddComponent<rewards_system>().With("panelRewards", new GameObject("panel_rewards")).With("panelRewardsIconStar", new GameObject("star"))
+			.With("panelRewardsPositionsRelativelyToScreen", new List<PositionRelativelyToScreen>()).With("rewardObjects", coins)
+			.With("targetScaleOfRewardObjectsAfterTheyHaveAppeared", Vector2.one).With("targetScaleOfRewardObjectsAfterTheyHaveDisappeared", Vector2.one)
+			.With("gameObjectsWhichShouldBeDisabledDuringRewarding", new List<GameObject>());
+	}
+
+	// The scene name that the scene asked to go to next, before a theme start is turned to its map.
+	public static string NextScene()
+	{
+		return (string)typeof(scene_event_dispatcher).GetField("nextSceneRequestedOriginalName", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+	}
+
+	// A plain object with a sprite of the given size, a box collider to touch and a tag.
+	public static GameObject Sprite(string name, Vector3 position, float size, string tag = "Untagged")
+	{
+		var go = new GameObject(name) { tag = tag };
+		go.transform.position = position;
+		go.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("square");
+		go.transform.localScale = new Vector3(size, size, 1);
+		go.AddComponent<BoxCollider2D>();
+		return go;
+	}
+}
