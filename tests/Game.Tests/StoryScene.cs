@@ -3,10 +3,11 @@ using System.Reflection;
 using UnityEngine;
 
 // What every story scene holds beside its own scripts: the main camera, the hint system with its
-// button, and the rewards system with three coins; and what a test reads back from the scene flow.
+// button, the rewards system with three coins, an inactive holder of prefabs and the scene object
+// with its narrator; and what a test reads back from the scene flow.
 public static class StoryScene
 {
-	public static void AddCommonParts()
+	public static visual_manager AddCommonParts(string theme, out GameObject prefabs)
 	{
 		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().orthographicSize = 5;
 		new GameObject("hints").AddComponent<hint_system>().With("hintButton", Sprite("hint_button", new Vector3(-7, 4, 0), 1).AddComponent<button>());
@@ -32,6 +33,11 @@ public static class StoryScene
 			.With("panelRewardsPositionsRelativelyToScreen", new List<PositionRelativelyToScreen>()).With("rewardObjects", coins)
 			.With("targetScaleOfRewardObjectsAfterTheyHaveAppeared", Vector2.one).With("targetScaleOfRewardObjectsAfterTheyHaveDisappeared", Vector2.one)
 			.With("gameObjectsWhichShouldBeDisabledDuringRewarding", new List<GameObject>());
+		prefabs = new GameObject("prefabs");
+		prefabs.SetActive(false);
+		var narrator = new GameObject("scene").AddComponent<visual_manager>();
+		narrator.themeNumber = theme;
+		return narrator;
 	}
 
 	// The scene name that the scene asked to go to next, before a theme start is turned to its map.
@@ -40,14 +46,36 @@ public static class StoryScene
 		return (string)typeof(scene_event_dispatcher).GetField("nextSceneRequestedOriginalName", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 	}
 
-	// A plain object with a sprite of the given size, a box collider to touch and a tag.
-	public static GameObject Sprite(string name, Vector3 position, float size, string tag = "Untagged")
+	// A plain object with a sprite of the given size, a tag and, unless told not to, a box collider to touch.
+	public static GameObject Sprite(string name, Vector3 position, float size, string tag = "Untagged", bool touchable = true)
 	{
 		var go = new GameObject(name) { tag = tag };
 		go.transform.position = position;
 		go.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("square");
 		go.transform.localScale = new Vector3(size, size, 1);
-		go.AddComponent<BoxCollider2D>();
+		if (touchable) go.AddComponent<BoxCollider2D>();
 		return go;
 	}
+
+	// A prefab kept under the inactive holder: a touchable sprite that an animator highlights.
+	public static GameObject Prefab(GameObject prefabs, string name, string tag = "Untagged")
+	{
+		var go = Sprite(name, Vector3.zero, 1, tag);
+		go.transform.parent = prefabs.transform;
+		go.AddComponent<highlight_via_animator>();
+		go.AddComponent<Animator>();
+		return go;
+	}
+
+	// A comic prefab with no pages: it is over as soon as it starts.
+	public static GameObject Comic(GameObject prefabs)
+	{
+		var comic = new GameObject("comic");
+		comic.transform.parent = prefabs.transform;
+		comic.AddComponent<comics>().enabled = false;
+		return comic;
+	}
+
+	// Whether the highlight of a touchable object is on.
+	public static bool Highlighted(GameObject go) { return go.GetComponent<highlight_via_animator>().IsGameObjectHighlighted(); }
 }

@@ -8,23 +8,6 @@ using Xunit;
 // the arrows, all on one scene object, from theme3_activity8_ispy to the request for gf_theme4.
 public class WesternSceneTests : SceneTest
 {
-	static GameObject Prefab(GameObject prefabs, string name, string tag = "Untagged")
-	{
-		var go = StoryScene.Sprite(name, Vector3.zero, 1, tag);
-		go.transform.parent = prefabs.transform;
-		go.AddComponent<highlight_via_animator>();
-		go.AddComponent<Animator>();
-		return go;
-	}
-
-	static GameObject Comic(GameObject prefabs)
-	{
-		var comic = new GameObject("comic");
-		comic.transform.parent = prefabs.transform;
-		comic.AddComponent<comics>().enabled = false;
-		return comic;
-	}
-
 	static int Count(params string[] ids) { return AudioSource.requests.Count(ids.Contains); }
 
 	[Fact]
@@ -35,13 +18,10 @@ public class WesternSceneTests : SceneTest
 		var found = new GameObject[3];
 		Host.Build(() =>
 		{
-			StoryScene.AddCommonParts();
-			var prefabs = new GameObject("prefabs");
-			prefabs.SetActive(false);
-			var scene = new GameObject("scene");
-			narrator = scene.AddComponent<visual_manager>();
-			narrator.themeNumber = "3";
-			var hint = new GameObject("ispy_hint").AddComponent<ispy_hint>().With("darkeningPrefab", Prefab(prefabs, "darkening")).With("visualManager", narrator);
+			GameObject prefabs;
+			narrator = StoryScene.AddCommonParts("3", out prefabs);
+			var scene = narrator.gameObject;
+			var hint = new GameObject("ispy_hint").AddComponent<ispy_hint>().With("darkeningPrefab", StoryScene.Prefab(prefabs, "darkening")).With("visualManager", narrator);
 			var rounds = new[] { "green", "blue", "yellow" }.Select((colour, i) =>
 			{
 				found[i] = StoryScene.Sprite(colour, new Vector3(2 * i - 2, 2, 0), 1);
@@ -56,28 +36,28 @@ public class WesternSceneTests : SceneTest
 
 			var cut1 = scene.AddComponent<theme3_cut1_walking_right>();
 			cut1.chedderStaying = StoryScene.Sprite("chedder", Vector3.zero, 1);
-			cut1.canyonPrefab = Prefab(prefabs, "canyon");
-			cut1.scaredComicsPrefab = Comic(prefabs);
+			cut1.canyonPrefab = StoryScene.Prefab(prefabs, "canyon");
+			cut1.scaredComicsPrefab = StoryScene.Comic(prefabs);
 			var lines = new GameObject("second_part_hint").AddComponent<highlight_game_objects_hint>().With("targetSuppliers", new System.Collections.Generic.List<AbstractHighlightableObjectsSupplier>());
 			var shot = scene.AddComponent<theme3_activity9_shot>();
-			shot.targetLeftPrefab = Prefab(prefabs, "target_left", "western_target");
-			shot.targetRightPrefab = Prefab(prefabs, "target_right", "western_target");
-			shot.targetUpPrefab = Prefab(prefabs, "target_up", "western_target");
-			shot.targetDownPrefab = Prefab(prefabs, "target_down", "western_target");
+			shot.targetLeftPrefab = StoryScene.Prefab(prefabs, "target_left", "western_target");
+			shot.targetRightPrefab = StoryScene.Prefab(prefabs, "target_right", "western_target");
+			shot.targetUpPrefab = StoryScene.Prefab(prefabs, "target_up", "western_target");
+			shot.targetDownPrefab = StoryScene.Prefab(prefabs, "target_down", "western_target");
 			shot.canyonPrefab = cut1.canyonPrefab;
-			shot.bulletTraces = new[] { Prefab(prefabs, "bullet_trace") };
+			shot.bulletTraces = new[] { StoryScene.Prefab(prefabs, "bullet_trace") };
 			shot.firstPartHint = hint;
 			shot.secondPartHint = lines;
 			var walk = scene.AddComponent<theme3_cut2_walk_further>();
 			walk.parallaxers = new GameObject("parallaxers");
 			walk.scene_objects = new GameObject("scene_objects");
-			walk.comicsPrefab = Comic(prefabs);
+			walk.comicsPrefab = StoryScene.Comic(prefabs);
 			var direction = typeof(theme3_activity10_directions).GetNestedType("Direction", BindingFlags.NonPublic);
-			var arrows = scene.AddComponent<theme3_activity10_directions>().With("arrowTagName", "western_arrow").With("scenePrefab", Prefab(prefabs, "canyon_road"))
+			var arrows = scene.AddComponent<theme3_activity10_directions>().With("arrowTagName", "western_arrow").With("scenePrefab", StoryScene.Prefab(prefabs, "canyon_road"))
 				.With("describeResource", "canyon_which_way").With("failResource", "canyon_wrong_way").With("initialResource", "").With("waitDuration", 0.5f)
 				.With("direction", Enum.Parse(direction, "LEFT")).With("hint", lines).With("effectId", "")
-				.With("leftArrowPrefab", Prefab(prefabs, "arrow_left", "western_arrow")).With("rightArrowPrefab", Prefab(prefabs, "arrow_right", "western_arrow"))
-				.With("downArrowPrefab", Prefab(prefabs, "arrow_down", "western_arrow")).With("upArrowPrefab", Prefab(prefabs, "arrow_up", "western_arrow"));
+				.With("leftArrowPrefab", StoryScene.Prefab(prefabs, "arrow_left", "western_arrow")).With("rightArrowPrefab", StoryScene.Prefab(prefabs, "arrow_right", "western_arrow"))
+				.With("downArrowPrefab", StoryScene.Prefab(prefabs, "arrow_down", "western_arrow")).With("upArrowPrefab", StoryScene.Prefab(prefabs, "arrow_up", "western_arrow"));
 			foreach (var part in new MonoBehaviour[] { cut1, shot, walk, arrows }) part.enabled = false;
 		});
 
