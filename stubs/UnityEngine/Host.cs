@@ -107,7 +107,7 @@ namespace UnityEngine
 			ForEachBehaviour("LateUpdate");
 			foreach (var cam in FindAll<Camera>().Where(c => c.enabled).ToList())
 				foreach (var b in cam.GetComponents<MonoBehaviour>())
-					if (b.isActiveAndEnabled) Call(b, "OnPostRender", null, false);
+					if (b.started && b.isActiveAndEnabled) Call(b, "OnPostRender", null, false);
 			ForEachBehaviour("OnGUI");
 			ResumeCoroutines(true);
 

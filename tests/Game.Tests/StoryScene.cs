@@ -7,10 +7,15 @@ using UnityEngine;
 // with its narrator; and what a test reads back from the scene flow.
 public static class StoryScene
 {
+	public static GameObject HintButton;
+
 	public static visual_manager AddCommonParts(string theme, out GameObject prefabs)
 	{
 		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().orthographicSize = 5;
-		new GameObject("hints").AddComponent<hint_system>().With("hintButton", Sprite("hint_button", new Vector3(-7, 4, 0), 1).AddComponent<button>());
+		// The hint button stands apart from the scene and shows once a scene sets its hints.
+		HintButton = Sprite("hint_button", new Vector3(-100, 100, 0), 1);
+		new GameObject("hints").AddComponent<hint_system>().With("hintButton", HintButton.AddComponent<button>());
+		HintButton.SetActive(false);
 		var system = new GameObject("rewards_system");
 		var coins = new List<GameObject>();
 		for (int i = 0; i < 3; i++)
@@ -35,7 +40,7 @@ public static class StoryScene
 			.With("gameObjectsWhichShouldBeDisabledDuringRewarding", new List<GameObject>());
 		prefabs = new GameObject("prefabs");
 		prefabs.SetActive(false);
-		var narrator = new GameObject("scene").AddComponent<visual_manager>();
+		var narrator = new GameObject("scene_processor").AddComponent<visual_manager>();
 		narrator.themeNumber = theme;
 		return narrator;
 	}
@@ -57,10 +62,10 @@ public static class StoryScene
 		return go;
 	}
 
-	// A prefab kept under the inactive holder: a touchable sprite that an animator highlights.
-	public static GameObject Prefab(GameObject prefabs, string name, string tag = "Untagged")
+	// A prefab kept under the inactive holder: a sprite, touchable unless told not to, that an animator highlights.
+	public static GameObject Prefab(GameObject prefabs, string name, string tag = "Untagged", bool touchable = true)
 	{
-		var go = Sprite(name, Vector3.zero, 1, tag);
+		var go = Sprite(name, Vector3.zero, 1, tag, touchable);
 		go.transform.parent = prefabs.transform;
 		go.AddComponent<highlight_via_animator>();
 		go.AddComponent<Animator>();
