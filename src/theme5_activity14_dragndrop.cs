@@ -227,6 +227,7 @@ public class theme5_activity14_dragndrop : MonoBehaviour
         if (!GetComponent<visual_manager>().isPlaying("word_guess") && !rewards_system.GetInstance().IsPlayerRewardingNow())
         {
             state = States.OPEN_DOOR;
+            currentStateTime = 0f;
             GetComponent<visual_manager>().play("grohot", 0, float.MaxValue);
             backPlane.SetActive(true);
         }
