@@ -47,6 +47,7 @@ public class JapanSceneTests : SceneTest
 			board.SetActive(false);
 			mouse = StoryScene.Sprite("mouse", Vector3.zero, 1, touchable: false);
 			var steps = new GameObject("second_level_hint").AddComponent<highlight_game_objects_hint>().With("targetSuppliers", new List<AbstractHighlightableObjectsSupplier>());
+			steps.enabled = false;
 			var sushi = scene.AddComponent<theme4_activity12_sushi>().With("boardCellLightPrefab", StoryScene.Prefab(prefabs, "cell_light", "japan_plate"))
 				.With("boardCellDarkPrefab", StoryScene.Prefab(prefabs, "cell_dark", "japan_plate")).With("sushiObject", StoryScene.Sprite("sushi", Vector3.zero, 1, touchable: false))
 				.With("prevSceneObject", picture).With("sceneObject", board).With("chedderObject", mouse).With("chedderMoveDuration", 0.3f).With("zoomDuration", 0.5f)

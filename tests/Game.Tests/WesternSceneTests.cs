@@ -22,6 +22,7 @@ public class WesternSceneTests : SceneTest
 			narrator = StoryScene.AddCommonParts("3", out prefabs);
 			var scene = narrator.gameObject;
 			var hint = new GameObject("ispy_hint").AddComponent<ispy_hint>().With("darkeningPrefab", StoryScene.Prefab(prefabs, "darkening")).With("visualManager", narrator);
+			hint.enabled = false;
 			var rounds = new[] { "green", "blue", "yellow" }.Select((colour, i) =>
 			{
 				found[i] = StoryScene.Sprite(colour, new Vector3(2 * i - 2, 2, 0), 1);
@@ -39,6 +40,7 @@ public class WesternSceneTests : SceneTest
 			cut1.canyonPrefab = StoryScene.Prefab(prefabs, "canyon");
 			cut1.scaredComicsPrefab = StoryScene.Comic(prefabs);
 			var lines = new GameObject("second_part_hint").AddComponent<highlight_game_objects_hint>().With("targetSuppliers", new System.Collections.Generic.List<AbstractHighlightableObjectsSupplier>());
+			lines.enabled = false;
 			var shot = scene.AddComponent<theme3_activity9_shot>();
 			shot.targetLeftPrefab = StoryScene.Prefab(prefabs, "target_left", "western_target");
 			shot.targetRightPrefab = StoryScene.Prefab(prefabs, "target_right", "western_target");
@@ -61,7 +63,8 @@ public class WesternSceneTests : SceneTest
 			foreach (var part in new MonoBehaviour[] { cut1, shot, walk, arrows }) part.enabled = false;
 		});
 
-		// Three rounds of i-spy; in the first the child touches the rock, hears "try again" and the task again.
+		// Three rounds of i-spy; in the first the child touches the rock, hears "try again" and the task
+		// again; in the second the child asks for a hint.
 		for (int i = 0; i < 3; i++)
 		{
 			Assert.True(Host.RunUntil(() => AudioSource.requests.Contains("ispy_" + found[i].name) && !narrator.isPlaying(), 10));
@@ -70,6 +73,11 @@ public class WesternSceneTests : SceneTest
 				Host.Click(rock.transform.position);
 				Assert.True(Host.RunUntil(() => Count("ispy_green") == 2, 5));
 				Assert.Equal("try_again", AudioSource.requests[AudioSource.requests.Count - 2]);
+			}
+			if (i == 1)
+			{
+				Host.Click(StoryScene.HintButton.transform.position);
+				Assert.True(Host.RunUntil(() => AudioSource.requests.Last() == "hint_look_over_here" && !narrator.isPlaying(), 5));
 			}
 			Host.Click(found[i].transform.position);
 		}
