@@ -75,7 +75,7 @@ public class screen_100_2 : MonoBehaviour {
         numberPanel.SetActive(false);
         letterPanel.SetActive(false);
         numberSideBar.SetActive(false);
-        letterPanel.SetActive(false);
+        letterSideBar.SetActive(false);
         visualManager = GetComponent<visual_manager>();
         stateProcessor.addStates(ST_ONE_MORE_THING, ST_NUMBER_ALL_RANKS, 
             ST_PRESS_NUMBER, ST_DRAG_NUMBER, ST_NUMBER_REST, 
