@@ -74,11 +74,7 @@ public class StateProcessor<T>
         return current >= states.Count;
     }
 
-<<<<<<< HEAD
-    // Moves on only when the condition holds.
-=======
     // Moves on only when the condition holds, so a script can pass what it waits for.
->>>>>>> issue28
     public void nextState(bool inActivity = true)
     {
         if (inActivity)
