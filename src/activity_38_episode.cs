@@ -19,7 +19,8 @@ public class activity_38_episode : AbstractEpisode {
     private GameObject selectedPiece;
     private native_keyboard keyboard;
     /// <summary>
-    /// Sorts by descending Y, then ascending X, so the preferred square is the top-left empty one.
+    /// Sorts by descending Y, then ascending X, so the preferred square is the bottom-left empty one
+    /// (row 0 is the top row).
     /// </summary>
     private CompoundComparison<board_2D_position> positionComparer = new CompoundComparison<board_2D_position>(
         (a, b) => a.Y.CompareTo(b.Y) * -1, 

@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Lets the player pick one chess piece by clicking it. Only pieces whose collider is enabled can be
-/// picked. A click on the selected piece, or anywhere else, unselects it; a click on another piece
-/// then selects that one.
+/// picked. Any click unselects the selected piece; a click on a piece, the same one too, then
+/// selects that one.
 /// </summary>
 public class chess_piece_selector : MonoBehaviour
 {
@@ -35,7 +35,7 @@ public class chess_piece_selector : MonoBehaviour
             PieceUnselected(previousPiece);
         }
 
-        if (clickedPiece != null && clickedPiece != previousPiece)
+        if (clickedPiece != null)
         {
             selectedPiece = clickedPiece;
             PieceSelected(clickedPiece);

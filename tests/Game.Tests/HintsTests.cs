@@ -26,7 +26,7 @@ public class HintsTests : SceneTest
 
 	// The hint button at (5, 0) and the hint system; set_hint_episode gives it the hints when the scene starts.
 	// The button answers the release, so its press is not the click that ends a hint.
-	static void HintSystem(params AbstractHint[] hints)
+	internal static void HintSystem(params AbstractHint[] hints)
 	{
 		var buttonObject = new GameObject("hint_button");
 		buttonObject.AddComponent<BoxCollider2D>();
