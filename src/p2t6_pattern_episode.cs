@@ -54,7 +54,7 @@ public class p2t6_pattern_episode : consecutive_episodes_group
         uint x = posInXY[0];
         uint y = posInXY[1];
         // Column number plus row number counted from the bottom on an 8-row board: a1, which is
-        // x=0 and y=0, gives 1+8=9.
+        // x=0 and y=7, gives 1+1=2.
         return (x + 1 + (7 - y + 1)) + "";
     }
 }
