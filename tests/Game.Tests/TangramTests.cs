@@ -2,7 +2,8 @@ using UnityEngine;
 using Xunit;
 
 // J46 drag and drop: the tangram (puzzle_activity) takes the pieces the child drags onto their places,
-// and a piece with self_return_script and position_2D_monitor glides back where it was once let go.
+// and a piece with self_return_script and position_2D_monitor glides back where it was once let go,
+// when drag_and_drop_control_script has let the pieces of its tray move.
 public class TangramTests : StorySceneTest
 {
 	static GameObject Piece(string name, float x, float y)
@@ -57,23 +58,31 @@ public class TangramTests : StorySceneTest
 	}
 
 	[Fact]
-	public void APieceLetGoGlidesBackToWhereItWas()
+	public void APieceLetGoGlidesBackToWhereItWasOnceItsTrayLetsItMove()
 	{
-		GameObject piece = null;
+		GameObject piece = null, tray = null;
 		Host.Build(() =>
 		{
 			MainCamera();
+			tray = new GameObject("tray");
+			tray.AddComponent<drag_and_drop_control_script>();
 			piece = Piece("knight", -3, -2);
-			piece.GetComponent<drag_and_drop_script>().enabled = true;
+			piece.transform.parent = tray.transform;
 			piece.AddComponent<position_2D_monitor>();
 			piece.AddComponent<self_return_script>();
 		});
 		Host.RunFrames(2);
+		var start = piece.transform.position;
 
-		Drag(piece.transform.position, new Vector3(3, 2));
-		Assert.NotEqual(new Vector3(-3, -2, 0), piece.transform.position);
+		// Before the tray lets the pieces move, a drag leaves the piece where it is.
+		Drag(start, new Vector3(3, 2));
+		Assert.Equal(start, piece.transform.position);
+
+		tray.SendMessage("EnableDragAndDropForChildrenObjects");
+		Drag(start, new Vector3(3, 2));
+		Assert.NotEqual(start, piece.transform.position);
 		Assert.False(piece.GetComponent<drag_and_drop_script>().enabled);
-		Assert.True(Host.RunUntil(() => piece.transform.position == new Vector3(-3, -2, 0), 5));
+		Assert.True(Host.RunUntil(() => piece.transform.position == start, 5));
 		Host.Frame();
 		Assert.True(piece.GetComponent<drag_and_drop_script>().enabled);
 		Assert.Equal(1, piece.GetComponent<position_2D_monitor>().GetAmountOfPositionsInMemory());
