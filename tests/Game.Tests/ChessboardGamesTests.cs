@@ -21,6 +21,7 @@ public class ChessboardGamesTests : SceneTest
 		configuration = board.AddComponent<piece_configuration>();
 		configuration.chessboardComponent = chessboard;
 		configuration.initialPieces = new piece_object.Piece[0];
+		configuration.pieceSprites = Enumerable.Range(0, 15).Select(n => Resources.Load<Sprite>("piece" + n)).ToArray();
 		configuration.moveDuration = 0.3f;
 		var decorator = board.AddComponent<chessboard_decorator>();
 		decorator.chessboardComponent = chessboard;
@@ -167,5 +168,109 @@ public class ChessboardGamesTests : SceneTest
 		Assert.Equal(piece_object.Piece.WhiteKnight, configuration.getPiece("d5"));
 		Assert.True(next.enabled);
 		Assert.DoesNotContain(Object.FindObjectsOfType<SpriteRenderer>(), r => r.name == "generic_board_number");
+	}
+
+	[Fact]
+	public void ThePawnsChildStepsTooFarThenPushesAPawnToTheLastRankAndTheRoundStartsOver()
+	{
+		pawns_vs_queen game = null;
+		UnityEngine.Random.seed = 5;
+		Host.Build(() =>
+		{
+			var decorator = BuildChessboard();
+			configuration.initialPieces = new[] { piece_object.Piece.WhitePawn, piece_object.Piece.WhitePawn, piece_object.Piece.BlackQueen };
+			configuration.initialPositions = new[] { "a6", "b5", "h1" };
+			game = chessboard.gameObject.AddComponent<pawns_vs_queen>();
+			game.configurationComponent = configuration;
+			game.decoratorComponent = decorator;
+			game.text = new GameObject("text").AddComponent<GUIText>();
+		});
+		Host.RunSeconds(0.5f);
+
+		// Two squares ahead is no pawn move: the pawn stays, and is picked again for one step.
+		Click("a6"); Click("a8"); Host.RunSeconds(1);
+		Assert.Equal(piece_object.Piece.WhitePawn, configuration.getPiece("a6"));
+		Click("a6"); Click("a7"); Host.RunSeconds(2);
+		Assert.Equal(piece_object.Piece.WhitePawn, configuration.getPiece("a7"));
+		// The computer's queen, with no pawn to take, has moved off h1.
+		Assert.Equal(piece_object.Piece.None, configuration.getPiece("h1"));
+		Click("a7"); Click("a8"); Host.RunSeconds(1);
+		Assert.Equal("You win", game.text.text);
+
+		// After the result the board is set up again.
+		Host.RunSeconds(4);
+		Assert.Equal("", game.text.text);
+		Assert.Equal(piece_object.Piece.WhitePawn, configuration.getPiece("a6"));
+		Assert.Equal(piece_object.Piece.BlackQueen, configuration.getPiece("h1"));
+	}
+
+	[Fact]
+	public void KnightsShownOnTheirSquaresAreDraggedHomeWhiteThenBlackAndAWrongSquareLetsGo()
+	{
+		never_sleep next = null;
+		Host.Build(() =>
+		{
+			var show = BuildChessboard().gameObject.AddComponent<pieces_show_place>();
+			show.chessboardDecorator = show.GetComponent<chessboard_decorator>();
+			show.targetWhitePiece = piece_object.Piece.WhiteKnight;
+			show.pieceSprites = Enumerable.Range(0, 12).Select(n => Resources.Load<Sprite>("piece" + n)).ToArray();
+			show.initialPositions = new[] { new Vector3(5.5f, 2, 0), new Vector3(5.5f, 1, 0), new Vector3(-5.5f, -2, 0), new Vector3(-5.5f, -1, 0) };
+			show.waitDuration = 1;
+			next = new GameObject("next part").AddComponent<never_sleep>();
+			next.enabled = false;
+			show.nextComponent = next;
+		});
+		Host.RunSeconds(0.5f);
+		// The rooks stand home as a demo, and the knights' squares glow.
+		Assert.Equal(4, Object.FindObjectsOfType<SpriteRenderer>().Count(r => r.name == "generic_glow"));
+		Host.RunSeconds(1);
+
+		// A white knight dropped on the black knight's square is let go where it fell.
+		Drag(new Vector3(-5.5f, -2, 0), "b8");
+		Drag(chessboard.getPosition(chessboard.fromString("b8")), "b1");
+		Drag(new Vector3(-5.5f, -1, 0), "g1");
+		Assert.False(next.enabled);
+		Drag(new Vector3(5.5f, 2, 0), "b8");
+		Drag(new Vector3(5.5f, 1, 0), "g8");
+		Host.Frame();
+
+		Assert.True(next.enabled);
+		var placed = Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.name == "generic_piece").Select(r => chessboard.getCell(r.transform.position).ToString());
+		Assert.Equal(new[] { "a1", "a8", "b1", "b8", "g1", "g8", "h1", "h8" }, placed.OrderBy(c => c));
+	}
+
+	[Fact]
+	public void TheMoveTestSlidesThePawnUpTwoSquaresAndTakesTheMiddleGlowAway()
+	{
+		Host.Build(() =>
+		{
+			var decorator = BuildChessboard();
+			chessboard.letterSprites = chessboard.numberSprites = Enumerable.Range(0, 8).Select(n => Resources.Load<Sprite>("label" + n)).ToArray();
+			configuration.initialPieces = new[] { piece_object.Piece.WhitePawn };
+			configuration.initialPositions = new[] { "e2" };
+			decorator.gameObject.AddComponent<move_test>().configuration = configuration;
+		});
+		Host.Frame();
+		Assert.Equal(2, Object.FindObjectsOfType<SpriteRenderer>().Count(r => r.name == "generic_glow"));
+		Assert.Equal(Color.red, chessboard.genericLetters()[1].GetComponent<SpriteRenderer>().color);
+		Host.RunSeconds(1);
+
+		Assert.Equal(piece_object.Piece.WhitePawn, configuration.getPiece("e4"));
+		var glow = Object.FindObjectsOfType<SpriteRenderer>().Single(r => r.name == "generic_glow");
+		Assert.Equal(chessboard.getPosition(chessboard.fromString("e4")), glow.transform.position);
+	}
+
+	[Fact]
+	public void TheRookHidesAfterItsThirdShotAndShowsWhatComesNext()
+	{
+		var rook = new GameObject("rook").AddComponent<shooting_rook>();
+		rook.switchTo = new GameObject("next");
+		rook.switchTo.SetActive(false);
+		// The shots come from the scene's animation, as the host would send them.
+		rook.SendMessage("IncreaseShots"); rook.SendMessage("IncreaseShots");
+		Assert.True(rook.gameObject.activeSelf);
+		rook.SendMessage("IncreaseShots");
+		Assert.False(rook.gameObject.activeSelf);
+		Assert.True(rook.switchTo.activeSelf);
 	}
 }
