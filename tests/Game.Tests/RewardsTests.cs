@@ -22,7 +22,7 @@ public class RewardsTests : SceneTest
 	// The reward panel with its star and coin counter (placed elsewhere in the castle), two coins that
 	// fly in and out with fireworks, the scene dispatcher with its reward handler, and a scene's
 	// episode that grants the reward.
-	static reward_episode BuildRewardScene(reward_enum reward, out TextMesh counter, out List<GameObject> coins)
+	internal static reward_episode BuildRewardScene(reward_enum reward, out TextMesh counter, out List<GameObject> coins)
 	{
 		TextMesh label = null;
 		var made = new List<GameObject>();
