@@ -39,7 +39,7 @@ public class Theme13FarmTests : SceneTest
 		return Enumerable.Range(0, count).Select(i => (AbstractHint)HintsTests.Set(HintsTests.Set(Off<sound_hint>(holder), "visualManager", voice), "sound", "try_again")).ToList();
 	}
 
-	GameObject board, answerBox, arrow, noButton;
+	GameObject board, answerBox, arrow, yesButton, noButton;
 	native_keyboard keyboard;
 	theme13_cut_activities_28_29 activities;
 
@@ -100,15 +100,17 @@ public class Theme13FarmTests : SceneTest
 			activities = Off<theme13_cut_activities_28_29>(processor);
 			activities.mapScene = map; activities.boardObject = board; activities.blackCell = black; activities.whiteCell = white;
 			activities.redLine = Sprite("red_line", null);
-			activities.yesObject = Sprite("yes", null, 1, 1, true);
+			yesButton = activities.yesObject = Sprite("yes", null, 1, 1, true);
 			noButton = activities.noObject = Sprite("no", null, 1, 1, true);
 			activities.yesObject.transform.position = new Vector3(-3, -6, 0);
 			noButton.transform.position = new Vector3(3, -6, 0);
 			activities.answerBlock = answerBox; activities.sumObject = new GameObject("sum"); activities.skipButton = Sprite("skip", null, 1, 1, true);
+			activities.skipButton.transform.position = new Vector3(-8, -6, 0);
 			activities.leftNumbers = Labels("left", board.transform); activities.rightNumbers = Labels("right", board.transform);
 			activities.upLetters = Labels("up", board.transform); activities.downLetters = Labels("down", board.transform);
 			activities.waitDuration = 0.2f;
 			activities.rankHints = hints.GetRange(1, 3); activities.fileHints = hints.GetRange(4, 3);
+			activities.countWhiteHint = hints[7]; activities.countBlackHint = hints[8]; activities.countAllHint = hints[9];
 
 			// The road on the map, square by square.
 			var route = Off<theme13_cut_and_activity30>(processor);
@@ -133,12 +135,12 @@ public class Theme13FarmTests : SceneTest
 		});
 	}
 
-	// The child taps the box, which stops the arrow, types on the touch keyboard and presses its Done key.
+	// The child taps the box, which stops the arrow, types on the touch keyboard digit by digit and presses its Done key.
 	void Answer(string text)
 	{
 		Host.Click(answerBox.transform.position);
 		Assert.False(arrow.GetComponent<Renderer>().enabled);
-		Host.Type(text);
+		foreach (char digit in text) { Host.Type(digit.ToString()); Host.Frame(); }
 		keyboard.activeKeyboard().done = true;
 		Host.RunFrames(3);
 	}
@@ -182,7 +184,21 @@ public class Theme13FarmTests : SceneTest
 		Host.Click(Cell(0, 7));
 		WaitFor("bonus_level");
 		Host.RunSeconds(1.2f);
-		Host.Click(noButton.transform.position);
+		Host.Click(yesButton.transform.position);
+		WaitFor("touch_a_file");
+		Host.Click(Cell(0, 2));
+		WaitFor("touch_d_file");
+		Host.Click(Cell(3, 5));
+		WaitFor("touch_h_file");
+		Host.Click(Cell(7, 1));
+		WaitFor("bonus_extra_level");
+		Host.Click(yesButton.transform.position);
+		WaitFor("type_white");
+		Answer("13");
+		WaitFor("type_black");
+		Answer("13");
+		WaitFor("how_diagonals");
+		Answer("26");
 
 		WaitFor("we_want");
 		int[][] road = { new[] { 2, 0 }, new[] { 2, 3 }, new[] { 5, 3 }, new[] { 6, 4 }, new[] { 6, 5 }, new[] { 4, 5 }, new[] { 4, 7 }, new[] { 7, 7 } };
@@ -192,8 +208,9 @@ public class Theme13FarmTests : SceneTest
 			Host.Click(Cell(road[step][0], road[step][1]));
 		}
 		WaitFor("final_2");
+		// The next theme, gf_theme14, is reached through the map.
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName != "", 60));
 		Assert.Equal("map_part_one_scene", Application.loadedLevelName);
-		Assert.All(new[] { reward_enum.Game_27_1, reward_enum.Game_27_2, reward_enum.Game_28_1, reward_enum.Game_30 }, r => Assert.True(RewardsService.isAlreadyRewarded(r), r + " not rewarded " + string.Join("\n", Host.Log.Where(l => l.Contains("ewar") || !l.StartsWith("Log")))));
+		Assert.All(new[] { reward_enum.Game_27_1, reward_enum.Game_27_2, reward_enum.Game_28_1, reward_enum.Game_28_2, reward_enum.Game_29_1, reward_enum.Game_29_2, reward_enum.Game_29_3, reward_enum.Game_30 }, r => Assert.True(RewardsService.isAlreadyRewarded(r), r.ToString()));
 	}
 }
