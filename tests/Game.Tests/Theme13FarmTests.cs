@@ -151,6 +151,9 @@ public class Theme13FarmTests : SceneTest
 		return new Vector3(b.min.x + (i + 0.5f) * b.size.x / 8, b.min.y + (j + 0.5f) * b.size.y / 8, 0);
 	}
 
+	// When the narration asks, the child touches the square in column i, row j.
+	void Touch(string id, int i, int j) { WaitFor(id); Host.Click(Cell(i, j)); }
+
 	static bool Heard(string id) { return AudioSource.requests.Contains(id); }
 
 	void WaitFor(string id) { Assert.True(Host.RunUntil(() => Heard(id), 60), "never heard " + id + ": " + string.Join(" ", AudioSource.requests) + "\n" + string.Join("\n", Host.Log.Where(l => !l.StartsWith("Log")).Take(5))); }
@@ -176,21 +179,15 @@ public class Theme13FarmTests : SceneTest
 		Answer("8");
 		WaitFor("well_files");
 
-		WaitFor("touch_1_rank");
-		Host.Click(Cell(3, 0));
-		WaitFor("touch_4_rank");
-		Host.Click(Cell(5, 3));
-		WaitFor("touch_8_rank");
-		Host.Click(Cell(0, 7));
+		Touch("touch_1_rank", 3, 0);
+		Touch("touch_4_rank", 5, 3);
+		Touch("touch_8_rank", 0, 7);
 		WaitFor("bonus_level");
 		Host.RunSeconds(1.2f);
 		Host.Click(yesButton.transform.position);
-		WaitFor("touch_a_file");
-		Host.Click(Cell(0, 2));
-		WaitFor("touch_d_file");
-		Host.Click(Cell(3, 5));
-		WaitFor("touch_h_file");
-		Host.Click(Cell(7, 1));
+		Touch("touch_a_file", 0, 2);
+		Touch("touch_d_file", 3, 5);
+		Touch("touch_h_file", 7, 1);
 		WaitFor("bonus_extra_level");
 		Host.Click(yesButton.transform.position);
 		WaitFor("type_white");
@@ -202,11 +199,7 @@ public class Theme13FarmTests : SceneTest
 
 		WaitFor("we_want");
 		int[][] road = { new[] { 2, 0 }, new[] { 2, 3 }, new[] { 5, 3 }, new[] { 6, 4 }, new[] { 6, 5 }, new[] { 4, 5 }, new[] { 4, 7 }, new[] { 7, 7 } };
-		for (int step = 0; step < 8; step++)
-		{
-			WaitFor("path_" + (step + 1));
-			Host.Click(Cell(road[step][0], road[step][1]));
-		}
+		for (int step = 0; step < 8; step++) Touch("path_" + (step + 1), road[step][0], road[step][1]);
 		WaitFor("final_2");
 		// The next theme, gf_theme14, is reached through the map.
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName != "", 60));
