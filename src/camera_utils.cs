@@ -143,7 +143,7 @@ public class camera_utils
             throw new Exception("Первый параметр должен быть > 0 и <= 1!");
         }
         float calculatedY = Camera.main.transform.position.y + 
-            Camera.main.orthographicSize * partOfHeightOfCameraToPlaceYWithin * (UnityEngine.Random.value - 0.5f);
+            Camera.main.orthographicSize * 2 * partOfHeightOfCameraToPlaceYWithin * (UnityEngine.Random.value - 0.5f);
         return calculatedY;
     }
 
