@@ -39,6 +39,21 @@ public class Theme13FarmTests : SceneTest
 		return Enumerable.Range(0, count).Select(i => (AbstractHint)HintsTests.Set(HintsTests.Set(Off<sound_hint>(holder), "visualManager", voice), "sound", "try_again")).ToList();
 	}
 
+	// The camera, the rewards and the scene flow, a holder of prefabs, and the scene processor that
+	// the theme's scripts sit on, with its narrator and keyboard.
+	internal static GameObject Processor(string theme, int coins, out GameObject prefabs)
+	{
+		HintsTests.MainCamera();
+		TextMesh counter; List<GameObject> made;
+		RewardsTests.BuildRewardScene(reward_enum.None, out counter, out made, coins);
+		prefabs = new GameObject("prefabs");
+		prefabs.SetActive(false);
+		var processor = new GameObject("scene_processor");
+		processor.AddComponent<visual_manager>().themeNumber = theme;
+		processor.AddComponent<native_keyboard>();
+		return processor;
+	}
+
 	GameObject board, answerBox, arrow, yesButton, noButton;
 	native_keyboard keyboard;
 	theme13_cut_activities_28_29 activities;
@@ -47,15 +62,10 @@ public class Theme13FarmTests : SceneTest
 	{
 		Host.Build(() =>
 		{
-			HintsTests.MainCamera();
-			TextMesh counter; List<GameObject> coins;
-			RewardsTests.BuildRewardScene(reward_enum.None, out counter, out coins);
-			var prefabs = new GameObject("prefabs");
-			prefabs.SetActive(false);
-			var processor = new GameObject("scene_processor");
-			processor.AddComponent<visual_manager>().themeNumber = "13";
+			GameObject prefabs;
+			var processor = Processor("13", 2, out prefabs);
 			var voice = processor.GetComponent<visual_manager>();
-			keyboard = processor.AddComponent<native_keyboard>();
+			keyboard = processor.GetComponent<native_keyboard>();
 			var hints = Hints(20, voice);
 
 			// The walk to the cart.
