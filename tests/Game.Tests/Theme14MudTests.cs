@@ -158,4 +158,49 @@ public class Theme14MudTests : SceneTest
 		Assert.All(heights, y => Assert.InRange(y, -4f, 4f));
 		Assert.True(heights.Max() - heights.Min() > 7, "spread " + (heights.Max() - heights.Min()));
 	}
+
+	// The other ending: nothing in the game's code enables theme14_cut2_crocobites, so the scene holds it enabled here.
+	[Fact]
+	public void TheCrocodileEndingHandsOnToTheFinalWalkWhichPaysTheEndOfPartOneAndAsksForPartTwo()
+	{
+		theme14_final_cut walk = null;
+		Host.Build(() =>
+		{
+			GameObject prefabs;
+			var processor = Theme13FarmTests.Processor("14", 1, out prefabs);
+			var croco = processor.AddComponent<theme14_cut2_crocobites>();
+			croco.crocoScene = new GameObject("croco_scene");
+			croco.crocoScene.SetActive(false);
+			croco.backgroundObject = Theme13FarmTests.Sprite("swamp", croco.crocoScene.transform, 20, 10);
+			croco.crocoObject = Sprite("crocodile", croco.crocoScene.transform);
+			croco.crocoObject.AddComponent<Animator>();
+			croco.crocoObject.transform.position = new Vector3(-6, 0, 0);
+			croco.mouseObject = Sprite("mouse", croco.crocoScene.transform);
+			croco.mouseObject.AddComponent<Animator>();
+			croco.textObject = new GameObject("text");
+			croco.textObject.AddComponent<GUIText>();
+			croco.crocoSpeed = new Vector2(4, 0);
+
+			walk = Theme13FarmTests.Off<theme14_final_cut>(new GameObject("scene_processor_for_final_cut"));
+			walk.scene = new GameObject("final_scene");
+			walk.scene.SetActive(false);
+			walk.backgroundObject = Theme13FarmTests.Sprite("road_background", walk.scene.transform, 20, 10);
+			walk.mouseObject = Sprite("walking_mouse", walk.scene.transform);
+			walk.mouseObject.AddComponent<Animator>();
+			walk.roadParent = new GameObject("road");
+			walk.roadBrickOne = Sprite("brick_one", prefabs.transform);
+			walk.roadBrickTwo = Sprite("brick_two", prefabs.transform);
+			walk.invisibleAnchorBrick = Sprite("anchor", walk.scene.transform);
+			walk.invisibleAnchorBrick.transform.localPosition = new Vector3(3, 0, 0);
+			walk.walkTime = 0.5f; walk.moveSpeedInMeters = 5;
+		});
+
+		WaitFor("run");
+		Assert.Contains("crocodile_attack_trigger", GameObject.Find("crocodile").GetComponent<Animator>().triggers);
+		WaitFor("final");
+		Assert.Null(GameObject.Find("croco_scene"));
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName != "", 60));
+		Assert.Equal("map_part_one_scene", Application.loadedLevelName);
+		Assert.True(RewardsService.isAlreadyRewarded(reward_enum.EndOfPart1));
+	}
 }
