@@ -31,6 +31,8 @@ public class Theme14MudTests : SceneTest
 
 	void BuildScene()
 	{
+		// The creatures fly on random paths; the same ones each run.
+		Random.seed = 14;
 		Host.Build(() =>
 		{
 			GameObject prefabs;
