@@ -17,6 +17,7 @@ public class Theme13FarmTests : SceneTest
 		return go;
 	}
 
+	// A script the scene holds switched off, until the one before it in the chain enables it.
 	internal static T Off<T>(GameObject go) where T : Behaviour
 	{
 		var c = go.AddComponent<T>();
@@ -54,9 +55,8 @@ public class Theme13FarmTests : SceneTest
 		return processor;
 	}
 
-	GameObject board, answerBox, arrow, yesButton, noButton;
+	GameObject board, answerBox, arrow, yesButton;
 	native_keyboard keyboard;
-	theme13_cut_activities_28_29 activities;
 
 	void BuildScene()
 	{
@@ -107,13 +107,13 @@ public class Theme13FarmTests : SceneTest
 			cut2.hint = hints[0]; cut2.zoomDuration = 0.5f; cut2.waitDuration = 0.2f;
 
 			// Ranks and files by their names, and the bonus offer.
-			activities = Off<theme13_cut_activities_28_29>(processor);
+			var activities = Off<theme13_cut_activities_28_29>(processor);
 			activities.mapScene = map; activities.boardObject = board; activities.blackCell = black; activities.whiteCell = white;
 			activities.redLine = Sprite("red_line", null);
 			yesButton = activities.yesObject = Sprite("yes", null, 1, 1, true);
-			noButton = activities.noObject = Sprite("no", null, 1, 1, true);
+			activities.noObject = Sprite("no", null, 1, 1, true);
 			activities.yesObject.transform.position = new Vector3(-3, -6, 0);
-			noButton.transform.position = new Vector3(3, -6, 0);
+			activities.noObject.transform.position = new Vector3(3, -6, 0);
 			activities.answerBlock = answerBox; activities.sumObject = new GameObject("sum"); activities.skipButton = Sprite("skip", null, 1, 1, true);
 			activities.skipButton.transform.position = new Vector3(-8, -6, 0);
 			activities.leftNumbers = Labels("left", board.transform); activities.rightNumbers = Labels("right", board.transform);
