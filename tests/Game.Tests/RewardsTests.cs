@@ -22,7 +22,7 @@ public class RewardsTests : SceneTest
 	// The reward panel with its star and coin counter (placed elsewhere in the castle), two coins that
 	// fly in and out with fireworks, the scene dispatcher with its reward handler, and a scene's
 	// episode that grants the reward.
-	static reward_episode BuildRewardScene(reward_enum reward, out TextMesh counter, out List<GameObject> coins)
+	internal static reward_episode BuildRewardScene(reward_enum reward, out TextMesh counter, out List<GameObject> coins, int coinCount = 2)
 	{
 		TextMesh label = null;
 		var made = new List<GameObject>();
@@ -35,7 +35,7 @@ public class RewardsTests : SceneTest
 			var indicator = Child(panel, "indicator");
 			label = indicator.AddComponent<TextMesh>();
 			indicator.AddComponent<indicator_of_rewards>().With("holderOfLabel", label);
-			for (int i = 0; i < 2; i++)
+			for (int i = 0; i < coinCount; i++)
 			{
 				var coin = Child(system, "coin" + i);
 				coin.SetActive(false);

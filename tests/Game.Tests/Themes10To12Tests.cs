@@ -1,0 +1,130 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The story scenes of themes 10 to 12 (J34-J36), built as their scenes hold them and played as a child would.
+public class Themes10To12Tests : SceneTest
+{
+	// What comes from earlier scenes: the camera, the reward panel with four coins and the scene dispatcher.
+	static void KeptObjects()
+	{
+		TextMesh counter;
+		List<GameObject> coins;
+		RewardsTests.BuildRewardScene(reward_enum.None, out counter, out coins, 4);
+	}
+
+	// A sprite of w by h units at a point; a tappable one has a collider.
+	static GameObject Sprite(string name, float x, float y, float w = 1, float h = 1, bool tappable = false, bool active = true)
+	{
+		var go = new GameObject(name);
+		go.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(name);
+		go.transform.position = new Vector3(x, y, 0);
+		go.transform.localScale = new Vector3(w, h, 1);
+		if (tappable) go.AddComponent<BoxCollider2D>();
+		go.SetActive(active);
+		return go;
+	}
+
+	// The scene's object with its narrator; the scripts on it play through its visual_manager.
+	static GameObject SceneObject(string theme)
+	{
+		var scene = new GameObject("scene_processor");
+		scene.AddComponent<visual_manager>().themeNumber = theme;
+		return scene;
+	}
+
+	// The hint system, its button out of the way.
+	static void HintSystem()
+	{
+		var hintButton = Sprite("hint_button", 500, 500, tappable: true).AddComponent<button>();
+		new GameObject("hint_system").AddComponent<hint_system>().With("hintButton", hintButton);
+	}
+
+	static T Hint<T>() where T : AbstractHint
+	{
+		var hint = new GameObject("hint").AddComponent<T>();
+		hint.enabled = false;
+		return hint;
+	}
+
+	// A comic prefab of one page with one narrated picture; it waits until a script plays it.
+	static GameObject Comic(string soundId)
+	{
+		var comic = new GameObject(soundId);
+		comic.SetActive(false);
+		comic.AddComponent<comics>().enabled = false;
+		var page = new GameObject("page");
+		page.AddComponent<comics_page>();
+		page.transform.parent = comic.transform;
+		page.SetActive(false);
+		var picture = Sprite("picture", 0, 0, active: false);
+		picture.AddComponent<comics_picture>().soundId = soundId;
+		picture.transform.parent = page.transform;
+		return comic;
+	}
+
+	static void Tap(GameObject go) { Host.Click(go.transform.position); }
+
+	[Fact]
+	public void Theme10AfterTheComicsTheChildFindsTheThreeLadybugsTapsBesideOneAndIsSentToTheMirror()
+	{
+		KeptObjects();
+		theme10_cut2_parallax walk = null;
+		var ladybugs = new List<GameObject>();
+		Host.Build(() =>
+		{
+			HintSystem();
+			var meadow = Sprite("meadow", 0, 0, 1000, 1000, tappable: true);
+			var scene = SceneObject("10");
+			var mouse = Sprite("walking_mouse", 0, 0, 2, 3, active: false);
+			mouse.AddComponent<Animator>();
+			var rocket = scene.AddComponent<theme10_cut1_rocket>();
+			rocket.backgroundPlane = Sprite("background", 0, 0, 40, 12);
+			rocket.roadParent = new GameObject("road");
+			rocket.roadBrickOne = Sprite("brick1", 0, 0);
+			rocket.roadBrickTwo = Sprite("brick2", 0, 0);
+			rocket.walkingMouse = mouse;
+			rocket.rocketComics = Comic("comics_rocket");
+			rocket.sunglassesComics = Comic("comics_sunglasses");
+
+			walk = scene.AddComponent<theme10_cut2_parallax>();
+			walk.enabled = false;
+			walk.ladybugChedder = mouse;
+			walk.chedderTurn = Sprite("turning_mouse", 0, 0, active: false);
+			walk.chedderTurn.AddComponent<cheddar_turn_backwards>().enabled = false;
+			walk.chedderShow = Sprite("showing_mouse", 0, 0, active: false);
+			walk.chedderShow.AddComponent<Animator>().enabled = false;
+			walk.chedderMouth = Sprite("mouth", 0, 0, active: false);
+			walk.moveSpeedInMeters = 20;
+			walk.walkDuration = walk.walkFurtherDuration = walk.waitLookDuration = 1;
+			walk.ladyBugOne = Sprite("ladybug", 0, 0, tappable: true, active: false);
+			walk.ladyBugTwo = Sprite("ladybug", 80, 0, tappable: true);
+			walk.ladyBugSign = Sprite("ladybug_sign", 0, 0, active: false);
+			ladybugs.AddRange(new[] { walk.ladyBugOne, walk.ladyBugTwo, Sprite("ladybug", 90, 2, tappable: true) });
+			walk.lady1Hint = Hint<hint_empty>();
+			walk.lady2Hint = Hint<hint_empty>();
+			walk.lady3Hint = Hint<hint_empty>();
+			walk.ladybugCounter = new GameObject("counter").AddComponent<TextMesh>();
+			walk.With("ladybugsWhichShouldBeTouched", ladybugs.Select(l => l.GetComponent<Collider2D>()).ToList())
+				.With("incorrectColliderForLadybugs", meadow.GetComponent<Collider2D>());
+		});
+
+		Assert.True(Host.RunUntil(() => walk.enabled, 10));
+		Assert.Equal(new[] { "comics_rocket", "comics_sunglasses" }, AudioSource.requests);
+		Assert.True(Host.RunUntil(() => walk.chedderMouth.activeSelf, 20));
+		Host.Click(Camera.main.transform.position + new Vector3(0, 5, 0));
+		Assert.Equal(new[] { "found_ladybug", "find_more", "incorrect_ladybirds" }, AudioSource.requests.Skip(2));
+		foreach (var ladybug in ladybugs) Tap(ladybug);
+		Assert.Equal("0", walk.ladybugCounter.text);
+		Assert.Equal("king_waiting", AudioSource.requests.Last());
+		// The mouse stays turned round while the coins are paid.
+		Host.RunSeconds(0.5f);
+		Assert.True(rewards_system.IsRewardingNow());
+		Assert.True(walk.chedderTurn.activeSelf);
+
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "gf_theme10_mirror", 30));
+		Assert.True(RewardsService.isAlreadyRewarded(reward_enum.Game_20));
+		Assert.Equal("look_down", AudioSource.requests.Last());
+	}
+}
