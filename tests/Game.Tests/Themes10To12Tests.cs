@@ -127,4 +127,51 @@ public class Themes10To12Tests : SceneTest
 		Assert.True(RewardsService.isAlreadyRewarded(reward_enum.Game_20));
 		Assert.Equal("look_down", AudioSource.requests.Last());
 	}
+
+	// The centre of a mirror board cell: column 0 ends and column 1 begins at the mirror line, with a gap around it.
+	static Vector3 MirrorCell(int i, int j) { return new Vector3(i - 0.5f + (i >= 1 ? 0.04f : -0.04f), j - 0.5f, 0); }
+
+	[Fact]
+	public void Theme10MirrorTheChildBuildsTheFourMirrorImagesAfterATapOffTheMirrorAndIsSentOnToTheMap()
+	{
+		KeptObjects();
+		Host.Build(() =>
+		{
+			HintSystem();
+			var mirror = SceneObject("10").AddComponent<theme10_cut3_sample_mirror>();
+			mirror.leftBlackSquare = Sprite("black_stone", 0, -100);
+			mirror.rightBlueSquare = Sprite("blue_stone", 0, -100);
+			mirror.darkBlockSquare = Sprite("dark_block", 0, -100, tappable: true);
+			mirror.lightBlockSquare = Sprite("light_block", 0, -100, tappable: true);
+			mirror.darkBlockSquare.AddComponent<p1t10_square>();
+			mirror.lightBlockSquare.AddComponent<p1t10_square>();
+			mirror.backgroundPlane = Sprite("background", 0, 0, 20, 12);
+			mirror.roadParent = new GameObject("road");
+			mirror.redLineLight = Sprite("red_line", 0, 0, active: false);
+			mirror.cutWaitDuration = 0.5f;
+			mirror.firstHint = Hint<hint_empty>();
+			mirror.secondHint = Hint<hint_empty>();
+		});
+
+		Host.RunSeconds(6.5f);
+		Assert.Equal(new[] { "arrow_pointing", "arrow_left", "arrow_right", "like_mirror", "stone_left", "stone_right", "touch_stone" }, AudioSource.requests);
+		Host.Click(MirrorCell(3, 0));
+		Assert.Equal("incorrect_mirror", AudioSource.requests.Last());
+		var rounds = new[]
+		{
+			new[] { MirrorCell(4, 0) },
+			new[] { MirrorCell(3, 2), MirrorCell(3, 3), MirrorCell(3, 4), MirrorCell(4, 3), MirrorCell(2, 3) },
+			new[] { MirrorCell(2, 3), MirrorCell(3, 0), MirrorCell(2, -1), MirrorCell(1, -1) },
+			new[] { MirrorCell(1, 2), MirrorCell(2, 3), MirrorCell(3, 3), MirrorCell(4, 2), MirrorCell(4, 1), MirrorCell(3, 0), MirrorCell(2, -1), MirrorCell(1, -2) },
+		};
+		foreach (var round in rounds)
+		{
+			foreach (var cell in round) Host.Click(cell);
+			Host.RunSeconds(1);
+		}
+		Assert.Equal(new[] { "incorrect_mirror", "mirror_cross", "mirror_smile", "mirror_heart", "well_done" }, AudioSource.requests.Skip(7));
+
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "map_part_one_scene", 30));
+		Assert.True(RewardsService.isAlreadyRewarded(reward_enum.Game_21));
+	}
 }
