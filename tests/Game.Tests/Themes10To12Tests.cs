@@ -66,6 +66,8 @@ public class Themes10To12Tests : SceneTest
 
 	static void Tap(GameObject go) { Host.Click(go.transform.position); }
 
+	static void NoErrors() { Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error")); }
+
 	[Fact]
 	public void Theme10AfterTheComicsTheChildFindsTheThreeLadybugsTapsBesideOneAndIsSentToTheMirror()
 	{
@@ -125,6 +127,7 @@ public class Themes10To12Tests : SceneTest
 
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "gf_theme10_mirror", 30));
 		Assert.True(RewardsService.isAlreadyRewarded(reward_enum.Game_20));
+		NoErrors();
 		Assert.Equal("look_down", AudioSource.requests.Last());
 	}
 
@@ -173,5 +176,103 @@ public class Themes10To12Tests : SceneTest
 
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "map_part_one_scene", 30));
 		Assert.True(RewardsService.isAlreadyRewarded(reward_enum.Game_21));
+		NoErrors();
+	}
+
+	// The child taps the answer box, types on the touch keyboard and presses its Done key.
+	static void Answer(GameObject box, native_keyboard keyboard, string text)
+	{
+		Tap(box);
+		Host.Type(text);
+		keyboard.activeKeyboard().done = true;
+		Host.RunFrames(3);
+	}
+
+	static bool Said(string id, int times = 1) { return AudioSource.requests.Count(r => r == id) == times; }
+
+	[Fact]
+	public void Theme11AfterTheWalkAndComicTheChildRollsNineSnowballsAndCountsThemAnsweringFiveBeforeSix()
+	{
+		KeptObjects();
+		theme11_activity22_snowballs snowballs = null;
+		theme11_activity23_choose choose = null;
+		native_keyboard keyboard = null;
+		var cells = new GameObject[9];
+		Host.Build(() =>
+		{
+			HintSystem();
+			var scene = SceneObject("11");
+			keyboard = scene.AddComponent<native_keyboard>();
+			var walk = scene.AddComponent<theme11_cut1_parallax>();
+			walk.backgroundObject = Sprite("background", 0, 0, 40, 12);
+			walk.chedderWalking = Sprite("walking_mouse", 0, 0, 2, 3, active: false);
+			walk.roadParent = new GameObject("road");
+			walk.roadBlockOne = Sprite("block1", 0, -100);
+			walk.roadBlockTwo = Sprite("block2", 0, -100);
+			walk.walkScene = new GameObject("walk_scene");
+			walk.walkScene.SetActive(false);
+			walk.moveSpeedInMeters = 5;
+			walk.walkDuration = 2;
+			walk.comics = Comic("comics_snow");
+
+			snowballs = scene.AddComponent<theme11_activity22_snowballs>();
+			snowballs.enabled = false;
+			var field = snowballs.sceneObject = Sprite("snow_field", 0, 0, 20, 12, active: false);
+			System.Func<string, float, float, bool, GameObject> onField = (name, x, y, tappable) =>
+			{
+				var go = Sprite(name, x, y, 1, 1, tappable);
+				go.transform.SetParent(field.transform, true);
+				return go;
+			};
+			for (int i = 0; i < 9; i++) cells[i] = onField("cell", -8 + i * 1.5f, -3, true);
+			snowballs.arrowObject = onField("arrow", 0, 0, false);
+			snowballs.gridObject = field;
+			snowballs.gridCells = cells;
+			snowballs.ballPrefab = Sprite("snowball", 0, -100);
+			snowballs.abrisPrefab = Sprite("ring", 0, -100);
+			snowballs.resultGlowPrefab = Sprite("glow", 0, -100);
+			snowballs.moveSpeedInMeters = 40;
+			snowballs.waitDuration = 0.5f;
+			snowballs.answerBlockOne = onField("answer_three", 6, 4, true);
+			snowballs.answerBlockTwo = onField("answer_six", 6, 2, true);
+			snowballs.answerBlockThree = onField("answer_nine", 6, 0, true);
+			foreach (var block in new[] { snowballs.answerBlockOne, snowballs.answerBlockTwo, snowballs.answerBlockThree }) block.SetActive(false);
+			snowballs.numberOne = onField("number_1", 4, 4, false);
+			snowballs.numberTwo = onField("number_2", 4, 2, false);
+			snowballs.numberThree = onField("number_3", 4, 0, false);
+			snowballs.numberSix = onField("number_6", 8, 2, false);
+			snowballs.numberNine = onField("number_9", 8, 0, false);
+			snowballs.numberSix.SetActive(false);
+			snowballs.numberNine.SetActive(false);
+			snowballs.count_6Hint = Hint<hint_empty>();
+			snowballs.count_9Hint = Hint<hint_empty>();
+			choose = scene.AddComponent<theme11_activity23_choose>();
+			choose.enabled = false;
+		});
+
+		Assert.True(Host.RunUntil(() => Said("touch_snow"), 10));
+		Assert.Equal(new[] { "comics_snow", "touch_snow" }, AudioSource.requests);
+		for (int i = 0; i < 9; i++)
+		{
+			Assert.True(Host.RunUntil(() => snowballs.arrowObject.activeSelf, 20));
+			Tap(cells[i]);
+			if (i == 5)
+			{
+				Assert.True(Host.RunUntil(() => Said("type_answer"), 20));
+				Answer(snowballs.answerBlockTwo, keyboard, "5");
+				Assert.Equal("incorrect_snowballs1", AudioSource.requests.Last());
+				Answer(snowballs.answerBlockTwo, keyboard, "6");
+				Assert.True(snowballs.numberSix.activeSelf);
+			}
+		}
+		Assert.True(Host.RunUntil(() => Said("type_answer", 2), 20));
+		Answer(snowballs.answerBlockThree, keyboard, "9");
+
+		Assert.True(Host.RunUntil(() => choose.enabled, 20));
+		Assert.False(snowballs.gridObject.activeSelf);
+		Assert.True(RewardsService.isAlreadyRewarded(reward_enum.Game_22_1));
+		Assert.True(RewardsService.isAlreadyRewarded(reward_enum.Game_22_2));
+		NoErrors();
+		Assert.Equal(new[] { "how_much", "1", "2", "3", "its_one", "times_three", "is_three" }, AudioSource.requests.Skip(2).Take(7));
 	}
 }
