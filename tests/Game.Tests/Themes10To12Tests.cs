@@ -275,4 +275,69 @@ public class Themes10To12Tests : SceneTest
 		NoErrors();
 		Assert.Equal(new[] { "how_much", "1", "2", "3", "its_one", "times_three", "is_three" }, AudioSource.requests.Skip(2).Take(7));
 	}
+
+	[Fact]
+	public void Theme11TheChildPicksTheRightPictureAfterAWrongOneThenDressesTheSnowmanAndIsSentOnToTheMap()
+	{
+		KeptObjects();
+		theme11_activity23_choose choose = null;
+		theme11_activity24_creating_snowman snowman = null;
+		GameObject wrong = null;
+		var categories = new List<GameObject[]>();
+		Host.Build(() =>
+		{
+			HintSystem();
+			var scene = SceneObject("11");
+			choose = scene.AddComponent<theme11_activity23_choose>();
+			choose.chooseScene = Sprite("pictures", 0, 0, 12, 10, active: false);
+			choose.correctAnswer = Sprite("right_picture", 3, 0, tappable: true);
+			wrong = Sprite("wrong_picture", -3, 0, tappable: true);
+			foreach (var picture in new[] { choose.correctAnswer, wrong }) picture.transform.SetParent(choose.chooseScene.transform, true);
+			choose.With("wrongAnswers", new List<GameObject> { wrong });
+
+			snowman = scene.AddComponent<theme11_activity24_creating_snowman>();
+			snowman.enabled = false;
+			snowman.createScene = Sprite("snow_scene", 0, 0, 12, 10, active: false);
+			snowman.boardObject = Sprite("board", 0, -4, 12, 2);
+			snowman.snowman = Sprite("snowman", 3, 0, 2, 6);
+			snowman.redArrow = Sprite("red_arrow", -6, 0);
+			foreach (var kind in new[] { "hat", "eye", "nose", "mouth", "scarf" })
+				categories.Add(Enumerable.Range(1, 3).Select(n => Sprite(kind + n, -5 + 2 * n, -4, tappable: true)).ToArray());
+			foreach (var part in categories.SelectMany(c => c)) part.AddComponent<p1t11_snowman_part>();
+			snowman.hats = categories[0];
+			snowman.eyes = categories[1];
+			snowman.noses = categories[2];
+			snowman.mouthes = categories[3];
+			snowman.scarves = categories[4];
+			snowman.arrowYPositions = new[] { 3f, 2, 1, 0, -1 };
+			snowman.objectsPositions = Enumerable.Range(0, 25).Select(i => new Vector2(0, 3 - i / 5)).ToArray();
+			snowman.finalButton = Sprite("final_button", 5, 4, tappable: true).GetComponent<Collider2D>();
+			snowman.restartButton = Sprite("restart_button", -5, 4, tappable: true).GetComponent<Collider2D>();
+			snowman.hints = Enumerable.Range(0, 5).Select(i => (AbstractHint)Hint<hint_empty>()).ToList();
+		});
+
+		Host.RunFrames(2);
+		Tap(wrong);
+		Assert.Equal(new[] { "choose", "try_again" }, AudioSource.requests);
+		Assert.False(snowman.enabled);
+		Tap(choose.correctAnswer);
+		Assert.True(Host.RunUntil(() => snowman.enabled, 10));
+		Assert.True(RewardsService.isAlreadyRewarded(reward_enum.Game_23));
+		Assert.False(choose.chooseScene.activeSelf);
+
+		Host.RunFrames(2);
+		foreach (var category in categories)
+		{
+			Assert.All(category, part => Assert.True(part.activeSelf));
+			Tap(category[1]);
+			Assert.All(category, part => Assert.False(part.activeSelf));
+		}
+		// The dressed snowman: a copy of each part chosen, no longer to be chosen.
+		Assert.Equal(5, Object.FindObjectsOfType<SpriteRenderer>().Count(r => r.name.EndsWith("2(Clone)") && !r.GetComponent<p1t11_snowman_part>()));
+		Host.Click(snowman.finalButton.transform.position);
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "map_part_one_scene", 20));
+		Assert.True(RewardsService.isAlreadyRewarded(reward_enum.Game_24));
+		Assert.Equal(new[] { "help_choose", "amazing" }, AudioSource.requests.Skip(2));
+		NoErrors();
+	}
 }
