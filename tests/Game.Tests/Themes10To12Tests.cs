@@ -340,4 +340,97 @@ public class Themes10To12Tests : SceneTest
 		Assert.Equal(new[] { "help_choose", "amazing" }, AudioSource.requests.Skip(2));
 		NoErrors();
 	}
+
+	static GameObject Fading(GameObject go, float duration)
+	{
+		go.AddComponent<appear_object>().duration = duration;
+		return go;
+	}
+
+	[Fact]
+	public void Theme12AfterTheDiveTheChildSpiesAFishAShellAndTheOctopusTappingAShellFirstAndFleesTheShark()
+	{
+		KeptObjects();
+		// The sea's camera clips from behind the plane of the sprites (z 0), so camera_utils' view box holds the fish.
+		Camera.main.nearClipPlane = -1;
+		Random.seed = 1;
+		theme12_activity25_swim_spy spy = null;
+		theme12_activity26_subtracting subtracting = null;
+		GameObject shell = null;
+		Host.Build(() =>
+		{
+			HintSystem();
+			var scene = SceneObject("12");
+			var dive = scene.AddComponent<theme12_cut_1_horizontal_diving>();
+			dive.diveScene = new GameObject("dive_scene");
+			dive.diveScene.SetActive(false);
+			dive.mouseLooking = Sprite("mouse_looking", 0, -2);
+			dive.mouseShowing = Sprite("mouse_showing", 0, -2, active: false);
+			dive.mouseShowingHand = Sprite("mouse_hand", 1, -2);
+			dive.mouseShowingHand.AddComponent<Animator>().enabled = false;
+			dive.mouseTurning = Sprite("mouse_turning", 0, -2, active: false);
+			dive.mouseJumping = Sprite("mouse_jumping", 0, -2, active: false);
+			dive.chedderBag = Sprite("bag", 1, -2, active: false);
+			dive.groundScene = Fading(Sprite("ground", 0, -4, 19.2f, 3, active: false), 0.5f);
+			dive.horizontScene = Fading(Sprite("horizon", 0, 0, 19.2f, 10, active: false), 0.5f);
+			dive.redLineObject = Sprite("red_line", 0, 0, 19.2f, 0.1f, active: false);
+			dive.redVerticalLine = Sprite("red_vertical_line", 0, 0, 0.1f, 10);
+			dive.turnDuration = dive.jumpDuration = 1;
+			dive.stopMoveJumpTime = 0.5f;
+
+			spy = scene.AddComponent<theme12_activity25_swim_spy>();
+			spy.enabled = false;
+			spy.swimScene = new GameObject("swim_scene");
+			spy.swimScene.SetActive(false);
+			spy.spyScene = new GameObject("spy_scene");
+			spy.spyScene.SetActive(false);
+			spy.backgroundWater = Sprite("water", 0, -10, 20, 30);
+			spy.mouseSwimming = new GameObject("mouse_swimming");
+			var body = new GameObject("body");
+			body.transform.parent = spy.mouseSwimming.transform;
+			var swimming = Sprite("mouse_swimming", 0, 0);
+			swimming.transform.parent = body.transform;
+			spy.swimAnimator = swimming.AddComponent<Animator>();
+			spy.moveSpeed = new Vector2(0, -5);
+			spy.fishPrefabs = new[] { Sprite("fish", 0, -100) };
+			spy.bubblePrefabs = new[] { Sprite("bubble", 0, -100) };
+			shell = Sprite("shell", -6, -23, tappable: true);
+			spy.shellsShrimpsStarfishes = new[] { shell, Sprite("starfish", -3, -23, tappable: true) };
+			spy.octopusObject = Sprite("octopus", 5, -22, 2, 2, tappable: true);
+			spy.spyFishHint = Hint<create_fader_hint>();
+			spy.spyStarHint = Hint<create_fader_hint>();
+			spy.spySquidHint = Hint<create_fader_hint>();
+			spy.fishHints = Hint<hints_sequence>();
+			spy.starHints = Hint<hints_sequence>();
+			spy.squidHints = Hint<hints_sequence>();
+			spy.fishSpeed = 1;
+			spy.bubbleSpeed = 2;
+			spy.shark1Prefab = Sprite("shark", 100, 0);
+			spy.shark2Prefab = Sprite("shark", 100, 0);
+			spy.sharkWaitTime = 1;
+			spy.fallSpeed = -1;
+			subtracting = scene.AddComponent<theme12_activity26_subtracting>();
+			subtracting.enabled = false;
+		});
+
+		Assert.True(Host.RunUntil(() => spy.enabled, 20));
+		Assert.Equal(new[] { "look_horizon", "horizontal_lines", "vertical_lines", "undersea_dive_into_water" }, AudioSource.requests);
+		Assert.True(Host.RunUntil(() => Said("starting_F"), 20));
+		Tap(shell);
+		Assert.Equal("try_again", AudioSource.requests.Last());
+		// Once the answer is said, the child is asked again.
+		Assert.True(Host.RunUntil(() => Said("starting_F", 2), 5));
+		Tap(GameObject.Find("fish(Clone)"));
+		Assert.True(Host.RunUntil(() => Said("starting_S") && !rewards_system.IsRewardingNow(), 20));
+		Tap(shell);
+		Assert.True(Host.RunUntil(() => Said("starting_O") && !rewards_system.IsRewardingNow(), 20));
+		Tap(spy.octopusObject);
+		Assert.True(Host.RunUntil(() => subtracting.enabled, 20));
+		Assert.False(spy.swimScene.activeSelf);
+		Assert.Equal("ocean_bottom", AudioSource.requests.Last());
+		Assert.True(RewardsService.isAlreadyRewarded(reward_enum.Game_25_1));
+		Assert.True(RewardsService.isAlreadyRewarded(reward_enum.Game_25_2));
+		Assert.True(RewardsService.isAlreadyRewarded(reward_enum.Game_25_3));
+		NoErrors();
+	}
 }
