@@ -15,6 +15,7 @@ public class theme12_comics : MonoBehaviour
 		scene_event_dispatcher.SetupNextSceneLoad("gf_theme13", -1f, false);
 		scene.SetActive(true);
 		player = new comics_player(comics, GetComponent<visual_manager>());
+		player.play();
 	}
 
 	void Update()

@@ -26,9 +26,10 @@ public class Themes10To12Tests : SceneTest
 		return go;
 	}
 
-	// The scene's object with its narrator; the scripts on it play through its visual_manager.
+	// The scene's object with its narrator (the scripts on it play through its visual_manager), and the hint system.
 	static GameObject SceneObject(string theme)
 	{
+		HintSystem();
 		var scene = new GameObject("scene_processor");
 		scene.AddComponent<visual_manager>().themeNumber = theme;
 		return scene;
@@ -76,7 +77,6 @@ public class Themes10To12Tests : SceneTest
 		var ladybugs = new List<GameObject>();
 		Host.Build(() =>
 		{
-			HintSystem();
 			var meadow = Sprite("meadow", 0, 0, 1000, 1000, tappable: true);
 			var scene = SceneObject("10");
 			var mouse = Sprite("walking_mouse", 0, 0, 2, 3, active: false);
@@ -140,7 +140,6 @@ public class Themes10To12Tests : SceneTest
 		KeptObjects();
 		Host.Build(() =>
 		{
-			HintSystem();
 			var mirror = SceneObject("10").AddComponent<theme10_cut3_sample_mirror>();
 			mirror.leftBlackSquare = Sprite("black_stone", 0, -100);
 			mirror.rightBlueSquare = Sprite("blue_stone", 0, -100);
@@ -200,7 +199,6 @@ public class Themes10To12Tests : SceneTest
 		var cells = new GameObject[9];
 		Host.Build(() =>
 		{
-			HintSystem();
 			var scene = SceneObject("11");
 			keyboard = scene.AddComponent<native_keyboard>();
 			var walk = scene.AddComponent<theme11_cut1_parallax>();
@@ -286,7 +284,6 @@ public class Themes10To12Tests : SceneTest
 		var categories = new List<GameObject[]>();
 		Host.Build(() =>
 		{
-			HintSystem();
 			var scene = SceneObject("11");
 			choose = scene.AddComponent<theme11_activity23_choose>();
 			choose.chooseScene = Sprite("pictures", 0, 0, 12, 10, active: false);
@@ -359,7 +356,6 @@ public class Themes10To12Tests : SceneTest
 		GameObject shell = null;
 		Host.Build(() =>
 		{
-			HintSystem();
 			var scene = SceneObject("12");
 			var dive = scene.AddComponent<theme12_cut_1_horizontal_diving>();
 			dive.diveScene = new GameObject("dive_scene");
@@ -431,6 +427,95 @@ public class Themes10To12Tests : SceneTest
 		Assert.True(RewardsService.isAlreadyRewarded(reward_enum.Game_25_1));
 		Assert.True(RewardsService.isAlreadyRewarded(reward_enum.Game_25_2));
 		Assert.True(RewardsService.isAlreadyRewarded(reward_enum.Game_25_3));
+		NoErrors();
+	}
+
+	// The child drags a sea creature onto a board cell, a little off its centre.
+	static void Drag(GameObject go, Vector3 to)
+	{
+		Host.Press(go.transform.position);
+		Host.Frame();
+		Host.MoveMouse(to);
+		Host.Frame();
+		Host.Release();
+		Host.Frame();
+	}
+
+	[Fact]
+	public void Theme12TheChildLinesUpTheSeaCreaturesTapsTheShorterColumnFirstAndAfterTheComicIsSentOnToTheMap()
+	{
+		KeptObjects();
+		theme12_activity26_subtracting sea = null;
+		theme12_comics comic = null;
+		var columns = new List<GameObject[]>();
+		Host.Build(() =>
+		{
+			var scene = SceneObject("12");
+			sea = scene.AddComponent<theme12_activity26_subtracting>();
+			sea.chessScene = new GameObject("chess_scene");
+			sea.chessScene.SetActive(false);
+			sea.backgroundObject = Sprite("sea_bottom", 0, 0, 20, 12);
+			sea.chestObject = Sprite("chest", 8, 5);
+			sea.chestTopObject = Sprite("chest_top", 8, 6);
+			sea.chestTopSpeed = -5;
+			sea.chessCellObjectLight = Sprite("light_cell", 0, -100);
+			sea.chessCellObjectDark = Sprite("dark_cell", 0, -100);
+			sea.backLineObject = Sprite("back_line", 0, -100);
+			sea.cellBackObject = Sprite("cell_back", 0, -100);
+			sea.boardParent = new GameObject("board").transform;
+			sea.letters = Enumerable.Range(0, 8).Select(i => Sprite("letter", 0, -100)).ToArray();
+			sea.numbers = Enumerable.Range(0, 8).Select(i => Sprite("number", 0, -100)).ToArray();
+			var kinds = new[] { "crab", "starfish", "seahorse", "coral", "blueshell", "oyster", "seaflower", "pinkshell" };
+			var counts = new[] { 3, 8, 6, 2, 5, 1, 7, 4 };
+			for (int k = 0; k < kinds.Length; k++)
+				columns.Add(Enumerable.Range(0, counts[k]).Select(n => Sprite(kinds[k], 6.5f + n % 2 * 1.5f, -6 + n / 2 * 1.2f, tappable: true)).ToArray());
+			sea.crabs = columns[0];
+			sea.starfishes = columns[1];
+			sea.seahorses = columns[2];
+			sea.corals = columns[3];
+			sea.blueshells = columns[4];
+			sea.oysters = columns[5];
+			sea.seaflowers = columns[6];
+			sea.pinkshells = columns[7];
+			sea.mathEnterBlock = Sprite("math_enter", 0, 0, 4, 2);
+			sea.mathWriteBlock = Sprite("math_write", 0, 0, 6, 2);
+			sea.bubblePrefabs = new[] { Sprite("bubble", 0, -100) };
+			sea.objectHint = Hint<create_fader_hint>();
+			sea.columnHint = Hint<send_message_hint>();
+			comic = scene.AddComponent<theme12_comics>();
+			comic.enabled = false;
+			var comicScene = new GameObject("comic_scene");
+			comicScene.SetActive(false);
+			comic.With("scene", comicScene).With("comics", Comic("comics_page1_picture1"));
+		});
+		System.Action<int> lineUp = column =>
+		{
+			for (int row = 0; row < columns[column].Length; row++)
+				Drag(columns[column][row], new Vector3((column - 4) * 1.2f + 0.1f, (row - 4) * 1.2f + 0.1f, 0));
+		};
+
+		Assert.True(Host.RunUntil(() => Said("put_3_red_crabs"), 10));
+		lineUp(0);
+		Assert.True(Host.RunUntil(() => Said("put_8_starfishes"), 10));
+		lineUp(1);
+		Assert.True(Host.RunUntil(() => Said("crabs_or_starfishes"), 10));
+		Tap(columns[0][0]);
+		Tap(columns[1][0]);
+		var moves = new[] { "put_6_seahorses", "put_2_seaweeds", "put_5_blueshells", "put_1_oyster", "put_7_flowers", "put_4_pinkshells" };
+		var asks = new[] { "more_starfish", "more_seahorses", "more_seaweed", "more_blueshells", "more_oyster", "more_flowers" };
+		for (int step = 0; step < 6; step++)
+		{
+			Assert.True(Host.RunUntil(() => Said(moves[step]), 20));
+			lineUp(step + 2);
+			Assert.True(Host.RunUntil(() => Said(asks[step]), 10));
+			Tap(columns[columns[step + 2].Length > columns[step + 1].Length ? step + 2 : step + 1][0]);
+		}
+		Assert.True(Host.RunUntil(() => comic.enabled, 60));
+		Assert.True(RewardsService.isAlreadyRewarded(reward_enum.Game_26));
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "map_part_one_scene", 10));
+		var said = string.Join(" ", AudioSource.requests);
+		Assert.Contains("crabs_or_starfishes try_again starfish_more 1 2 3 4 5 5_more_starfish put_6_seahorses", said);
+		Assert.Contains("but_lets_count 1 2 3 7-3=4 comics_page1_picture1", said);
 		NoErrors();
 	}
 }
