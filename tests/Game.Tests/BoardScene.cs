@@ -14,6 +14,7 @@ public abstract class BoardScene : SceneTest
 	protected piece_movements_counter counter;
 	protected visual_manager voice;
 	protected string theme = "0";
+	protected int part = 1;
 	static readonly string[] pieces = { "wK", "wQ", "wR", "wB", "wN", "wP", "bK", "bQ", "bR", "bB", "bN", "bP", "bT", "bO" };
 
 	protected void BuildBoard(params string[] placements)
@@ -58,6 +59,7 @@ public abstract class BoardScene : SceneTest
 			Set(counter, "boardObjectsService", objects);
 			voice = new GameObject("visual_manager").AddComponent<visual_manager>();
 			voice.themeNumber = theme;
+			voice.partNumber = part;
 			var invalid = boardObject.AddComponent<invalid_move_handler>();
 			Set(invalid, "soundName", "try_again");
 			Set(invalid, "visualManager", voice);
