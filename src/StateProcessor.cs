@@ -69,9 +69,11 @@ public class StateProcessor<T>
         return current >= states.Count;
     }
 
+    // Moves on only when the condition holds, so a script can pass what it waits for.
     public void nextState(bool inActivity = true)
     {
-        enter(current + 1);
+        if (inActivity)
+            enter(current + 1);
     }
 
     public void prevState()
