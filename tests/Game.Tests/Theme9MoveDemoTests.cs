@@ -48,6 +48,7 @@ public class Theme9MoveDemoTests : BoardScene
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "gf_p2theme9_final_cut", 10));
 		// The target the rook took on its way rings the coin.
 		Assert.Equal(new[] { "rook_path", "1", "maze_coin", "2", "moves" }, AudioSource.requests);
+		Assert.DoesNotContain("Error: SendMessage UnsubscribeFromPieceCaptured has no receiver!", Host.Log);
 	}
 
 	[Fact]
