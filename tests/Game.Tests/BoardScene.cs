@@ -47,24 +47,27 @@ public abstract class BoardScene : SceneTest
 			setup.boardObjectsPrefabs = prefabs;
 			setup.boardObjectsPositions = Placements(placements);
 			validator = boardObject.AddComponent<chess_move_validator>();
-			Set(validator, "boardService", board);
+			validator.With("boardService", board);
 			objects = boardObject.AddComponent<board_2D_objects_service>();
 			objects.boardService = board;
 			mover = boardObject.AddComponent<move_pieces_service>();
-			Set(mover, "boardService", board);
-			Set(mover, "boardObjectsService", objects);
-			Set(mover, "moveValidator", validator);
+			mover.With("boardService", board);
+			mover.With("boardObjectsService", objects);
+			mover.With("moveValidator", validator);
 			mover.visualizationsOfChessPiecesSelectionScripts.Add(boardObject.AddComponent<HighlightedChessPieceVisualizationType>());
 			counter = boardObject.AddComponent<piece_movements_counter>();
-			Set(counter, "boardObjectsService", objects);
+			counter.With("boardObjectsService", objects);
 			voice = new GameObject("visual_manager").AddComponent<visual_manager>();
 			voice.themeNumber = theme;
 			voice.partNumber = part;
 			var invalid = boardObject.AddComponent<invalid_move_handler>();
-			Set(invalid, "soundName", "try_again");
-			Set(invalid, "visualManager", voice);
-			Set(invalid, "moveService", mover);
-			Set(new GameObject("hint_system").AddComponent<hint_system>(), "hintButton", new GameObject("hint_button").AddComponent<button>());
+			invalid.With("soundName", "try_again");
+			invalid.With("visualManager", voice);
+			invalid.With("moveService", mover);
+			var hintButton = new GameObject("hint_button");
+			hintButton.transform.position = new Vector3(100, 100, 0);
+			hintButton.AddComponent<BoxCollider2D>();
+			new GameObject("hint_system").AddComponent<hint_system>().With("hintButton", hintButton.AddComponent<button>());
 		});
 		board.CreateBoard(board.GetComponent<board_2D_script>());
 		board.SetupBoard(board.GetComponent<board_2D_setup_script>());
@@ -75,11 +78,6 @@ public abstract class BoardScene : SceneTest
 	protected static string[] Placements(params string[] placements)
 	{
 		return placements.Select(p => p.Substring(0, 2) + "|" + System.Array.IndexOf(pieces, p.Substring(3))).ToArray();
-	}
-
-	protected static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
 	}
 
 	protected bool Valid(string from, string to) { return validator.isValid(new board_2D_position(from), new board_2D_position(to)); }

@@ -127,8 +127,8 @@ public class ChessBoardTests : BoardScene
 		};
 		mover.pieceColorToMove = chess_piece.Colors.White;
 		var episode = board.gameObject.AddComponent<expected_targets_episode>();
-		Set(episode, "settings", settings);
-		Set(episode, "extendedCheckForTargetsThatCanNotBeCaptured", extendedCheck);
+		episode.With("settings", settings);
+		episode.With("extendedCheckForTargetsThatCanNotBeCaptured", extendedCheck);
 		Host.Frame();
 		return episode;
 	}
@@ -168,12 +168,12 @@ public class ChessBoardTests : BoardScene
 	{
 		BuildBoard();
 		var clicks = board.gameObject.AddComponent<expected_click_on_board_squares_script>();
-		Set(clicks, "squaresExpectingClick", new List<string>());
+		clicks.With("squaresExpectingClick", new List<string>());
 		var episode = board.gameObject.AddComponent<expected_click_on_squares_episode>();
-		Set(episode, "expectedClickScript", clicks);
-		Set(episode, "squaresExpectingClick", new List<string> { "c3", "f6" });
-		Set(episode, "visualManager", voice);
-		Set(episode, "description", "find_the_square");
+		episode.With("expectedClickScript", clicks);
+		episode.With("squaresExpectingClick", new List<string> { "c3", "f6" });
+		episode.With("visualManager", voice);
+		episode.With("description", "find_the_square");
 		Host.Frame();
 
 		ClickSquare("d4");

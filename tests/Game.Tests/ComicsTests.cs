@@ -37,7 +37,7 @@ public class ComicsTests : SceneTest
 				}
 			}
 			episode = new GameObject("episode").AddComponent<comics_episode>();
-			HintsTests.Set(HintsTests.Set(episode, "comicsPrefab", comic), "visualManager", voice);
+			episode.With("comicsPrefab", comic).With("visualManager", voice);
 		});
 
 		Host.RunSeconds(1.5f);

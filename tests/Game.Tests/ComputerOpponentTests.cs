@@ -9,9 +9,9 @@ public class ComputerOpponentTests : BoardScene
 	{
 		var bot = new GameObject("bot");
 		var maker = bot.AddComponent<ChessMoveDecisionMaker>();
-		Set(maker, "analyzers", analyzers.Select(type => (AbstractAnalyzer)bot.AddComponent(type)).ToArray());
-		Set(maker, "boardService", board);
-		Set(maker, "validator", validator);
+		maker.With("analyzers", analyzers.Select(type => (AbstractAnalyzer)bot.AddComponent(type)).ToArray());
+		maker.With("boardService", board);
+		maker.With("validator", validator);
 		return maker.getNextMove(whiteSide);
 	}
 

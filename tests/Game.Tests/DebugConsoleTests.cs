@@ -24,9 +24,9 @@ public class DebugConsoleTests : SceneTest
 			panel = new GameObject("debug_panel");
 			panel.transform.position = new Vector3(-9, 4);
 			var console = GameObject.Find("scene_flow").AddComponent<debug_console_handler_new>();
-			Field(console, "debugPanel", panel);
-			Field(console, "buttonPrefab", prefab);
-			Field(console, "ingameMenuHandler", GameObject.Find("scene_flow").GetComponent<in_game_menu_handler>());
+			console.With("debugPanel", panel);
+			console.With("buttonPrefab", prefab);
+			console.With("ingameMenuHandler", GameObject.Find("scene_flow").GetComponent<in_game_menu_handler>());
 		});
 		Host.ClickScreen(new Vector3(0.1f * Screen.width, 0.98f * Screen.height));    // the console button shows only with the menu open
 		Assert.False(panel.activeSelf);

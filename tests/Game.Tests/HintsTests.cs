@@ -5,17 +5,6 @@ using Xunit;
 
 public class HintsTests : SceneTest
 {
-	// Sets a serialized field, as the scene would; Unity gives an unset serialized list an empty one.
-	internal static T Set<T>(T target, string field, object value)
-	{
-		for (var t = target.GetType(); t != null; t = t.BaseType)
-		{
-			var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(target, value); return target; }
-		}
-		throw new System.ArgumentException(field);
-	}
-
 	// A hint component as the scene holds it: switched off until the hint system enables it.
 	static T Hint<T>(GameObject holder) where T : AbstractHint
 	{
@@ -33,8 +22,8 @@ public class HintsTests : SceneTest
 		buttonObject.transform.position = new Vector3(5, 0, 0);
 		var hintButton = buttonObject.AddComponent<button>();
 		hintButton.handleOnlyReleaseOfButton = true;
-		Set(new GameObject("hint_system").AddComponent<hint_system>(), "hintButton", hintButton);
-		Set(new GameObject("set_hints").AddComponent<set_hint_episode>(), "hints", hints);
+		new GameObject("hint_system").AddComponent<hint_system>().With("hintButton", hintButton);
+		new GameObject("set_hints").AddComponent<set_hint_episode>().With("hints", hints);
 	}
 
 	internal static void MainCamera()
@@ -68,14 +57,14 @@ public class HintsTests : SceneTest
 			rook = Piece("rook", out rookLit);
 			marker = Piece("marker", out markerLit);
 			marker.GetComponent<chess_piece>().type = chess_piece.Types.Target;
-			var outside = Set(new GameObject("outside").AddComponent<chess_pieces_outside_of_board_supplier>(), "boardService", board);
-			Set(outside, "filterableGameObjects", new List<GameObject> { rook, marker });
+			var outside = new GameObject("outside").AddComponent<chess_pieces_outside_of_board_supplier>().With("boardService", board);
+			outside.With("filterableGameObjects", new List<GameObject> { rook, marker });
 
 			var hints = new GameObject("hints");
-			var highlight = Set(Hint<highlight_game_objects_hint>(hints), "targetSuppliers", new List<AbstractHighlightableObjectsSupplier> { outside });
-			Set(highlight, "targetGameObjects", new List<GameObject>());
-			var sound = Set(Set(Hint<sound_hint>(hints), "visualManager", voice), "sound", "hint_pieces_outside");
-			var group = Set(Hint<hints_group>(hints), "hints", new List<AbstractHint> { highlight, sound });
+			var highlight = Hint<highlight_game_objects_hint>(hints).With("targetSuppliers", new List<AbstractHighlightableObjectsSupplier> { outside });
+			highlight.With("targetGameObjects", new List<GameObject>());
+			var sound = Hint<sound_hint>(hints).With("visualManager", voice).With("sound", "hint_pieces_outside");
+			var group = Hint<hints_group>(hints).With("hints", new List<AbstractHint> { highlight, sound });
 			group.hintDeactivators = new List<HintDeactivator> { hints.AddComponent<mouse_click_hint_deactivator>() };
 			HintSystem(group);
 		});
@@ -111,10 +100,10 @@ public class HintsTests : SceneTest
 			arrow = new GameObject("arrow");
 			arrow.SetActive(false);
 			var hints = new GameObject("hints");
-			var show = Set(Hint<enable_game_object_hint>(hints), "target", arrow);
+			var show = Hint<enable_game_object_hint>(hints).With("target", arrow);
 			show.delayToDisable = 1;
-			var sound = Set(Set(Hint<sound_hint>(hints), "visualManager", voice), "sound", "hint_pieces_outside");
-			sequence = Set(Hint<hints_sequence>(hints), "hints", new List<AbstractHint> { show, sound });
+			var sound = Hint<sound_hint>(hints).With("visualManager", voice).With("sound", "hint_pieces_outside");
+			sequence = Hint<hints_sequence>(hints).With("hints", new List<AbstractHint> { show, sound });
 			HintSystem(sequence);
 		});
 		Host.Frame();
@@ -143,7 +132,7 @@ public class HintsTests : SceneTest
 		piece.AddComponent<chess_piece>().type = chess_piece.Types.Rook;
 		lit = new GameObject("highlight");
 		lit.transform.parent = piece.transform;
-		Set(piece.AddComponent<highlight_switcher>(), "highlightState", lit);
+		piece.AddComponent<highlight_switcher>().With("highlightState", lit);
 		return piece;
 	}
 }

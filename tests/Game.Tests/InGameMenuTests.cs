@@ -8,14 +8,6 @@ public class InGameMenuTests : SceneTest
 {
 	internal static readonly Vector3 MenuButtonAt = new Vector3(5, 4), ContinueAt = new Vector3(0, 1), MapAt = new Vector3(0, 0);
 
-	// Sets a serialized field, private or not, as the scene holds it.
-	internal static void Field(object target, string name, object value)
-	{
-		var t = target.GetType();
-		while (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null) t = t.BaseType;
-		t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-	}
-
 	internal static GameObject Tappable(string name, Vector3 at, Transform parent = null)
 	{
 		var go = new GameObject(name);
@@ -43,29 +35,29 @@ public class InGameMenuTests : SceneTest
 			var fader = new GameObject("fader");
 			fader.AddComponent<camera_follower_for_fader>();
 			var screen = new GameObject("fade_screen").AddComponent<fade_screen>();
-			Field(screen, "menuFaderPrefab", fader);
-			Field(screen, "rewardFaderPrefab", fader);
+			screen.With("menuFaderPrefab", fader);
+			screen.With("rewardFaderPrefab", fader);
 
 			var flow = new GameObject("scene_flow");
 			menu = flow.AddComponent<in_game_menu_handler>();
 			var loader = flow.AddComponent<async_scene_loader>();
 			var dispatcher = flow.AddComponent<scene_event_dispatcher>();
-			Field(dispatcher, "useAsyncLoad", true);
-			Field(dispatcher, "asyncLoader", loader);
-			Field(dispatcher, "handlers", new scene_event_handler[] { menu });
+			dispatcher.With("useAsyncLoad", true);
+			dispatcher.With("asyncLoader", loader);
+			dispatcher.With("handlers", new scene_event_handler[] { menu });
 
 			menu.menuButton = Tappable("menu_button", MenuButtonAt, flow.transform);
 			menu.menuButton.AddComponent<button>();
 			var container = new GameObject("menu");
 			container.transform.parent = flow.transform;
-			Field(menu, "menuContainer", container);
-			Field(menu, "continueButton", Tappable("continue", ContinueAt, container.transform).GetComponent<Collider2D>());
-			Field(menu, "mapButton", Tappable("map", MapAt, container.transform).GetComponent<Collider2D>());
-			Field(menu, "restartButton", Tappable("restart", new Vector3(0, -1), container.transform).GetComponent<Collider2D>());
+			menu.With("menuContainer", container);
+			menu.With("continueButton", Tappable("continue", ContinueAt, container.transform).GetComponent<Collider2D>());
+			menu.With("mapButton", Tappable("map", MapAt, container.transform).GetComponent<Collider2D>());
+			menu.With("restartButton", Tappable("restart", new Vector3(0, -1), container.transform).GetComponent<Collider2D>());
 			var mainMenu = Tappable("main_menu", new Vector3(0, -2), container.transform);
 			mainMenu.AddComponent<button>();
-			Field(menu, "mainMenuButton", mainMenu.GetComponent<Collider2D>());
-			Field(menu, "scenesWithoutMenuButton", new List<scenes_enum>());
+			menu.With("mainMenuButton", mainMenu.GetComponent<Collider2D>());
+			menu.With("scenesWithoutMenuButton", new List<scenes_enum>());
 			container.SetActive(false);
 			if (more != null) more();
 		});
@@ -82,7 +74,7 @@ public class InGameMenuTests : SceneTest
 		var menu = BuildScene(() =>
 		{
 			windmill = new GameObject("windmill").AddComponent<rotation_script>();
-			Field(windmill, "rotationPerSecond", new Vector3(0, 0, 10));
+			windmill.With("rotationPerSecond", new Vector3(0, 0, 10));
 			turning = windmill.gameObject.AddComponent<Animator>();
 			waving = new GameObject("guide").AddComponent<Animator>();
 			waving.gameObject.AddComponent<NotPausable>();

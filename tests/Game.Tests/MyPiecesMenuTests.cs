@@ -14,7 +14,7 @@ public class MyPiecesMenuTests : SceneTest
 		button.lockComponent.AddComponent<Animator>();
 		button.arrowComponent = new GameObject(name + "_arrow");
 		button.arrowComponent.SetActive(false);
-		WorldMapTests.Set(button, "sceneToLoad", scenes_enum.MapPart1);
+		button.With("sceneToLoad", scenes_enum.MapPart1);
 		button.enabled = false;
 	}
 

@@ -21,9 +21,9 @@ public class RooksVsKingTests : BoardScene
 			setup.boardObjectsPositions = Placements(placements);
 			var bot = new GameObject("bot");
 			var decisions = bot.AddComponent<ChessMoveDecisionMaker>();
-			Set(decisions, "analyzers", new AbstractAnalyzer[] { bot.AddComponent<check_checkmate>(), bot.AddComponent<check_stalemate>(), bot.AddComponent<check_king_takes>(), bot.AddComponent<king_move_to_rook>(), bot.AddComponent<RandomMoveAnalyzer>() });
-			Set(decisions, "boardService", board);
-			Set(decisions, "validator", validator);
+			decisions.With("analyzers", new AbstractAnalyzer[] { bot.AddComponent<check_checkmate>(), bot.AddComponent<check_stalemate>(), bot.AddComponent<check_king_takes>(), bot.AddComponent<king_move_to_rook>(), bot.AddComponent<RandomMoveAnalyzer>() });
+			decisions.With("boardService", board);
+			decisions.With("validator", validator);
 
 			// A prefab is not in the scene: it waits under an inactive holder.
 			var prefabs = new GameObject("prefabs");
@@ -31,22 +31,22 @@ public class RooksVsKingTests : BoardScene
 			var window = new GameObject("yes_no_window");
 			window.transform.SetParent(prefabs.transform, false);
 			var script = window.AddComponent<yes_no_window>();
-			Set(script, "okButton", Button("yes", new Vector3(-2, -30, 0), window.transform));
-			Set(script, "noButton", Button("no", new Vector3(2, -30, 0), window.transform));
+			script.With("okButton", Button("yes", new Vector3(-2, -30, 0), window.transform));
+			script.With("noButton", Button("no", new Vector3(2, -30, 0), window.transform));
 
 			game = new GameObject("game").AddComponent<rooks_vs_king_chessgame>();
-			Set(game, "yesNoWindowPrefab", window);
+			game.With("yesNoWindowPrefab", window);
 			hiddenOnLoss = new GameObject("hiddenOnLoss");
-			Set(game, "whatToDisableIfSkipAndLost", new System.Collections.Generic.List<GameObject> { hiddenOnLoss });
-			Set(game, "objects_service", objects);
-			Set(game, "move_service", mover);
-			Set(game, "initialSetup", setup);
-			Set(game, "decisionMakerScript", decisions);
-			Set(game, "visualManager", voice);
-			Set(game, "playOnCheck", "rooks_check");
-			Set(game, "playOnCapture", "rooks_capture");
-			Set(game, "playOnStale", "rooks_stalemate");
-			Set(game, "setups", new[] { setup });
+			game.With("whatToDisableIfSkipAndLost", new System.Collections.Generic.List<GameObject> { hiddenOnLoss });
+			game.With("objects_service", objects);
+			game.With("move_service", mover);
+			game.With("initialSetup", setup);
+			game.With("decisionMakerScript", decisions);
+			game.With("visualManager", voice);
+			game.With("playOnCheck", "rooks_check");
+			game.With("playOnCapture", "rooks_capture");
+			game.With("playOnStale", "rooks_stalemate");
+			game.With("setups", new[] { setup });
 		});
 	}
 

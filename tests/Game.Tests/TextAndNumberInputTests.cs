@@ -22,12 +22,6 @@ public class TextAndNumberInputTests : SceneTest
 		return go;
 	}
 
-	// A serialized private field, as the scene sets it.
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-	}
-
 	// The child taps the box, types on the touch keyboard and presses its Done key.
 	static void TypeIntoBox(GameObject box, native_keyboard keyboard, string text)
 	{
@@ -110,8 +104,8 @@ public class TextAndNumberInputTests : SceneTest
 			prefab = new GameObject("yes_no_window");
 			prefab.transform.SetParent(prefabs.transform, false);
 			var window = prefab.AddComponent<yes_no_window>();
-			Set(window, "okButton", Tappable("ok", new Vector3(-2, 0, 0), prefab.transform).AddComponent<button>());
-			Set(window, "noButton", Tappable("no", new Vector3(2, 0, 0), prefab.transform).AddComponent<button>());
+			window.With("okButton", Tappable("ok", new Vector3(-2, 0, 0), prefab.transform).AddComponent<button>());
+			window.With("noButton", Tappable("no", new Vector3(2, 0, 0), prefab.transform).AddComponent<button>());
 		});
 		string answers = "";
 		System.Action ask = () => yes_no_window.create(prefab, (s, e) => answers += "yes ", (s, e) => answers += "no ");

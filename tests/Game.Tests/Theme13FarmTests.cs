@@ -35,9 +35,9 @@ public class Theme13FarmTests : SceneTest
 	{
 		var button = Sprite("hint_button", null, 1, 1, true);
 		button.transform.position = new Vector3(-30, 30, 0);
-		HintsTests.Set(new GameObject("hint_system").AddComponent<hint_system>(), "hintButton", button.AddComponent<button>());
+		new GameObject("hint_system").AddComponent<hint_system>().With("hintButton", button.AddComponent<button>());
 		var holder = new GameObject("hints");
-		return Enumerable.Range(0, count).Select(i => (AbstractHint)HintsTests.Set(HintsTests.Set(Off<sound_hint>(holder), "visualManager", voice), "sound", "try_again")).ToList();
+		return Enumerable.Range(0, count).Select(i => (AbstractHint)Off<sound_hint>(holder).With("visualManager", voice).With("sound", "try_again")).ToList();
 	}
 
 	// The camera, the rewards and the scene flow, a holder of prefabs, and the scene processor that

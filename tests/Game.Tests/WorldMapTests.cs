@@ -6,12 +6,6 @@ using Xunit;
 
 public class WorldMapTests : SceneTest
 {
-	// Sets a serialized field as the scene would hold it.
-	internal static void Set(object script, string field, object value)
-	{
-		script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(script, value);
-	}
-
 	static GameObject Row(string name, int count, bool clickable)
 	{
 		var row = new GameObject(name);
@@ -51,21 +45,21 @@ public class WorldMapTests : SceneTest
 		var other = toOtherMap.AddComponent<goto_other_map>();
 		other.enabled = false;
 		toOtherMap.AddComponent<button>().onReleasedScript = other;
-		Set(map, "weWorkWithSecondMap", second);
-		Set(map, "activeThemePointsContainer", Row("point", count, true));
-		Set(map, "inactiveThemePointsContainer", Row("locked", count, true));
-		Set(map, "tracesContainer", Row("dot", 2 * count - 2, false));
-		Set(map, "tracesNumberBetweenThemes", Enumerable.Repeat(2, count - 1).ToArray());
-		Set(map, "unlockingAnimated", new GameObject("unlocking"));
-		Set(map, "currentThemeMarker", Marker("theme_marker"));
-		Set(map, "currentMouseMarker", Marker("mouse"));
-		Set(map, "gotoOtherMapButton", toOtherMap);
-		Set(map, "firstThemeArrow", new GameObject("arrow"));
-		Set(map, "visualManager", sounds);
-		Set(map, "greetingsResources", new List<string> { "map_hello" });
-		Set(map, "themesForResourcesKeys", new List<string> { "gf_theme3" });
-		Set(map, "themesForResourcesValues", new List<string> { "map_theme3" });
-		Set(map, "themesDoNotGreet", new List<string>());
+		map.With("weWorkWithSecondMap", second);
+		map.With("activeThemePointsContainer", Row("point", count, true));
+		map.With("inactiveThemePointsContainer", Row("locked", count, true));
+		map.With("tracesContainer", Row("dot", 2 * count - 2, false));
+		map.With("tracesNumberBetweenThemes", Enumerable.Repeat(2, count - 1).ToArray());
+		map.With("unlockingAnimated", new GameObject("unlocking"));
+		map.With("currentThemeMarker", Marker("theme_marker"));
+		map.With("currentMouseMarker", Marker("mouse"));
+		map.With("gotoOtherMapButton", toOtherMap);
+		map.With("firstThemeArrow", new GameObject("arrow"));
+		map.With("visualManager", sounds);
+		map.With("greetingsResources", new List<string> { "map_hello" });
+		map.With("themesForResourcesKeys", new List<string> { "gf_theme3" });
+		map.With("themesForResourcesValues", new List<string> { "map_theme3" });
+		map.With("themesDoNotGreet", new List<string>());
 	}
 
 	[Fact]
@@ -109,9 +103,9 @@ public class WorldMapTests : SceneTest
 			flow.AddComponent<check_part_two_intro_played>();
 			flow.AddComponent<update_game_progress_handler>();
 			var dispatcher = flow.AddComponent<scene_event_dispatcher>();
-			Set(dispatcher, "useAsyncLoad", true);
-			Set(dispatcher, "asyncLoader", flow.AddComponent<async_scene_loader>());
-			Set(dispatcher, "handlers", flow.GetComponents<scene_event_handler>());
+			dispatcher.With("useAsyncLoad", true);
+			dispatcher.With("asyncLoader", flow.AddComponent<async_scene_loader>());
+			dispatcher.With("handlers", flow.GetComponents<scene_event_handler>());
 		});
 		Application.LoadLevel("map_part_one_scene");
 		Host.RunSeconds(2);
