@@ -223,6 +223,13 @@ namespace UnityEngine
 		// Press, one frame, release, one frame: a child's tap.
 		public static void Click(Vector3 worldPoint) { Press(worldPoint); Frame(); Release(); Frame(); }
 		public static void ClickScreen(Vector3 screenPoint) { PressScreen(screenPoint); Frame(); Release(); Frame(); }
+		// A child's drag: press at the first point, move through the others a frame each, release.
+		public static void Drag(params Vector3[] path)
+		{
+			Press(path[0]); Frame();
+			for (int i = 1; i < path.Length; i++) { MoveMouse(path[i]); Frame(); }
+			Release(); Frame();
+		}
 		// A right click where the mouse is, for one frame.
 		public static void RightClick() { Input.pendingRightDown = true; Frame(); }
 

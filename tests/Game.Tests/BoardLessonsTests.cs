@@ -34,12 +34,7 @@ public class BoardLessonsTests : StoryScene
 
 	static void Drag(GameObject symbol, Transform place)
 	{
-		Host.Press(symbol.transform.position);
-		Host.Frame();
-		Host.MoveMouse(place.position);
-		Host.Frame();
-		Host.Release();
-		Host.Frame();
+		Host.Drag(symbol.transform.position, place.position);
 	}
 
 	// Symbols to drag beside the board, and the places where they go.

@@ -134,9 +134,7 @@ public class ChessboardGamesTests : SceneTest
 
 	void Drag(Vector3 from, string cell)
 	{
-		Host.Press(from); Host.Frame();
-		Host.MoveMouse(chessboard.getPosition(chessboard.fromString(cell))); Host.Frame();
-		Host.Release(); Host.Frame();
+		Host.Drag(from, chessboard.getPosition(chessboard.fromString(cell)));
 	}
 
 	[Fact]

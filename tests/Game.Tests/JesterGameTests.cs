@@ -49,11 +49,7 @@ public class JesterGameTests : SceneTest
 
 	static void Drag(GameObject piece, Vector3 to)
 	{
-		Host.Press(piece.transform.position);
-		Host.Frame();
-		Host.MoveMouse(to);
-		Host.Frame();
-		Host.Release();
+		Host.Drag(piece.transform.position, to);
 		Host.RunSeconds(2);
 	}
 

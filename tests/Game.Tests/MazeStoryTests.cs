@@ -6,11 +6,7 @@ public class MazeStoryTests : StoryScene
 {
 	static void Drag(params Vector3[] path)
 	{
-		Host.Press(path[0]);
-		Host.Frame();
-		for (int i = 1; i < path.Length; i++) { Host.MoveMouse(path[i]); Host.Frame(); }
-		Host.Release();
-		Host.Frame();
+		Host.Drag(path);
 	}
 
 	[Fact]

@@ -23,9 +23,7 @@ public class TangramTests : StorySceneTest
 	// The child presses on the piece, moves the finger to the place and lets go.
 	static void Drag(Vector3 from, Vector3 to)
 	{
-		Host.Press(from); Host.Frame();
-		Host.MoveMouse(to); Host.Frame();
-		Host.Release(); Host.Frame();
+		Host.Drag(from, to);
 	}
 
 	[Fact]

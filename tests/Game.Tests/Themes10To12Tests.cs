@@ -433,12 +433,7 @@ public class Themes10To12Tests : SceneTest
 	// The child drags a sea creature onto a board cell, a little off its centre.
 	static void Drag(GameObject go, Vector3 to)
 	{
-		Host.Press(go.transform.position);
-		Host.Frame();
-		Host.MoveMouse(to);
-		Host.Frame();
-		Host.Release();
-		Host.Frame();
+		Host.Drag(go.transform.position, to);
 	}
 
 	[Fact]
