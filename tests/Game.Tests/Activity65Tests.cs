@@ -25,7 +25,7 @@ public class Activity65Tests : BoardScene
 			controls.SetActive(false);
 			var scene = new GameObject("scene");
 			var manager = scene.AddComponent<episodes_manager>();
-			manager.episodes = new AbstractEpisode[] { SceneFlowScene.Episode<activity_65>(scene).With("wrongSelectSound", "move_the_bishop")
+			manager.episodes = new AbstractEpisode[] { scene.AddSwitchedOff<activity_65>().With("wrongSelectSound", "move_the_bishop")
 				.With("movePieceService", mover).With("visualManager", voice).With("boardService", board).With("boardObjectsService", objects)
 				.With("activityComponentsHolder", controls) };
 			manager.nextScene = scenes_enum.P2_16_cut3;

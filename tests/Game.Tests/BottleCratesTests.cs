@@ -83,14 +83,14 @@ public class BottleCratesTests : StorySceneTest
 			var crate = Crate();
 			var go = new GameObject("scene");
 			var voice = Voice(go);
-			var show = SceneFlowScene.Episode<multiplication_sequence>(go).With("bottleHolder", crate).With("visualManager", voice)
+			var show = go.AddSwitchedOff<multiplication_sequence>().With("bottleHolder", crate).With("visualManager", voice)
 				.With("soundsRowNumber", new[] { "2" }).With("soundsColumnNumber", new[] { "2" }).With("soundProduct", "4").With("row", 2).With("column", 2);
-			var frame = SceneFlowScene.Episode<highlight_cell>(go).With("bottleHolder", crate).With("row", 2).With("column", 2);
-			var activity = SceneFlowScene.Episode<activity_39>(go).With("bottleHolder", crate).With("visualManager", voice)
+			var frame = go.AddSwitchedOff<highlight_cell>().With("bottleHolder", crate).With("row", 2).With("column", 2);
+			var activity = go.AddSwitchedOff<activity_39>().With("bottleHolder", crate).With("visualManager", voice)
 				.With("failSoundID", "try_again").With("keyboard", new GameObject("keyboard").AddComponent<native_keyboard>());
 			var hint = go.AddComponent<activity_39_hint_new>().With("visualManager", voice).With("activity", activity).With("bottleHolder", crate);
 			hint.enabled = false;
-			var hints = SceneFlowScene.Episode<set_hint_episode>(go).With("hints", new AbstractHint[] { hint });
+			var hints = go.AddSwitchedOff<set_hint_episode>().With("hints", new AbstractHint[] { hint });
 			var manager = go.AddComponent<episodes_manager>();
 			manager.nextScene = scenes_enum.P2_7_outro;
 			manager.episodes = new AbstractEpisode[] { show, frame, hints, activity };

@@ -15,10 +15,10 @@ public class EpisodeSequencingTests : SceneTest
 			var go = new GameObject("scene");
 			var voice = go.AddComponent<visual_manager>();
 			voice.themeNumber = "1";
-			wait = SceneFlowScene.Episode<delay>(go).With("time", 1f);
-			var act = SceneFlowScene.Episode<execute_method_episode>(go);
+			wait = go.AddSwitchedOff<delay>().With("time", 1f);
+			var act = go.AddSwitchedOff<execute_method_episode>();
 			act.action = () => steps.Add(wait.IsEpisodeFinished() ? "method after delay" : "method too early");
-			var sound = SceneFlowScene.Episode<play_sound>(go).With("fileName", "well_done").With("visualManager", voice);
+			var sound = go.AddSwitchedOff<play_sound>().With("fileName", "well_done").With("visualManager", voice);
 			var manager = go.AddComponent<episodes_manager>();
 			manager.nextScene = scenes_enum.Credits;
 			manager.episodes = new AbstractEpisode[] { wait, act, sound };
@@ -50,7 +50,7 @@ public class EpisodeSequencingTests : SceneTest
 			declineEnding = new GameObject("decline_ending");
 			var go = new GameObject("scene");
 			var manager = go.AddComponent<episodes_manager>().With("nextSceneName", "");
-			manager.episodes = new AbstractEpisode[] { SceneFlowScene.Episode<accept_bonus_level_episode>(go)
+			manager.episodes = new AbstractEpisode[] { go.AddSwitchedOff<accept_bonus_level_episode>()
 				.With("acceptButton", accept).With("declineButton", decline).With("acceptEndingEpisode", acceptEnding)
 				.With("denyEndingEpisode", declineEnding).With("episodesManager", manager) };
 		});

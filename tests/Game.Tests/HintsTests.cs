@@ -5,14 +5,6 @@ using Xunit;
 
 public class HintsTests : SceneTest
 {
-	// A hint component as the scene holds it: switched off until the hint system enables it.
-	static T Hint<T>(GameObject holder) where T : AbstractHint
-	{
-		var hint = holder.AddComponent<T>();
-		hint.enabled = false;
-		return hint;
-	}
-
 	// The hint button at (5, 0) and the hint system; set_hint_episode gives it the hints when the scene starts.
 	// The button answers the release, so its press is not the click that ends a hint.
 	internal static void HintSystem(params AbstractHint[] hints)
@@ -61,10 +53,10 @@ public class HintsTests : SceneTest
 			outside.With("filterableGameObjects", new List<GameObject> { rook, marker });
 
 			var hints = new GameObject("hints");
-			var highlight = Hint<highlight_game_objects_hint>(hints).With("targetSuppliers", new List<AbstractHighlightableObjectsSupplier> { outside });
+			var highlight = hints.AddSwitchedOff<highlight_game_objects_hint>().With("targetSuppliers", new List<AbstractHighlightableObjectsSupplier> { outside });
 			highlight.With("targetGameObjects", new List<GameObject>());
-			var sound = Hint<sound_hint>(hints).With("visualManager", voice).With("sound", "hint_pieces_outside");
-			var group = Hint<hints_group>(hints).With("hints", new List<AbstractHint> { highlight, sound });
+			var sound = hints.AddSwitchedOff<sound_hint>().With("visualManager", voice).With("sound", "hint_pieces_outside");
+			var group = hints.AddSwitchedOff<hints_group>().With("hints", new List<AbstractHint> { highlight, sound });
 			group.hintDeactivators = new List<HintDeactivator> { hints.AddComponent<mouse_click_hint_deactivator>() };
 			HintSystem(group);
 		});
@@ -100,10 +92,10 @@ public class HintsTests : SceneTest
 			arrow = new GameObject("arrow");
 			arrow.SetActive(false);
 			var hints = new GameObject("hints");
-			var show = Hint<enable_game_object_hint>(hints).With("target", arrow);
+			var show = hints.AddSwitchedOff<enable_game_object_hint>().With("target", arrow);
 			show.delayToDisable = 1;
-			var sound = Hint<sound_hint>(hints).With("visualManager", voice).With("sound", "hint_pieces_outside");
-			sequence = Hint<hints_sequence>(hints).With("hints", new List<AbstractHint> { show, sound });
+			var sound = hints.AddSwitchedOff<sound_hint>().With("visualManager", voice).With("sound", "hint_pieces_outside");
+			sequence = hints.AddSwitchedOff<hints_sequence>().With("hints", new List<AbstractHint> { show, sound });
 			HintSystem(sequence);
 		});
 		Host.Frame();

@@ -14,14 +14,6 @@ public class JesterGameTests : SceneTest
 		return voice;
 	}
 
-	// An episode as the scene holds it: switched off until episodes_manager starts it.
-	static T Episode<T>(GameObject holder) where T : AbstractEpisode
-	{
-		var episode = holder.AddComponent<T>();
-		episode.enabled = false;
-		return episode;
-	}
-
 	static episodes_manager Manager(GameObject holder, scenes_enum next, params AbstractEpisode[] episodes)
 	{
 		var manager = holder.AddComponent<episodes_manager>();
@@ -60,12 +52,12 @@ public class JesterGameTests : SceneTest
 		Narrator(scene);
 		var jester = new GameObject("jester");
 		jester.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("jester");
-		var appears = Episode<P2Theme2ExpositionEpisodeJesterAppearance>(scene);
+		var appears = scene.AddSwitchedOff<P2Theme2ExpositionEpisodeJesterAppearance>();
 		appears.jesterPrefab = jester;
-		var falls = Episode<P2Theme2ExpositionEpisodeJesterFallsDown>(scene);
+		var falls = scene.AddSwitchedOff<P2Theme2ExpositionEpisodeJesterFallsDown>();
 		falls.jesterPrefab = jester;
 		falls.soundExcusal = "jester_excusal";
-		var stands = Episode<P2Theme2ExpositionEpisodeJesterStands>(scene);
+		var stands = scene.AddSwitchedOff<P2Theme2ExpositionEpisodeJesterStands>();
 		stands.jesterPrefab = jester;
 		stands.soundHelpRequest = "jester_help_request";
 		Manager(scene, scenes_enum.P2_2_activity, appears, falls, stands);
@@ -92,7 +84,7 @@ public class JesterGameTests : SceneTest
 		square.transform.position = new Vector3(100, 100, 0);
 		var boardScript = scene.AddComponent<board_2D_script>();
 		boardScript.squaresPrefabs = new[] { square };
-		creation = Episode<board_creation_episode>(scene);
+		creation = scene.AddSwitchedOff<board_creation_episode>();
 		creation.boardService = board;
 		creation.boardScript = boardScript;
 		game.highlightService = scene.AddComponent<board_2D_color_highlights_service>();
@@ -123,7 +115,7 @@ public class JesterGameTests : SceneTest
 		cancel.transform.parent = panel.transform;
 		panel.SetActive(false);
 
-		between = Episode<P2Theme2ActivityEpisodeBetweenTwoMiniGameLevels>(scene);
+		between = scene.AddSwitchedOff<P2Theme2ActivityEpisodeBetweenTwoMiniGameLevels>();
 		between.sounds = new[] { "level_one_done", "level_two_question" };
 		between.controlPanel = panel;
 		between.controlPanelButtonOk = ok;
@@ -152,8 +144,7 @@ public class JesterGameTests : SceneTest
 
 	static T Hint<T>(GameObject scene) where T : AbstractHint
 	{
-		var hint = scene.AddComponent<T>();
-		hint.enabled = false;
+		var hint = scene.AddSwitchedOff<T>();
 		hint.delayToDisable = AbstractHint.DEFAULT_DURATION;
 		return hint;
 	}
@@ -161,9 +152,9 @@ public class JesterGameTests : SceneTest
 	// A level: the task is told over its highlighted row, then the game waits for the pieces.
 	static AbstractEpisode[] Level(GameObject scene, P2Theme2MiniGameManager game, string task, expected_chess_pieces_script expected, AbstractHint hint, int row)
 	{
-		var description = Episode<P2Theme2ActivityEpisodeTaskDescription>(scene);
+		var description = scene.AddSwitchedOff<P2Theme2ActivityEpisodeTaskDescription>();
 		description.sounds = new[] { task };
-		var waiting = Episode<P2Theme2ActivityEpisodeChessPieceWaiting>(scene).With("expectedChessPiecesScript", expected).With("hint", hint);
+		var waiting = scene.AddSwitchedOff<P2Theme2ActivityEpisodeChessPieceWaiting>().With("expectedChessPiecesScript", expected).With("hint", hint);
 		waiting.sound = "piece_found";
 		foreach (var episode in new P2Theme2BaseClassForActivityEpisodes[] { description, waiting })
 		{

@@ -6,13 +6,6 @@ using Xunit;
 // and the balloons to the next theme.
 public class ParkStoryTests : StoryScene
 {
-	static T Fades<T>(GameObject go) where T : MonoBehaviour
-	{
-		var fade = go.AddComponent<T>();
-		fade.enabled = false;
-		return fade;
-	}
-
 	[Fact]
 	public void TheChildPicksTheCentreBearLampAndBalloonAfterAWrongBalloonAndTheParkLeadsToTheme8()
 	{
@@ -44,7 +37,7 @@ public class ParkStoryTests : StoryScene
 			walk.holeObject = Put("hole", -50, 0);
 			walk.icecreameScene = Hidden("icecream_stall", 0, 0);
 			walk.icecreamZoomed = Hidden("icecream_zoomed", 0, 0);
-			foreach (var stall in new[] { walk.icecreameScene, walk.icecreamZoomed }) { Fades<appear_object>(stall); Fades<disappear_object>(stall); }
+			foreach (var stall in new[] { walk.icecreameScene, walk.icecreamZoomed }) { stall.AddSwitchedOff<appear_object>(); stall.AddSwitchedOff<disappear_object>(); }
 			walk.iceCreamLeft = Hidden("icecream_left", 0, 0);
 			walk.iceCreamRight = Hidden("icecream_right", 0, 0);
 			walk.iceCreamCenter = Hidden("icecream_centre", 0, 0);

@@ -39,12 +39,4 @@ static class SceneFlowScene
 		go.AddComponent<BoxCollider2D>();
 		return go.AddComponent<button>();
 	}
-
-	// A scene step: scripts of a scene's episodes start disabled, the manager enables them in turn.
-	public static T Episode<T>(GameObject go) where T : AbstractEpisode
-	{
-		var e = go.AddComponent<T>();
-		e.enabled = false;
-		return e;
-	}
 }

@@ -10,7 +10,7 @@ public class SceneFlowTests : SceneTest
 		new GameObject("progress").AddComponent<game_progress_info_updater>();
 		SceneFlowScene.MainCamera();
 		var go = new GameObject("scene");
-		var next = SceneFlowScene.Episode<button_pressed_episode>(go);
+		var next = go.AddSwitchedOff<button_pressed_episode>();
 		next.targetButtonScript = SceneFlowScene.Button("next", new Vector3(3, -3, 0));
 		var manager = go.AddComponent<episodes_manager>();
 		manager.nextScene = scenes_enum.P1_2;

@@ -21,11 +21,11 @@ public class Theme12MouseWalkTests : StorySceneTest
 			ninja.AddComponent<p2theme12_ninja_random_moving>().With("moveSpeed", new Vector2(2, 4)).With("animationTiming", new[] { 0.2f, 1f, 0.5f, 0.2f })
 				.With("deactivateAtEnd", true);
 			var scene = new GameObject("scene");
-			var walk = SceneFlowScene.Episode<p2theme12_cut1_moves>(scene).With("rightBackground", background).With("chedderToMove", cheddar)
+			var walk = scene.AddSwitchedOff<p2theme12_cut1_moves>().With("rightBackground", background).With("chedderToMove", cheddar)
 				.With("chedderSpeed", 4f).With("cameraSpeed", 5f);
-			var jump = SceneFlowScene.Episode<send_message_episode>(scene).With("targetObjects", new[] { ninja }).With("message", "jump");
+			var jump = scene.AddSwitchedOff<send_message_episode>().With("targetObjects", new[] { ninja }).With("message", "jump");
 			var manager = scene.AddComponent<episodes_manager>();
-			manager.episodes = new AbstractEpisode[] { walk, jump, SceneFlowScene.Episode<delay>(scene).With("time", 3f) };
+			manager.episodes = new AbstractEpisode[] { walk, jump, scene.AddSwitchedOff<delay>().With("time", 3f) };
 			manager.nextScene = scenes_enum.P2_13_cut1;
 		});
 

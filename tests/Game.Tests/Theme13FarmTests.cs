@@ -17,14 +17,6 @@ public class Theme13FarmTests : SceneTest
 		return go;
 	}
 
-	// A script the scene holds switched off, until the one before it in the chain enables it.
-	internal static T Off<T>(GameObject go) where T : Behaviour
-	{
-		var c = go.AddComponent<T>();
-		c.enabled = false;
-		return c;
-	}
-
 	static GameObject[] Labels(string name, Transform parent)
 	{
 		return Enumerable.Range(0, 8).Select(i => { var go = new GameObject(name + i); go.transform.parent = parent; go.AddComponent<TextMesh>(); return go; }).ToArray();
@@ -37,7 +29,7 @@ public class Theme13FarmTests : SceneTest
 		button.transform.position = new Vector3(-30, 30, 0);
 		new GameObject("hint_system").AddComponent<hint_system>().With("hintButton", button.AddComponent<button>());
 		var holder = new GameObject("hints");
-		return Enumerable.Range(0, count).Select(i => (AbstractHint)Off<sound_hint>(holder).With("visualManager", voice).With("sound", "try_again")).ToList();
+		return Enumerable.Range(0, count).Select(i => (AbstractHint)holder.AddSwitchedOff<sound_hint>().With("visualManager", voice).With("sound", "try_again")).ToList();
 	}
 
 	// The camera, the rewards and the scene flow, a holder of prefabs, and the scene processor that
@@ -90,10 +82,10 @@ public class Theme13FarmTests : SceneTest
 			// The map with its board, the answer box and the arrow that blinks at it.
 			var map = Sprite("map", null, 20, 10);
 			map.SetActive(false);
-			Off<disappear_object>(map);
+			map.AddSwitchedOff<disappear_object>();
 			board = Sprite("board", map.transform, 0.4f, 0.8f);
-			Off<appear_object>(board).duration = 0.5f;
-			Off<disappear_object>(board).duration = 0.5f;
+			board.AddSwitchedOff<appear_object>().duration = 0.5f;
+			board.AddSwitchedOff<disappear_object>().duration = 0.5f;
 			var black = Sprite("black_cell", prefabs.transform);
 			var white = Sprite("white_cell", prefabs.transform);
 			answerBox = Sprite("answer_box", null, 1, 1, true);
@@ -101,13 +93,13 @@ public class Theme13FarmTests : SceneTest
 			answerBox.SetActive(false);
 			arrow = Sprite("arrow", null);
 			arrow.AddComponent<theme13_arrow_blink>().With("keyboard", keyboard);
-			var cut2 = Off<theme13_cut2_map>(processor);
+			var cut2 = processor.AddSwitchedOff<theme13_cut2_map>();
 			cut2.backgroundPlane = background; cut2.walkingScene = walk; cut2.mapScene = map; cut2.boardObject = board;
 			cut2.blackCell = black; cut2.whiteCell = white; cut2.squareAnswerBlock = answerBox; cut2.eightObject = new GameObject("eight");
 			cut2.hint = hints[0]; cut2.zoomDuration = 0.5f; cut2.waitDuration = 0.2f;
 
 			// Ranks and files by their names, and the bonus offer.
-			var activities = Off<theme13_cut_activities_28_29>(processor);
+			var activities = processor.AddSwitchedOff<theme13_cut_activities_28_29>();
 			activities.mapScene = map; activities.boardObject = board; activities.blackCell = black; activities.whiteCell = white;
 			activities.redLine = Sprite("red_line", null);
 			yesButton = activities.yesObject = Sprite("yes", null, 1, 1, true);
@@ -123,7 +115,7 @@ public class Theme13FarmTests : SceneTest
 			activities.countWhiteHint = hints[7]; activities.countBlackHint = hints[8]; activities.countAllHint = hints[9];
 
 			// The road on the map, square by square.
-			var route = Off<theme13_cut_and_activity30>(processor);
+			var route = processor.AddSwitchedOff<theme13_cut_and_activity30>();
 			route.mapScene = map; route.navigationScene = Sprite("navigation", map.transform); route.navigationScene.SetActive(false);
 			route.mapLayersParent = new GameObject("layers");
 			for (int i = 0; i < 8; i++) Sprite("layer" + i, route.mapLayersParent.transform).SetActive(false);
@@ -135,7 +127,7 @@ public class Theme13FarmTests : SceneTest
 			// The farm, where the mouse walks off.
 			var farm = new GameObject("farm");
 			farm.SetActive(false);
-			var last = Off<theme13_final_cut>(processor);
+			var last = processor.AddSwitchedOff<theme13_final_cut>();
 			last.farmScene = farm; last.backgroundObject = Sprite("farm_background", farm.transform, 20, 10);
 			last.mouseWalking = Sprite("farm_mouse", farm.transform);
 			last.mouseWalking.AddComponent<Animator>();

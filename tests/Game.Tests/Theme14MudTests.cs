@@ -16,7 +16,7 @@ public class Theme14MudTests : SceneTest
 	{
 		var comic = new GameObject("comic_" + soundId);
 		comic.transform.parent = parent;
-		Theme13FarmTests.Off<comics>(comic);
+		comic.AddSwitchedOff<comics>();
 		var page = new GameObject("page");
 		page.SetActive(false);
 		page.AddComponent<comics_page>();
@@ -46,7 +46,7 @@ public class Theme14MudTests : SceneTest
 			boat.boatScene = new GameObject("boat_scene");
 			boat.boatScene.SetActive(false);
 			boat.boatScene.AddComponent<appear_object>().duration = 0.5f;
-			Theme13FarmTests.Off<disappear_object>(boat.boatScene);
+			boat.boatScene.AddSwitchedOff<disappear_object>();
 			boat.backgroundObject = Theme13FarmTests.Sprite("river", boat.boatScene.transform, 20, 10);
 			boat.mouseOnBoat = Sprite("mouse_on_boat", boat.boatScene.transform);
 			boat.crashScene = Sprite("crash", null);
@@ -63,7 +63,7 @@ public class Theme14MudTests : SceneTest
 			boat.With("butterflyTagName", "butterfly");
 
 			// The board in the mud, its creatures and its sums.
-			var mud = Theme13FarmTests.Off<theme14_activity31_math_in_mud>(processor);
+			var mud = processor.AddSwitchedOff<theme14_activity31_math_in_mud>();
 			mud.boardScene = new GameObject("board_scene");
 			mud.boardScene.SetActive(false);
 			mud.boardScene.AddComponent<appear_object>().duration = 0.5f;
@@ -89,7 +89,7 @@ public class Theme14MudTests : SceneTest
 			mud.mathHint = Theme13FarmTests.Hints(1, voice)[0];
 
 			// The closing comic.
-			var end = Theme13FarmTests.Off<theme14_final_comics>(processor);
+			var end = processor.AddSwitchedOff<theme14_final_comics>();
 			end.With("backScene", Sprite("back_scene", null)).With("comicsPrefab", Comic("final_comic", prefabs.transform));
 		});
 	}
@@ -183,7 +183,7 @@ public class Theme14MudTests : SceneTest
 			croco.textObject.AddComponent<GUIText>();
 			croco.crocoSpeed = new Vector2(4, 0);
 
-			walk = Theme13FarmTests.Off<theme14_final_cut>(new GameObject("scene_processor_for_final_cut"));
+			walk = new GameObject("scene_processor_for_final_cut").AddSwitchedOff<theme14_final_cut>();
 			walk.scene = new GameObject("final_scene");
 			walk.scene.SetActive(false);
 			walk.backgroundObject = Theme13FarmTests.Sprite("road_background", walk.scene.transform, 20, 10);

@@ -27,7 +27,7 @@ public class Theme16SpotTheDifferenceTests : StorySceneTest
 			right = new[] { Tappable("right_lamp", null, 4, 2), Tappable("right_cat", null, 5, -2) };
 			foreach (var r in right) Sprite("circle", r, r.transform.position.x, r.transform.position.y, 1, 1, false);
 			numbers = new[] { Sprite("two_left", null, 0, 4), Sprite("one_left", null, 0, 4, 1, 1, false) };
-			return SceneFlowScene.Episode<p2theme16_10_distincts>(scene).With("distinctsLeft", left).With("distinctsRight", right).With("numbers", numbers)
+			return scene.AddSwitchedOff<p2theme16_10_distincts>().With("distinctsLeft", left).With("distinctsRight", right).With("numbers", numbers)
 				.With("visualManager", voice).With("failedTrySoundIDs", new System.Collections.Generic.List<string> { "not_here", "look_closer" });
 		}));
 		GameObject bishop = null;
@@ -35,7 +35,7 @@ public class Theme16SpotTheDifferenceTests : StorySceneTest
 		{
 			var background = Sprite("background", null, 0, 0, 10, 10);
 			bishop = Sprite("bishop", null, 0, -2, 2, 2);
-			return SceneFlowScene.Episode<p2theme16_move_bishop>(scene).With("objectWalking", bishop).With("background", background)
+			return scene.AddSwitchedOff<p2theme16_move_bishop>().With("objectWalking", bishop).With("background", background)
 				.With("startOutside", true).With("duration", 2f).With("distance", 4f);
 		}));
 		Host.Frame();

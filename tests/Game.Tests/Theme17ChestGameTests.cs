@@ -26,9 +26,9 @@ public class Theme17ChestGameTests : StorySceneTest
 			var scene = new GameObject("scene");
 			var voice = Narrator(scene, "17");
 			voice.partNumber = 2;
-			var down = SceneFlowScene.Episode<p2theme17_characters_down>(scene).With("container", characters).With("angle", -90f).With("magnitude", 2f).With("duration", 1f);
-			var walk = SceneFlowScene.Episode<p2theme17_move_camera>(scene).With("background", background).With("kingAndCheddarContainer", characters).With("moveSpeed", 10f);
-			var chest = SceneFlowScene.Episode<p2theme17_chest_game>(scene).With("visualManager", voice).With("stripe", stripe).With("stripeYOffset", 3f)
+			var down = scene.AddSwitchedOff<p2theme17_characters_down>().With("container", characters).With("angle", -90f).With("magnitude", 2f).With("duration", 1f);
+			var walk = scene.AddSwitchedOff<p2theme17_move_camera>().With("background", background).With("kingAndCheddarContainer", characters).With("moveSpeed", 10f);
+			var chest = scene.AddSwitchedOff<p2theme17_chest_game>().With("visualManager", voice).With("stripe", stripe).With("stripeYOffset", 3f)
 				.With("stripeMoveDuration", 1f).With("taskResource", "treasure_count").With("numbers", numbers).With("correctNumber", correct)
 				.With("correctNumberIndex", 1).With("deactivateNumbers", true).With("hint", hint);
 			var manager = scene.AddComponent<episodes_manager>();

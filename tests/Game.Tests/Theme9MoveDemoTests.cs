@@ -35,7 +35,7 @@ public class Theme9MoveDemoTests : BoardScene
 	[Fact]
 	public void TheMoveDemoLightsEachSquareOfTheMoveInTurnMovesThePieceThereAndEnds()
 	{
-		BuildScene(scene => SceneFlowScene.Episode<p2t9_move_sequence>(scene).With("initialPosition", "a1").With("positions", new[] { "a4", "d4" })
+		BuildScene(scene => scene.AddSwitchedOff<p2t9_move_sequence>().With("initialPosition", "a1").With("positions", new[] { "a4", "d4" })
 			.With("firstSound", "rook_path").With("highlightPrefab", highlight).With("highlightService", highlights)
 			.With("visualManager", voice).With("objectsService", objects), "a1 wR", "a4 bT");
 
@@ -60,7 +60,7 @@ public class Theme9MoveDemoTests : BoardScene
 			fail = scene.AddComponent<activity_44_fail>().With("soundName", "count_treasure").With("treasuryPositions", new[] { "a4", "d4" })
 				.With("highlightPrefab", highlight).With("highlightService", highlights).With("visualManager", voice);
 			fail.enabled = false;
-			return SceneFlowScene.Episode<catch_targets_activity>(scene).With("boardService", board).With("movementCounter", counter)
+			return scene.AddSwitchedOff<catch_targets_activity>().With("boardService", board).With("movementCounter", counter)
 				.With("movePiecesService", mover).With("boardObjectsService", objects).With("setupScript", board.GetComponent<board_2D_setup_script>())
 				.With("maxMoves", 2).With("failScript", fail).With("moveValidator", validator).With("visualManager", voice)
 				.With("capturedTargetSettings", new catch_targets_activity.CapturedTargetAnimationSettings());
