@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Xunit;
 using UnityEngine;
 
@@ -78,7 +77,6 @@ public abstract class StoryScene : SceneTest
 	// The scene that the story asked for, once its request has loaded the next scene (or its map).
 	protected static string NextScene()
 	{
-		return Application.loadedLevelName == "" ? null
-			: (string)typeof(scene_event_dispatcher).GetField("nextSceneRequestedOriginalName", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+		return Application.loadedLevelName == "" ? null : StorySceneParts.NextScene();
 	}
 }
