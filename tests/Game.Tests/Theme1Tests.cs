@@ -61,9 +61,10 @@ public class Theme1Tests : StorySceneTest
 			scene.lightObject.AddComponent<light_tilt>();
 			scene.cheddarObject = Sprite("cheddar", null, 0, -4);
 			scene.cheddarObject.AddComponent<Animator>();
-			scene.cheddarObject.AddComponent<chedder_start_trigger>().enabled = false;
+			scene.cheddarObject.AddSwitchedOff<chedder_start_trigger>().With("trigger", "walk");
 			scene.cheddarStayTurn = Sprite("cheddar_stay", null, 0, -4);
-			scene.cheddarStayTurn.AddComponent<cheddar_turn_backwards>().enabled = false;
+			scene.cheddarStayTurn.AddComponent<Animator>();
+			scene.cheddarStayTurn.AddSwitchedOff<cheddar_turn_backwards>().With("trigger", "turn");
 			scene.cheddarMouth = Sprite("mouth", scene.cheddarStayTurn, 0, -3.5f);
 			scene.gameCirclePrefab = Shape("circle");
 			scene.gameTrianglePrefab = Shape("triangle");
@@ -81,7 +82,7 @@ public class Theme1Tests : StorySceneTest
 		});
 
 		Assert.True(Host.RunUntil(() => AudioSource.requests.Contains("click"), 10));
-		Assert.True(scene.cheddarObject.GetComponent<chedder_start_trigger>().enabled);
+		Assert.Equal(new[] { "turn", "walk", "stop_p1theme1" }, scene.cheddarStayTurn.GetComponent<Animator>().triggers.Concat(scene.cheddarObject.GetComponent<Animator>().triggers));
 		Assert.True(snail.transform.position.x > 0);
 		Assert.True(Host.RunUntil(() => hintButton.activeSelf, 5));
 		Host.Click(arrow.transform.position);

@@ -94,7 +94,8 @@ public class Themes10To12Tests : SceneTest
 			walk.enabled = false;
 			walk.ladybugChedder = mouse;
 			walk.chedderTurn = Sprite("turning_mouse", 0, 0, active: false);
-			walk.chedderTurn.AddComponent<cheddar_turn_backwards>().enabled = false;
+			walk.chedderTurn.AddComponent<Animator>();
+			walk.chedderTurn.AddSwitchedOff<cheddar_turn_backwards>().With("trigger", "turn");
 			walk.chedderShow = Sprite("showing_mouse", 0, 0, active: false);
 			walk.chedderShow.AddComponent<Animator>().enabled = false;
 			walk.chedderMouth = Sprite("mouth", 0, 0, active: false);
@@ -122,6 +123,7 @@ public class Themes10To12Tests : SceneTest
 		Assert.Equal("king_waiting", AudioSource.requests.Last());
 		// The mouse stays turned round while the coins are paid.
 		Host.RunSeconds(0.5f);
+		Assert.Equal(new[] { "turn" }, walk.chedderTurn.GetComponent<Animator>().triggers);
 		Assert.True(rewards_system.IsRewardingNow());
 		Assert.True(walk.chedderTurn.activeSelf);
 
