@@ -39,10 +39,9 @@ public class BoardArrowsTest : TestEpisode
     protected override void FirstStep()
     {
         print("Создание игровой доски и размещение на ней фигур");
-        // Uses index 1, but validation only requires one element, so a one-element array throws
-        // here.
-        boardService.CreateBoard(boardsScripts[1]);
-        boardService.SetupBoard(boardsSetupScripts[1]);
+        // Uses index 1, or index 0 when the array holds only one element.
+        boardService.CreateBoard(boardsScripts[Mathf.Min(1, boardsScripts.Length - 1)]);
+        boardService.SetupBoard(boardsSetupScripts[Mathf.Min(1, boardsSetupScripts.Length - 1)]);
     }
     
     protected override void SecondStep()
