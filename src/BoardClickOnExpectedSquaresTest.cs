@@ -38,9 +38,9 @@ public class BoardClickOnExpectedSquaresTest : TestEpisode
     protected override void FirstStep()
     {
         print("Создание игровой доски и размещение на ней фигур");
-        // Index 1 of both arrays is used, yet validation accepts arrays with a single element.
-        boardService.CreateBoard(boardsScripts[1]);
-        boardService.SetupBoard(boardsSetupScripts[1]);
+        // Uses index 1, or index 0 when the array holds only one element.
+        boardService.CreateBoard(boardsScripts[Mathf.Min(1, boardsScripts.Length - 1)]);
+        boardService.SetupBoard(boardsSetupScripts[Mathf.Min(1, boardsSetupScripts.Length - 1)]);
     }
     
     protected override void SecondStep()
