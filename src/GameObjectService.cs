@@ -270,9 +270,9 @@ public static class GameObjectService
 		} else { //игровой объект системы игровых объектов (не агрегат (объединение объектов в один для удобства)), а просто родительский объект, который не имеет комопнента рендера
 			rotationAroundYAxis = objectOrAggregate.transform.rotation.y;
 		}
-		// Math.Round gives 0 or 1 only near those values. A value near -1, or any partial
-		// rotation, throws.
-		if (Math.Round(rotationAroundYAxis) == 1) { //если квотерниона поворота также равен 1(если равен, то повёрнут на 180 градусов)
+		// The y component is near 1 or -1 for a half turn around Y (either sign counts as mirrored)
+		// and near 0 for none; a value in between counts as the nearer of the two.
+		if (Math.Round(Math.Abs(rotationAroundYAxis)) == 1) { //если квотерниона поворота также равен 1(если равен, то повёрнут на 180 градусов)
 			res = true;
 		} else if (Math.Round(rotationAroundYAxis) == 0) {
 			res = false;
@@ -300,7 +300,7 @@ public static class GameObjectService
 		// The collider centre is local, so the world offset from the transform is taken away
 		// first.
 		boxCollider2D.center = bounds.center - obj.transform.position;
-		boxCollider2D.center = obj.transform.rotation * boxCollider2D.center; //corrected for rotated objects
+		boxCollider2D.center = Quaternion.Inverse(obj.transform.rotation) * boxCollider2D.center; //corrected for rotated objects
 		// The size is the world-space bounds with no division by scale, so it matches only at unit
 		// scale.
 		boxCollider2D.size = bounds.size;
