@@ -10,6 +10,8 @@ public static class HighlightGameObjectsViaDarkening {
 	private const float OFFSET_Z_FOR_DARKENING_GAME_OBJECT = 0.5f;
 
 	private static GameObject darkeningGameObject;
+	private static Texture2D darkeningTexture;
+	private static Sprite darkeningSprite;
 
 	public static bool AreGameObjectsHighlighted() {
 		return darkeningGameObject != null;
@@ -49,7 +51,9 @@ public static class HighlightGameObjectsViaDarkening {
 		Texture2D tex = createTransparentAreasByBoundsOfGameObjects ? GraphicService.CreateScreenSizedTextureWithTransparentAreasByBoundsOfGameObjects(primaryCutoutObjectPosition, targetGameObjects, additionalSizeOfHighlightedAreas) : GraphicService.CreateScreenSizedTextureWithTransparentAreasByBoundsOfTransparencyOfGameObjects(primaryCutoutObjectPosition, targetGameObjects, additionalSizeOfHighlightedAreas);
 		// The pivot (0, 1) is the sprite's top-left corner, so the sprite hangs from the camera's
 		// top-left point where the overlay was placed.
-		sprite.sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0f, 1f));
+		darkeningTexture = tex;
+		darkeningSprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0f, 1f));
+		sprite.sprite = darkeningSprite;
 	}
 
 	public static void RemoveHighlight() {
@@ -58,6 +62,14 @@ public static class HighlightGameObjectsViaDarkening {
 		}
 
 		UnityEngine.Object.Destroy(darkeningGameObject);
+		if (darkeningSprite != null) {
+			UnityEngine.Object.Destroy(darkeningSprite);
+			darkeningSprite = null;
+		}
+		if (darkeningTexture != null) {
+			UnityEngine.Object.Destroy(darkeningTexture);
+			darkeningTexture = null;
+		}
 		// The reference is cleared at once because Destroy is deferred. Without this,
 		// AreGameObjectsHighlighted would still return true this frame.
 		darkeningGameObject = null;
