@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Picks a random legal move for the given side. With preferCaptures set it first tries only
 /// captures and en passant moves that leave the own king out of check. Otherwise it falls back to
-/// any valid move.
+/// any valid move that leaves the own king out of check.
 /// </summary>
 public class RandomMoveAnalyzer : AbstractAnalyzer {
 
@@ -102,20 +102,18 @@ public class RandomMoveAnalyzer : AbstractAnalyzer {
                     for (uint y_ = 0; y_ < 8; y_++) {
                         if (validator.isValid(new board_2D_position(x, y), new board_2D_position(x_, y_))) {
 
-                            // Only king moves are tested for walking into check. Other pieces can
-                            // still leave their own king attacked.
-                            if (chessPiece.type == chess_piece.Types.King) {
-                                //если король, то проверяем будет ли он под шахом на целевой клетке....
-                                makeMove(configuration, new board_2D_position(x, y), new board_2D_position(x_, y_));
-                                var kingInCheck = check_in_check.kingInCheck(configuration, whiteSide, validator);
-                                if (kingInCheck) {
-                                    // takeBack must run on both branches, otherwise the trial move
-                                    // stays on the board.
-                                    takeBack(configuration);
-                                    continue;
-                                }
+                            // Every move is tried on the board and refused if it leaves the own
+                            // king attacked.
+                            //проверяем, будет ли король под шахом после хода....
+                            makeMove(configuration, new board_2D_position(x, y), new board_2D_position(x_, y_));
+                            var kingInCheck = check_in_check.kingInCheck(configuration, whiteSide, validator);
+                            if (kingInCheck) {
+                                // takeBack must run on both branches, otherwise the trial move
+                                // stays on the board.
                                 takeBack(configuration);
+                                continue;
                             }
+                            takeBack(configuration);
 
                             var moveDecision = new ChessMoveDecision(previousDecision);
                             moveDecision.isFinal = true;
