@@ -22,9 +22,9 @@ public class TextService {
         // throws.
         int indexOfLineContainsSubstringSearchFor = Array.FindIndex(textSkipped, x => x.Contains(substringSearchFor));
         
-        // With no match this returns the start index minus one, not -1. For example, start 5 and a
+        // With no match this returns -1. For example, start 5 and a
         // match at offset 2 gives 7.
-        int lineNumberToStartProcessingFrom = indexToStartSearchFrom + indexOfLineContainsSubstringSearchFor;
+        int lineNumberToStartProcessingFrom = indexOfLineContainsSubstringSearchFor == -1 ? -1 : indexToStartSearchFrom + indexOfLineContainsSubstringSearchFor;
         
         return lineNumberToStartProcessingFrom;
     }
