@@ -94,6 +94,7 @@ public class alpha_appear_episode : AbstractEpisode {
             updateMaterials(interpolatedColor);
 		}
         else{
+            updateMaterials(endColor);
             if (disappear)
             {
                 // After a fade out the container is deactivated, so it becomes invisible and stops
