@@ -22,6 +22,7 @@ public class alpha_blink : MonoBehaviour
         originalAlpha = gameObject.renderer.material.color.a;
         states = new state_processor();
         states.addStates(new string[] { "disappear", "appear" });
+        timesCounter = 0;
     }
 
     /// <summary>
