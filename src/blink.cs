@@ -13,8 +13,8 @@ public class blink : MonoBehaviour
 	private int amount = 3;
 
 	private bool visibleAtStart;
-	public float Interval { get; set; }
-	public int Amount { get; set; }
+	public float Interval { get { return interval; } set { interval = value; } }
+	public int Amount { get { return amount; } set { amount = value; } }
 	
 	private void Start () 
 	{
