@@ -133,9 +133,13 @@ public class board_2D_color_highlights_service : MonoBehaviour
             }
 
             pos = BoardCoordinatesConverter.ConvertToXYFormat(position);
-            // GetSquare is added without a null check. A valid notation outside the board adds
-            // null, and null makes ChangeColorHighlightStateForSquares throw.
-            squares.Add(this.boardService.GetSquare(pos[0], pos[1]));
+            // A valid notation outside the board has no square, so it is skipped with a message.
+            GameObject square = this.boardService.GetSquare(pos[0], pos[1]);
+            if (square == null) {
+                print("В указанной позиции отсутствует клетка игровой доски! Клетка подсвечена цветом не будет!");
+                continue;
+            }
+            squares.Add(square);
         }
 
         this.ChangeColorHighlightStateForSquares(squares, color);
@@ -251,8 +255,13 @@ public class board_2D_color_highlights_service : MonoBehaviour
             }
 
             pos = BoardCoordinatesConverter.ConvertToXYFormat(position);
-            // As when adding, this entry is not checked for null before being added.
-            squares.Add(this.boardService.GetSquare(pos[0], pos[1]));
+            // As when adding, a position without a square is skipped with a message.
+            GameObject square = this.boardService.GetSquare(pos[0], pos[1]);
+            if (square == null) {
+                print("В указанной позиции отсутствует клетка игровой доски! Невозможно изменить состояние подсветки цветом для клетки!");
+                continue;
+            }
+            squares.Add(square);
         }
 
         this.ChangeColorHighlightStateForSquares(squares, Color.white);
