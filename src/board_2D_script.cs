@@ -36,8 +36,8 @@ public class board_2D_script : MonoBehaviour {
     //определены вспомогательные спрайты, которые будут использованы 
     //для определения оптимальных размеров игровой доски
     foreach (var squarePrefabGameObject in squaresPrefabs) {
-      // A null array element would throw on GetComponent here rather than fail validation.
-      var squarePrefab = squarePrefabGameObject.GetComponent<SpriteRenderer>();
+      // A null array element fails validation the same way as a missing sprite.
+      var squarePrefab = squarePrefabGameObject == null ? null : squarePrefabGameObject.GetComponent<SpriteRenderer>();
       if (squarePrefab == null 
       || squarePrefab.sprite == null) {
 
