@@ -54,7 +54,7 @@ public class change_active_state_of_game_objects_hint : AbstractHint
 				{
 					// Dictionary.Add throws if the same object is listed twice with restore set,
 					// or if a previous run was not cleared by OnDisabled.
-					originActiveStatesOfGameObjects.Add(hintInfo.targetGameObject, hintInfo.targetGameObject.activeInHierarchy);
+					originActiveStatesOfGameObjects.Add(hintInfo.targetGameObject, hintInfo.targetGameObject.activeSelf);
 				}
 				
 				hintInfo.targetGameObject.SetActive(hintInfo.active);
