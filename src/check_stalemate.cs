@@ -30,12 +30,10 @@ public class check_stalemate : AbstractAnalyzer {
             return decision;
         }
 
-        // Stalemate for either colour ends the game, whichever side is to move.
-        var whiteStealemate = decideOneSide(configuration, true, validator);
-        var blackStealemate = decideOneSide(configuration, false, validator);
+        // Stalemate for the side to move ends the game.
+        var sideStealemate = decideOneSide(configuration, whiteSide, validator);
 
-        if (whiteStealemate.gameState == ChessMoveDecision.GameState.STALEMATE
-            || blackStealemate.gameState == ChessMoveDecision.GameState.STALEMATE) {
+        if (sideStealemate.gameState == ChessMoveDecision.GameState.STALEMATE) {
 
             decision.gameState = ChessMoveDecision.GameState.STALEMATE;
             decision.isFinal = true;
@@ -47,8 +45,8 @@ public class check_stalemate : AbstractAnalyzer {
     }
 
     /// <summary>
-    /// Like the checkmate test, only king moves are tried. Any other piece that could still move
-    /// does not prevent stalemate here.
+    /// Moves of every piece of the side are tried. Any piece that could still move
+    /// prevents stalemate here.
     /// </summary>
     private ChessMoveDecision decideOneSide(
         board_2D_service configuration, bool whiteSide, chess_move_validator validator) {
@@ -69,27 +67,33 @@ public class check_stalemate : AbstractAnalyzer {
             return decision;
         }
 
-        var kingPos = new board_2D_position(configuration.GetBoardObjectPositionInChessNotation(king.gameObject));
+        var ownPieces = (from piece in pieces where piece.color == xColor select piece).ToList();
 
         //перебираем все поля, если есть хоть одна валидная позиция, то не мат
         var ret = false;
-        for (uint x = 0; x < 8; x++) {
-            for (uint y = 0; y < 8; y++) {
-                var kingMoveTo = new board_2D_position(x, y);
+        foreach (var ownPiece in ownPieces) {
+            var piecePos = new board_2D_position(configuration.GetBoardObjectPositionInChessNotation(ownPiece.gameObject));
+            for (uint x = 0; x < 8; x++) {
+                for (uint y = 0; y < 8; y++) {
+                    var pieceMoveTo = new board_2D_position(x, y);
 
-                if (validator.isValid(kingPos, kingMoveTo)) {
+                    if (validator.isValid(piecePos, pieceMoveTo)) {
 
-                    makeMove(configuration, kingPos, kingMoveTo);
-                    var isChecked = check_in_check.kingInCheck(configuration, whiteSide, validator);
+                        makeMove(configuration, piecePos, pieceMoveTo);
+                        var isChecked = check_in_check.kingInCheck(configuration, whiteSide, validator);
 
-                    if (!isChecked) {
-                        ret = true;
+                        if (!isChecked) {
+                            ret = true;
+                            takeBack(configuration);
+                            break;
+                        }
                         takeBack(configuration);
-                        break;
                     }
-                    takeBack(configuration);
-                }
 
+                }
+                if (ret) {
+                    break;
+                }
             }
             if (ret) {
                 break;

@@ -39,9 +39,13 @@ public class ChessBoardTests : BoardScene
 		BuildBoard("h8 bK", "g6 wQ", "a1 wK");
 		Assert.False(check_in_check.kingInCheck(board, false, validator));
 		Assert.False(Valid("h8", "g8"));
-		var stalemate = board.gameObject.AddComponent<check_stalemate>().decide(board, true, validator, new ChessMoveDecision());
+		var stalemate = board.gameObject.AddComponent<check_stalemate>().decide(board, false, validator, new ChessMoveDecision());
 		Assert.Equal(ChessMoveDecision.GameState.STALEMATE, stalemate.gameState);
 		Assert.True(stalemate.isFinal);
+
+		// Both kings are boxed in by their own pieces, but White to move has pawn moves.
+		BuildBoard("e1 wK", "d1 wQ", "f1 wB", "d2 wP", "e2 wP", "f2 wP", "e8 bK", "d8 bQ", "f8 bB", "d7 bP", "e7 bP", "f7 bP");
+		Assert.Equal(ChessMoveDecision.GameState.PROCESS, board.gameObject.AddComponent<check_stalemate>().decide(board, true, validator, new ChessMoveDecision()).gameState);
 	}
 
 	[Fact]
