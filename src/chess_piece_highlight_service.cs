@@ -64,10 +64,11 @@ public class chess_piece_highlight_service : MonoBehaviour
     }
 
     /// <summary>
-    /// Covers every piece ever highlighted by this service, including ones already cleared.
+    /// Covers every piece highlighted by this service that still exists, including ones already cleared.
     /// </summary>
     public void RemoveAllHighlights()
     {
+        highlightedObjects.RemoveAll(o => o == null);
         foreach (var obj in highlightedObjects)
             RemoveHighlight(obj.GetComponent<chess_piece>());
     }
