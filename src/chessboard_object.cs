@@ -134,6 +134,8 @@ public class chessboard_object : MonoBehaviour {
 		Destroy (blackCellObject);
 		Destroy (whiteCellObject);
 
+		// Mirrored boards place labels on the opposite sides, so the inward direction flips.
+		float offsetSign = inverseBoard ? -1f : 1f;
 		int counter = 0;
 		foreach (var s in letterSprites) {
 			var letter = new GameObject("generic_letter");
@@ -146,8 +148,8 @@ public class chessboard_object : MonoBehaviour {
 			var anotherLetter = Instantiate(letter) as GameObject;
 			// Each label is placed on both sides of the board, at rank 8 and rank -1, pulled
 			// inward by symbolOffset.
-			letter.transform.position = getPosition(new ChessboardPos(counter, 8), true) + new Vector3(0, -symbolOffset.y);
-			anotherLetter.transform.position = getPosition(new ChessboardPos(counter, -1), true) + new Vector3(0, symbolOffset.y);
+			letter.transform.position = getPosition(new ChessboardPos(counter, 8), true) + new Vector3(0, -symbolOffset.y * offsetSign);
+			anotherLetter.transform.position = getPosition(new ChessboardPos(counter, -1), true) + new Vector3(0, symbolOffset.y * offsetSign);
 			
 			letter.transform.parent = boardParent;
 			anotherLetter.transform.parent = boardParent;
@@ -173,8 +175,8 @@ public class chessboard_object : MonoBehaviour {
 			
 			var anotherNumber = Instantiate(number) as GameObject;
 			
-			number.transform.position = getPosition(new ChessboardPos(-1, counter), true) + new Vector3(symbolOffset.x, 0);
-			anotherNumber.transform.position = getPosition(new ChessboardPos(8, counter), true) + new Vector3(-symbolOffset.x, 0);
+			number.transform.position = getPosition(new ChessboardPos(-1, counter), true) + new Vector3(symbolOffset.x * offsetSign, 0);
+			anotherNumber.transform.position = getPosition(new ChessboardPos(8, counter), true) + new Vector3(-symbolOffset.x * offsetSign, 0);
 			
 			number.transform.parent = boardParent;
 			anotherNumber.transform.parent = boardParent;
