@@ -20,6 +20,10 @@ public class highlight_via_blink : MonoBehaviour, IGameObjectHighlight {
 		highlight_via_blink instance = gameObject.AddComponent<highlight_via_blink>();
 		instance.interval = interval;
 		instance.targetRenderer = gameObject.GetComponent<Renderer>();
+		if (instance.targetRenderer) {
+			instance.initialRendererState = instance.targetRenderer.enabled;
+		}
+		instance.enabled = false;
 
 		return instance;
 	}
