@@ -63,6 +63,7 @@ public class move_caught_square_theme2 : MonoBehaviour
                 endColor = p;
                 colorChangedOnce = true;
             }
+            renderer.material.SetColor(shaderColorToBlink, Color.Lerp(startColor, endColor, colorChangedOnce ? (x - 0.25f) * 4.0f : x * 4.0f));
         }
 
         // With distance 0 the divisor is 0, so the ratio is infinite and this disables the script
