@@ -82,7 +82,7 @@ public class native_input_utils
 		if (success || keyboard.inputDone() || keyboard.inputCancelled())
 		{
 			keyboard.turnOff();
-			if (correct == input)
+			if (success && correct == input)
 			{				
 				return true;
 			}
@@ -124,7 +124,7 @@ public class native_input_utils
 		if (success || keyboard.inputDone() || keyboard.inputCancelled())
 		{
 			keyboard.turnOff();
-			if (correct == cleanRead)
+			if (success && correct == cleanRead)
 			{				
 				return true;
 			}
