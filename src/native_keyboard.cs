@@ -89,6 +89,11 @@ public class native_keyboard : MonoBehaviour
 	{
 		reset();
 		
+		if (keyboard != null)
+		{
+			keyboard.active = false;
+		}
+		
 		turnedOn = false;
 	}
 	
