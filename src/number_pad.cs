@@ -34,9 +34,8 @@ public class number_pad : MonoBehaviour {
 	public void preparePads( bool active) {
 		for ( int i = 0; i < 10; i++) {
 			Texture2D padTexture = Resources.Load( "numbers/" + i.ToString()) as Texture2D;
-			// The pivot is passed as half the texture size times 0.01, which only centers the
-			// sprite if that value matches the normalized pivot the platform expects.
-			Sprite padSprite = Sprite.Create( padTexture, new Rect( 0, 0, padTexture.width, padTexture.height), new Vector2( padTexture.width * 0.5f * 0.01f, padTexture.height * 0.5f * 0.01f), 100);
+			// The pivot is passed as the normalized center of the sprite.
+			Sprite padSprite = Sprite.Create( padTexture, new Rect( 0, 0, padTexture.width, padTexture.height), new Vector2( 0.5f, 0.5f), 100);
 			GameObject padObject = new GameObject( "generic_number_" + i.ToString());
 			padObject.transform.localScale = scaling;
 			padObject.AddComponent<SpriteRenderer>();
