@@ -86,6 +86,7 @@ public class pawn_soccer : MonoBehaviour
 		level = 0;
 		states = new state_processor();
 		whiteSide = true;
+		noMoves = false;
 		whitesScore = blacksScore = 0;
 		playScore.text = whitesScore.ToString() + ":" + blacksScore.ToString();
 		// States are added in play order. nextState(true) from the level menu leaves
@@ -249,7 +250,7 @@ public class pawn_soccer : MonoBehaviour
 					}
 				}
 				// Level 1 moves the king only when no pawn can move. If the king has no move
-				// either, nextMove.to keeps its old value.
+				// either, the round ends.
 				if (posibleMoves.Count == 0 && king != null)
 				{
 					nextMove.from = king.position.ToString();
@@ -257,6 +258,10 @@ public class pawn_soccer : MonoBehaviour
 					if (kingMoves.Count > 0)
 					{
 						nextMove.to = kingMoves[UnityEngine.Random.Range(0, kingMoves.Count)];
+					}
+					else
+					{
+						noMoves = true;
 					}
 				}
 				else
@@ -319,6 +324,11 @@ public class pawn_soccer : MonoBehaviour
 								move.to = kingMove;
 								good.Add(move);
 							}
+						}
+						if (good.Count == 0)
+						{
+							noMoves = true;
+							return;
 						}
 						nextMove = good[UnityEngine.Random.Range(0, good.Count)];
 						// After a king move, any pawn may move again on the next turn.
@@ -519,6 +529,7 @@ public class pawn_soccer : MonoBehaviour
 				states.moveTo("move_piece");
 			}
 			else
+			if (whiteSide && piece_object.isWhite(piece) || !whiteSide && piece_object.isBlack(piece))
 			{
 				decoratorComponent.removeAllGlows();
 				decoratorComponent.addGlow(newPosition, true);
