@@ -197,16 +197,18 @@ public class pawns_vs_queen : MonoBehaviour
 		{
 			// Looks two ranks behind the attacked pawn on each diagonal. A pawn there that steps
 			// forward lands diagonally behind the attacked pawn, so it defends it. For a pawn on
-			// (4,5) it checks (3,3) and (5,3). This advance is not checked with isLegal.
+			// (4,5) it checks (3,3) and (5,3). This advance is taken only if isLegal allows it.
 			ChessboardPos toFront = new ChessboardPos(blockedPawn.position.x - 1, blockedPawn.position.y - 2);
 			ChessboardPos toBack = new ChessboardPos(blockedPawn.position.x + 1, blockedPawn.position.y - 2);
-			if (configurationComponent.getPiece(toFront.ToString()) == Piece.WhitePawn)
+			if (configurationComponent.getPiece(toFront.ToString()) == Piece.WhitePawn
+			    && configurationComponent.isLegal(toFront.ToString(), new ChessboardPos(toFront.x, toFront.y + 1).ToString(), true))
 			{
 				nextMove.from = toFront.ToString();
 				nextMove.to = new ChessboardPos(toFront.x, toFront.y + 1).ToString();
 				return;
 			}
-			else if (configurationComponent.getPiece(toBack.ToString()) == Piece.WhitePawn)
+			else if (configurationComponent.getPiece(toBack.ToString()) == Piece.WhitePawn
+			         && configurationComponent.isLegal(toBack.ToString(), new ChessboardPos(toBack.x, toBack.y + 1).ToString(), true))
 			{
 				nextMove.from = toBack.ToString();
 				nextMove.to = new ChessboardPos(toBack.x, toBack.y + 1).ToString();
@@ -400,7 +402,7 @@ public class pawns_vs_queen : MonoBehaviour
 				else
 				{
 					// In choice_*, a click on a legal target commits the move. Any other click
-					// reselects from that cell, even if it is empty or holds an enemy piece.
+					// reselects from that cell, even if it is empty, unless it holds an enemy piece.
 					if (configurationComponent.isLegal(nextMove.from, cell, true))
 					{
 						decoratorComponent.removeAllGlows();
@@ -408,7 +410,7 @@ public class pawns_vs_queen : MonoBehaviour
 						nextMove.to = cell;
 						states.moveTo("move_piece");
 					}
-					else
+					else if (piece != Piece.BlackQueen)
 					{
 						decoratorComponent.removeAllGlows();
 						decoratorComponent.addGlow(cell, true);
@@ -488,7 +490,7 @@ public class pawns_vs_queen : MonoBehaviour
 						nextMove.to = cell;
 						states.moveTo("move_piece");
 					}
-					else
+					else if (piece != Piece.WhitePawn)
 					{
 						decoratorComponent.removeAllGlows();
 						decoratorComponent.addGlow(cell, true);
