@@ -39,46 +39,47 @@ public class permanent_movement_in_one_direction : MonoBehaviour {
 		// gives 0.5.
 		currentVelocity = velocity + acceleration * elapsedTime;
 
-		// The displacement is per frame and is not scaled by deltaTime, so speed depends on frame
+		// The displacement is scaled by deltaTime in Move, so speed does not depend on frame
 		// rate.
 		Move();
 	}
 
 	private void Move() {
 		Vector3 position = transform.position;
+		Vector2 displacement = currentVelocity * Time.deltaTime;
 
 		switch (direction) {
 		case Directions.E :
-			transform.position = new Vector3(position.x + currentVelocity.x, position.y, position.z);
+			transform.position = new Vector3(position.x + displacement.x, position.y, position.z);
 			break;
 
 		case Directions.W :
 			// Components must be non-negative because the direction enum alone sets the sign.
-			transform.position = new Vector3(position.x - currentVelocity.x, position.y, position.z);
+			transform.position = new Vector3(position.x - displacement.x, position.y, position.z);
 			break;
 
 		case Directions.N :
-			transform.position = new Vector3(position.x, position.y + currentVelocity.y, position.z);
+			transform.position = new Vector3(position.x, position.y + displacement.y, position.z);
 			break;
 
 		case Directions.S :
-			transform.position = new Vector3(position.x, position.y - currentVelocity.y, position.z);
+			transform.position = new Vector3(position.x, position.y - displacement.y, position.z);
 			break;
 
 		case Directions.NE :
-			transform.position = new Vector3(position.x + currentVelocity.x, position.y + currentVelocity.y, position.z);
+			transform.position = new Vector3(position.x + displacement.x, position.y + displacement.y, position.z);
 			break;
 
 		case Directions.NW :
-			transform.position = new Vector3(position.x - currentVelocity.x, position.y + currentVelocity.y, position.z);
+			transform.position = new Vector3(position.x - displacement.x, position.y + displacement.y, position.z);
 			break;
 
 		case Directions.SE :
-			transform.position = new Vector3(position.x + currentVelocity.x, position.y - currentVelocity.y, position.z);
+			transform.position = new Vector3(position.x + displacement.x, position.y - displacement.y, position.z);
 			break;
 
 		case Directions.SW :
-			transform.position = new Vector3(position.x - currentVelocity.x, position.y - currentVelocity.y, position.z);
+			transform.position = new Vector3(position.x - displacement.x, position.y - displacement.y, position.z);
 			break;
 		}
 	}
