@@ -300,8 +300,8 @@ public class point_liner : MonoBehaviour {
 			for ( int i = -2; i < 2; i++) {
 				// Placed one unit in front of the camera so the screen offset is converted at a
 				// fixed depth.
-				Vector3 drawingStart = new Vector3( currentLine.start.x, currentLine.start.y, Camera.main.transform.position.z - 1);
-				Vector3 drawingEnd = new Vector3( currentLine.end.x, currentLine.end.y, Camera.main.transform.position.z - 1);
+				Vector3 drawingStart = new Vector3( currentLine.start.x, currentLine.start.y, Camera.main.transform.position.z + 1);
+				Vector3 drawingEnd = new Vector3( currentLine.end.x, currentLine.end.y, Camera.main.transform.position.z + 1);
 				drawingStart = Camera.main.WorldToScreenPoint( drawingStart);
 				drawingEnd = Camera.main.WorldToScreenPoint( drawingEnd);
 				drawingStart.y += i;
