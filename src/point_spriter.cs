@@ -510,7 +510,8 @@ public class point_spriter : AbstractEpisode
 					i.SetActive(false);
 				}
 
-				abris.SetActive (true);
+				if (abris != null)
+					abris.SetActive (true);
 
 
 				foreach(var i in yellowPoints)
@@ -528,21 +529,28 @@ public class point_spriter : AbstractEpisode
 		{
 			if (states.firstPass ()) 
 			{
-				disappear_object disappear = abris.AddComponent<disappear_object>();
-				disappear.duration = disappearDuration;
-				disappear.shaderColorToFade = "_Color";
-				disappear.doDestroy = false;
-				disappear.enabled = true;
+				if (abris != null)
+				{
+					disappear_object disappear = abris.AddComponent<disappear_object>();
+					disappear.duration = disappearDuration;
+					disappear.shaderColorToFade = "_Color";
+					disappear.doDestroy = false;
+					disappear.enabled = true;
+				}
 
-				solid.SetActive (true);
+				if (solid != null)
+					solid.SetActive (true);
 
 				if (visualManager && playEffects)
 					visualManager.playSoundEffect ("sturry_sky_gathered_figure", 0.25f);
 
-				appear_object appear = solid.AddComponent<appear_object>();
-				appear.duration = disappearDuration;
-				appear.shaderColorToFade = "_Color";
-				appear.enabled = true;
+				if (solid != null)
+				{
+					appear_object appear = solid.AddComponent<appear_object>();
+					appear.duration = disappearDuration;
+					appear.shaderColorToFade = "_Color";
+					appear.enabled = true;
+				}
 			}
 
 			// The abris fade-out and solid fade-in share disappearDuration, so they finish
