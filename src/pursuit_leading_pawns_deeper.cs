@@ -66,10 +66,11 @@ public class pursuit_leading_pawns_deeper : AbstractAnalyzer
                     // undone by the takeBack at the end of this loop body.
                     makeMove(configuration, queenPos, newQueenPos);
 
-                    List<string> pawnsMoveTo = piecePossibleMoves(pawnPos, validator);
+                    bool pawnCaptured = newQueenPos.PosInChessNotation == pawnPos.PosInChessNotation;
+                    List<string> pawnsMoveTo = pawnCaptured ? new List<string>() : piecePossibleMoves(pawnPos, validator);
                     // A pawn with no reply after the queen move counts as blocked and earns the
                     // fixed rewardRank7Control score.
-                    if (pawnsMoveTo.Count() < 1)
+                    if (!pawnCaptured && pawnsMoveTo.Count() < 1)
                     {
                         ChessMoveDecision decision = new ChessMoveDecision();
                         decision.isFinal = true;
