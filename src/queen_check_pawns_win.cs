@@ -30,12 +30,12 @@ public class queen_check_pawns_win : AbstractAnalyzer
             result.gameState = ChessMoveDecision.GameState.MATE_TO_WHITE;
             return result;
         }
-        // With the queen gone the game ends under the CHECK_TO_BLACK state.
+        // With the queen gone the pawns win.
         if (!pieces.Where(p => p.type == chess_piece.Types.Queen).Any())
         {
             result.noMoves = true;
             result.isFinal = true;
-            result.gameState = ChessMoveDecision.GameState.CHECK_TO_BLACK;
+            result.gameState = ChessMoveDecision.GameState.MATE_TO_BLACK;
             return result;
         }
 
