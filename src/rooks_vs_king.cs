@@ -238,7 +238,7 @@ public class rooks_vs_king : MonoBehaviour {
 					text.text = "check";
 					states.moveTo("wait_text");
 					return;
-				} else if (check_stalemate(configurationComponent.getConfiguration(), nextMove)) {
+				} else if (!whiteSide && check_stalemate(configurationComponent.getConfiguration(), nextMove)) {
 					text.text = "stalemate";
 					states.moveTo("wait_text");
 					return;
