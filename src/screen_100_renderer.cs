@@ -40,8 +40,8 @@ public class screen_100_renderer : MonoBehaviour {
         {
             // Z is set just in front of the main camera so the line is not clipped by the near
             // plane.
-            var start = new Vector3(drawingLine.start.x, drawingLine.start.y, Camera.main.transform.position.z - 1);
-            var end = new Vector3(drawingLine.end.x, drawingLine.end.y, Camera.main.transform.position.z - 1);
+            var start = new Vector3(drawingLine.start.x, drawingLine.start.y, Camera.main.transform.position.z + 1);
+            var end = new Vector3(drawingLine.end.x, drawingLine.end.y, Camera.main.transform.position.z + 1);
 
             // The offset is applied in screen space so the thickness stays in pixels whatever the
             // camera zoom.
