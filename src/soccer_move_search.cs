@@ -16,8 +16,8 @@ public class soccer_move_search : AbstractAnalyzer
 	/// </summary>
 	private const float penaltyMeasure = 1;
 	/// <summary>
-	/// Shared by all instances; decide passes it unchanged as the root goal count for the search,
-	/// and only reset sets it.
+	/// Shared by all instances; decide adds the root move's own goal to it before the search, and
+	/// only reset sets it.
 	/// </summary>
 	public static int goals_difference = 0;
 	/// <summary>
@@ -109,7 +109,8 @@ public class soccer_move_search : AbstractAnalyzer
 				// Deep values are evaluated for whoever moves at the leaf, and analyze maximises
 				// on even and minimises on odd depths; changing searchDeep parity changes whose
 				// view the score takes.
-				float deepValue = analyze(configuration, validator, !whiteSide, goals_difference, searchDeep - 1, isCapture ? 1 : 0);
+				int rootGoals = goals_difference + ((currentPawn.type == chess_piece.Types.Pawn && (whiteSide ? targetBoardPos.Y == 0 : targetBoardPos.Y == 7)) ? (whiteSide ? 1 : -1) : 0);
+				float deepValue = analyze(configuration, validator, !whiteSide, rootGoals, searchDeep - 1, isCapture ? 1 : 0);
 				takeBack(configuration);
 				var decisionVal = new ChessMoveDecision();
 				decisionVal.isFinal = true;
