@@ -168,6 +168,7 @@ public class theme5_activity14_dragndrop_coroutines : MonoBehaviour
         yield return moveLetterToSymbol;
         // Marks symbol 0 as filled so hints skip the demonstrated pair.
         filledSymbols.Add(symbols[0]);
+        letters[0].GetComponent<BoxCollider2D>().enabled = false;
         yield return new WaitForSeconds(0.5f);
         Coroutine moveHandToInitialPosition = StartCoroutine(Coroutines.Move(cheddarHand, initialCheddarHandPosition, 1f));
         yield return moveHandToInitialPosition;
