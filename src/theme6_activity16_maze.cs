@@ -192,8 +192,8 @@ public class theme6_activity16_maze : MonoBehaviour
             {
                 // Lines are placed one unit in front of the camera so they fall inside the
                 // clipping range.
-                Vector3 start = new Vector3(line.start.x, line.start.y, Camera.main.transform.position.z - 1);
-                Vector3 end = new Vector3(line.end.x, line.end.y, Camera.main.transform.position.z - 1);
+                Vector3 start = new Vector3(line.start.x, line.start.y, Camera.main.transform.position.z + 1);
+                Vector3 end = new Vector3(line.end.x, line.end.y, Camera.main.transform.position.z + 1);
                 
                 start = Camera.main.WorldToScreenPoint(start);
                 end = Camera.main.WorldToScreenPoint(end);
