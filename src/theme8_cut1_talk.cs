@@ -23,7 +23,8 @@ public class theme8_cut1_talk : MonoBehaviour {
         // size.y * 0.5 below the origin.
         Camera.main.transform.position = new Vector3(
              0,
-             Camera.main.orthographicSize -  parallaxer.getObjectBounds(sceneObject).size.y * 0.5f
+             Camera.main.orthographicSize -  parallaxer.getObjectBounds(sceneObject).size.y * 0.5f,
+             Camera.main.transform.position.z
          );
 
     }
