@@ -352,17 +352,20 @@ public class visual_manager : MonoBehaviour {
 
 
         // The start time skips whole clips. Example: clips of 3 s and 4 s with a start of 5 s give
-        // currentOrder 1, and the 5 s offset is later applied to that clip as is.
+        // currentOrder 1, and the remaining 2 s offset is later applied to that clip.
         float curOrderTime = 0;
+        float skippedTime = 0;
 		foreach (var clip in currentEntry) {
 			curOrderTime += clip.clip.length;
 			if(curOrderTime < invokedSoundStartTime){
 				currentOrder++;
+				skippedTime = curOrderTime;
 			}
 			if(curOrderTime > invokedSoundStartTime){
 				break;
 			}
 		}
+		invokedSoundStartTime -= skippedTime;
 
 	}
 
