@@ -42,9 +42,8 @@ public class check_checkmate : AbstractAnalyzer {
     }
 
     /// <summary>
-    /// Tests only whether the king itself can step to a square that is not attacked. Blocks and
-    /// captures by other pieces are not considered, so this reports mate whenever the king alone
-    /// has no safe square.
+    /// Tries the moves of every piece of the side, the king's steps, blocks and captures alike;
+    /// mate is reported only when none of them leaves the king out of check.
     /// </summary>
     private ChessMoveDecision decideOneSide(
         board_2D_service configuration, bool whiteSide, chess_move_validator validator, ChessMoveDecision previousDecision) {
@@ -72,30 +71,36 @@ public class check_checkmate : AbstractAnalyzer {
             return decision;
         }
 
-        var kingPos = new board_2D_position(configuration.GetBoardObjectPositionInChessNotation(king.gameObject));
+        var ownPieces = (from piece in pieces where piece.color == xColor select piece).ToList();
 
 
         //перебираем все поля, если есть хоть одна валидная позиция, то не мат
         var ret = false;
-        for (uint x = 0; x < 8; x++) {
-            for (uint y = 0; y < 8; y++) {
-                var kingMoveTo = new board_2D_position(x, y);
+        foreach (var ownPiece in ownPieces) {
+            var piecePos = new board_2D_position(configuration.GetBoardObjectPositionInChessNotation(ownPiece.gameObject));
+            for (uint x = 0; x < 8; x++) {
+                for (uint y = 0; y < 8; y++) {
+                    var pieceMoveTo = new board_2D_position(x, y);
 
-                if (validator.isValid(kingPos, kingMoveTo)) {
+                    if (validator.isValid(piecePos, pieceMoveTo)) {
 
-                    makeMove(configuration, kingPos, kingMoveTo);
-                    var isChecked = check_in_check.kingInCheck(configuration, whiteSide, validator);
+                        makeMove(configuration, piecePos, pieceMoveTo);
+                        var isChecked = check_in_check.kingInCheck(configuration, whiteSide, validator);
 
-                    if (!isChecked) {
-                        ret = true;
+                        if (!isChecked) {
+                            ret = true;
+                            takeBack(configuration);
+                            // The board is restored before breaking out, because makeMove and takeBack
+                            // must stay paired.
+                            break;
+                        }
                         takeBack(configuration);
-                        // The board is restored before breaking out, because makeMove and takeBack
-                        // must stay paired.
-                        break;
                     }
-                    takeBack(configuration);
-                }
 
+                }
+                if (ret) {
+                    break;
+                }
             }
             if (ret) {
                 break;

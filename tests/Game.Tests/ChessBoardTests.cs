@@ -36,6 +36,11 @@ public class ChessBoardTests : BoardScene
 		Assert.False(check.isFinal);
 		Assert.True(Valid("h8", "g7"));
 
+		// Back rank check that the rook on b2 can block: check, not mate.
+		BuildBoard("h8 bK", "g7 bP", "h7 bP", "a8 wR", "e1 wK", "b2 bR");
+		var blocked = board.gameObject.AddComponent<check_checkmate>().decide(board, false, validator, new ChessMoveDecision());
+		Assert.Equal(ChessMoveDecision.GameState.CHECK_TO_BLACK, blocked.gameState);
+
 		BuildBoard("h8 bK", "g6 wQ", "a1 wK");
 		Assert.False(check_in_check.kingInCheck(board, false, validator));
 		Assert.False(Valid("h8", "g8"));
