@@ -56,7 +56,7 @@ public class highlight_via_blink : MonoBehaviour, IGameObjectHighlight {
 		if (targetObject) {
 			// The initial states are captured on each Highlight call. Calling it twice while
 			// blinking records the mid-blink state.
-			initialObjectState = targetObject.activeInHierarchy;
+			initialObjectState = targetObject.activeSelf;
 		}
 		if (targetRenderer) {
 			initialRendererState = targetRenderer.enabled;
