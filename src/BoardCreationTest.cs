@@ -44,7 +44,6 @@ public class BoardCreationTest : TestEpisode
         // Changes the shared board asset field; the fourth step sets it back to true, and the
         // value left at the end is true.
         boardsScripts[1].revertSquaresPrefabsPerRow = false;
-        // Index 1 is used, yet validation accepts a single-element array.
         boardService.CreateBoard(boardsScripts[1]);
     }
 
@@ -102,13 +101,13 @@ public class BoardCreationTest : TestEpisode
             return false;
         }
         
-        if (boardsScripts == null || boardsScripts.Length < 1)
+        if (boardsScripts == null || boardsScripts.Length < 2)
         {
             print("Коллекция скриптов с настройками параметров для создания доски (boardsScripts) не может быть пустой!");
             return false;
         }
         
-        if (boardsSetupScripts == null || boardsSetupScripts.Length < 1)
+        if (boardsSetupScripts == null || boardsSetupScripts.Length < 2)
         {
             print("Коллекция скриптов с настройками доски (boardsSetupScripts) не может быть пустой!");
             return false;
