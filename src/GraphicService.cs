@@ -127,9 +127,10 @@ public static class GraphicService
 			);
 		}
 		
-		transparentTargetTexture = CutTransparentAreasFromTexture(transparentTargetTexture, transparentRectangles);
+		var cutTexture = CutTransparentAreasFromTexture(transparentTargetTexture, transparentRectangles);
+		UnityEngine.Object.Destroy(transparentTargetTexture);
 		
-		return transparentTargetTexture;
+		return cutTexture;
 	}
 	
 	//Создание текстуры-маски на экран просмотра игровой камеры в Unity3D с Unit per pixels == 100
