@@ -44,7 +44,7 @@ public class theme5_cut1_parallax : MonoBehaviour
         // Fits the whole background width on screen, then lifts the camera so its bottom edge is
         // at ground level.
         Camera.main.orthographicSize = camera_utils.getCameraOrthographicSizeByWidth(backgroundObject.renderer.bounds.size.x);
-        Camera.main.transform.position = new Vector3(0f, startPlatformPosY + Camera.main.orthographicSize);
+        Camera.main.transform.position = new Vector3(0f, startPlatformPosY + Camera.main.orthographicSize, Camera.main.transform.position.z);
 	    
         road_creator.createRoad(startPlatformPosX,roadParent,roadBrickOne,roadBrickTwo);
 	    // Offsets by half a brick so the first brick's left edge, not its centre, starts at the

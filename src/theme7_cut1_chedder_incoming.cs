@@ -21,7 +21,7 @@ public class theme7_cut1_chedder_incoming : MonoBehaviour {
         // The orthographic size is chosen so the camera width equals the background width, and the
         // camera sits on the background's left edge with the view's bottom on its bottom edge.
         Camera.main.orthographicSize = camera_utils.getCameraOrthographicSizeByWidth (back.size.x);
-        Camera.main.transform.position = new Vector3 (-back.size.x * 0.5f + camera_utils.getCameraWidth() * 0.5f, back.center.y - back.size.y * 0.5f + Camera.main.orthographicSize);
+        Camera.main.transform.position = new Vector3 (-back.size.x * 0.5f + camera_utils.getCameraWidth() * 0.5f, back.center.y - back.size.y * 0.5f + Camera.main.orthographicSize, Camera.main.transform.position.z);
 
         // The road starts half a brick left of the background's left edge, so the first brick
         // covers that edge.
