@@ -89,7 +89,7 @@ public class pursuit_helper_pawns : AbstractAnalyzer
 
                     List<board_2D_position> helperPawnPositions = findHelperPawn(configuration, leadingPawnPos);
                     {
-                        List<string> leadingPawnPossibleMoves = piecePossibleMoves(leadingPawnPos, validator);
+                        List<string> leadingPawnPossibleMoves = queenNewPos.PosInChessNotation == leadingPawnPos.PosInChessNotation ? new List<string>() : piecePossibleMoves(leadingPawnPos, validator);
                         foreach (string leadingPawnPossibleMove in leadingPawnPossibleMoves)
                         {
                             // Replies onto row 0 are skipped and not scored.
