@@ -27,8 +27,8 @@ public class theme11_cut1_parallax : MonoBehaviour
 		
 		// Zooms so the background exactly fills the screen width.
 		Camera.main.orthographicSize = camera_utils.getCameraOrthographicSizeByWidth(backgroundObject.renderer.bounds.size.x);
-		// Starts the camera at the left edge of the background, with the top of the view at the
-		// top of the background.
+		// Starts the camera at the left edge of the background, with the bottom of the view at the
+		// bottom of the background, where the road runs.
 		Camera.main.transform.position = new Vector3(-backgroundObject.renderer.bounds.size.x * 0.5f + camera_utils.getCameraWidth() * 0.5f,
 			Camera.main.transform.position.y + Camera.main.orthographicSize - backgroundObject.renderer.bounds.size.y * 0.5f,
 			Camera.main.transform.position.z);
