@@ -49,6 +49,10 @@ public class ChessboardGamesTests : SceneTest
 		Host.RunSeconds(1);
 		Assert.Equal(piece_object.Piece.BlackKing, configuration.getPiece("e8"));
 		Assert.Equal(piece_object.Piece.None, configuration.getPiece("c2"));
+		// With the king picked, the computer's pawn cannot be picked and pushed to c4.
+		Click("e8"); Click("c3"); Click("c4");
+		Host.RunSeconds(1);
+		Assert.Equal(piece_object.Piece.WhitePawn, configuration.getPiece("c3"));
 
 		// The child picks the king and taps a square two steps away: the king stays.
 		Click("e8"); Click("e6");
@@ -188,6 +192,9 @@ public class ChessboardGamesTests : SceneTest
 		// Two squares ahead is no pawn move: the pawn stays, and is picked again for one step.
 		Click("a6"); Click("a8"); Host.RunSeconds(1);
 		Assert.Equal(piece_object.Piece.WhitePawn, configuration.getPiece("a6"));
+		// The computer's queen cannot be picked and sent along its rank.
+		Click("h1"); Click("d1"); Host.RunSeconds(1);
+		Assert.Equal(piece_object.Piece.BlackQueen, configuration.getPiece("h1"));
 		Click("a6"); Click("a7"); Host.RunSeconds(2);
 		Assert.Equal(piece_object.Piece.WhitePawn, configuration.getPiece("a7"));
 		// The computer's queen, with no pawn to take, has moved off h1.

@@ -47,6 +47,14 @@ public class ComputerOpponentTests : BoardScene
 		BuildBoard("h2 wK", "g8 bR", "a3 bR");
 		Assert.Equal("h2h1", Move(Decide(true, king)));
 		Assert.Contains("RandomMoveAnalyzer", Host.Log.Last());
+
+		// The a5 bishop pins the d2 knight: the random mover never moves it.
+		BuildBoard("e1 wK", "d2 wN", "a5 bB", "h8 bK");
+		for (var seed = 0; seed < 8; seed++)
+		{
+			Random.seed = seed;
+			Assert.NotEqual("d2", Decide(true, typeof(RandomMoveAnalyzer)).fromPosition);
+		}
 	}
 
 	[Fact]
@@ -89,6 +97,12 @@ public class ComputerOpponentTests : BoardScene
 		var king = Decide(true, typeof(soccer_move_search));
 		Assert.False(king.noMoves);
 		Assert.Equal("e1", king.fromPosition);
+
+		// A pawn that can score at once scores.
+		soccer_move_search.reset();
+		soccer_move_search.firstMove = false;
+		BuildBoard("a1 wK", "h1 bK", "b7 wP", "c6 wP");
+		Assert.Equal("b7b8", Move(Decide(true, typeof(soccer_move_search))));
 	}
 
 	[Fact]

@@ -51,6 +51,20 @@ public class NarrationTests : SceneTest
 	}
 
 	[Fact]
+	public void AStartPastTheFirstClipPlaysTheSecondFromWhatIsLeft()
+	{
+		BuildScene(_ => { });
+		// The first clip lasts 1 s, so 0.5 s of the second one is left.
+		narrator.play("congratulations", 1.5f);
+
+		Host.RunSeconds(0.3f);
+		Assert.Equal(new[] { "congratulations_2" }, AudioSource.requests);
+		Assert.True(narrator.isPlaying());
+		Host.RunSeconds(0.4f);
+		Assert.False(narrator.isPlaying());
+	}
+
+	[Fact]
 	public void AMisspelledIdPlaysNothingAndSaysSoInTheLog()
 	{
 		var episode = Narrate("congratulation");

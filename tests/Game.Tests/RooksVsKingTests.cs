@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -116,14 +117,15 @@ public class RooksVsKingTests : BoardScene
 		Assert.False(mover.enabled);
 	}
 
+	chessboard_object chessboard;
+	piece_configuration pieces;
+	GUIText text;
+
 	// The older game on piece_configuration: the king moves at random, the child picks a rook and
 	// its square; a check, a mate or a stalemate is told by text and the board is set up again.
-	[Fact]
-	public void TheOlderGameTellsTheChildsCheckAndSetsTheBoardUpAgain()
+	// The king stands on the first square, the rooks on the others.
+	void BuildOlderGame(params string[] squares)
 	{
-		chessboard_object chessboard = null;
-		piece_configuration pieces = null;
-		GUIText text = null;
 		Host.Build(() =>
 		{
 			new GameObject("camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
@@ -135,8 +137,8 @@ public class RooksVsKingTests : BoardScene
 			pieces = chessboard.gameObject.AddComponent<piece_configuration>();
 			pieces.chessboardComponent = chessboard;
 			pieces.pieceSprites = new Sprite[14];
-			pieces.initialPieces = new[] { piece_object.Piece.WhiteKing, piece_object.Piece.BlackRook, piece_object.Piece.BlackRook };
-			pieces.initialPositions = new[] { "e1", "a8", "h8" };
+			pieces.initialPieces = squares.Select((square, i) => i == 0 ? piece_object.Piece.WhiteKing : piece_object.Piece.BlackRook).ToArray();
+			pieces.initialPositions = squares;
 			pieces.moveDuration = 0.3f;
 			var decorator = chessboard.gameObject.AddComponent<chessboard_decorator>();
 			decorator.chessboardComponent = chessboard;
@@ -146,6 +148,12 @@ public class RooksVsKingTests : BoardScene
 			game.decoratorComponent = decorator;
 			game.text = text;
 		});
+	}
+
+	[Fact]
+	public void TheOlderGameTellsTheChildsCheckAndSetsTheBoardUpAgain()
+	{
+		BuildOlderGame("e1", "a8", "h8");
 		System.Action<string> click = cell => Host.Click(chessboard.getPosition(chessboard.fromString(cell)));
 		Host.RunSeconds(1);
 		var king = pieces.getConfiguration().Find(x => x.piece == piece_object.Piece.WhiteKing).position;
@@ -162,5 +170,17 @@ public class RooksVsKingTests : BoardScene
 		Host.RunSeconds(3.5f);
 		Assert.Equal("", text.text);
 		Assert.Equal(piece_object.Piece.BlackRook, pieces.getPiece("a7"));
+	}
+
+	[Fact]
+	public void TheOlderGameGoesOnWhenTheKingsOwnMoveLeavesItNoSafeSquare()
+	{
+		// Setting up puts the king on d5, in the a5 rook's line; with this seed it steps to d6, where
+		// every square around is watched. The child is to move: no stalemate, the game goes on.
+		BuildOlderGame("h2", "a8", "c1", "e1", "a5", "h8");
+		Random.seed = 0;
+		Host.RunSeconds(1);
+		Assert.Equal("", text.text ?? "");
+		Assert.Equal("d6", pieces.getConfiguration().Find(x => x.piece == piece_object.Piece.WhiteKing).position.ToString());
 	}
 }
