@@ -226,11 +226,11 @@ public class map_episode : AbstractEpisode {
     }
 
     void Start() {
-        int klls = 0;
+        int valueIndex = 0;
         // Builds the lookup from two parallel lists; the values list must be at least as long as
         // the keys list.
         foreach (var r in themesForResourcesKeys) {
-            themesForResources[r] = themesForResourcesValues[klls++];
+            themesForResources[r] = themesForResourcesValues[valueIndex++];
         }
 
         // if we are starting the game, check and fill persistent settings with start values

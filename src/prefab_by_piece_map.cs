@@ -25,8 +25,8 @@ public class prefab_by_piece_map : MonoBehaviour {
 	public GameObject GetPrefab(chess_piece piece)
 	{
 		// Matches on piece type only, not on the key object; the first match wins, null if none.
-		var xxx = dictionary.Where ((pair) => pair.Key.type == piece.type).ToList ();
+		var matches = dictionary.Where ((pair) => pair.Key.type == piece.type).ToList ();
 
-		return xxx.Count > 0 ? xxx[0].Value : null;
+		return matches.Count > 0 ? matches[0].Value : null;
 	}
 }

@@ -136,8 +136,8 @@ public class rooks_vs_king_chessgame : AbstractEpisode
         }
         board_2D_position whiteKingPos = new board_2D_position(objects_service.boardService.GetBoardObjectPositionInChessNotation(whiteKing.gameObject));
 
-        board_2D_position whiteRookPos0 = new board_2D_position(objects_service.boardService.GetBoardObjectPositionInChessNotation(blackRooks[0].gameObject));
-        board_2D_position whiteRookPos1 = new board_2D_position(objects_service.boardService.GetBoardObjectPositionInChessNotation(blackRooks[1].gameObject));
+        board_2D_position blackRookPos0 = new board_2D_position(objects_service.boardService.GetBoardObjectPositionInChessNotation(blackRooks[0].gameObject));
+        board_2D_position blackRookPos1 = new board_2D_position(objects_service.boardService.GetBoardObjectPositionInChessNotation(blackRooks[1].gameObject));
 
 
         GameObject tempPiece = objects_service.boardService.GetBoardObjects()[whiteKingPos.X, whiteKingPos.Y];
@@ -145,13 +145,13 @@ public class rooks_vs_king_chessgame : AbstractEpisode
         objects_service.boardService.GetSquareByPositionInChessNotation(kingMoveTo.PosInChessNotation).GetComponent<board_2D_square>().locked = false;
         objects_service.AddGameObjectOnSquare(whiteKing.gameObject, kingMoveTo.PosInChessNotation, whiteKing.gameObject.transform.parent.gameObject);
 
-        GameObject tempPiece1 = objects_service.boardService.GetBoardObjects()[whiteRookPos0.X, whiteRookPos0.Y];
-        objects_service.boardService.GetBoardObjects()[whiteRookPos0.X, whiteRookPos0.Y] = null;
+        GameObject tempPiece1 = objects_service.boardService.GetBoardObjects()[blackRookPos0.X, blackRookPos0.Y];
+        objects_service.boardService.GetBoardObjects()[blackRookPos0.X, blackRookPos0.Y] = null;
         objects_service.boardService.GetSquareByPositionInChessNotation(rook0MoveTo.PosInChessNotation).GetComponent<board_2D_square>().locked = false;
         objects_service.AddGameObjectOnSquare(blackRooks[0].gameObject, rook0MoveTo.PosInChessNotation, blackRooks[0].gameObject.transform.parent.gameObject);
 
-        GameObject tempPiece2 = objects_service.boardService.GetBoardObjects()[whiteRookPos1.X, whiteRookPos1.Y];
-        objects_service.boardService.GetBoardObjects()[whiteRookPos1.X, whiteRookPos1.Y] = null;
+        GameObject tempPiece2 = objects_service.boardService.GetBoardObjects()[blackRookPos1.X, blackRookPos1.Y];
+        objects_service.boardService.GetBoardObjects()[blackRookPos1.X, blackRookPos1.Y] = null;
         objects_service.boardService.GetSquareByPositionInChessNotation(rook1MoveTo.PosInChessNotation).GetComponent<board_2D_square>().locked = false;
         objects_service.AddGameObjectOnSquare(blackRooks[1].gameObject, rook1MoveTo.PosInChessNotation, blackRooks[1].gameObject.transform.parent.gameObject);
     }

@@ -527,11 +527,11 @@ public class theme10_cut3_sample_mirror : MonoBehaviour
 		/// </summary>
 		public void clearAll ()
 		{
-			foreach (GameObject danger in leftStones) {
-				Destroy (danger);
+			foreach (GameObject stone in leftStones) {
+				Destroy (stone);
 			}
-			foreach (GameObject touched in rightPoints) {
-				Destroy (touched);
+			foreach (GameObject point in rightPoints) {
+				Destroy (point);
 			}
 		}
 

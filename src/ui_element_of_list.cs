@@ -21,10 +21,10 @@ public class ui_element_of_list : MonoBehaviour, IUIElementOfList {
 		DataOfStyleOfPart dataOfPart = list.getModel().getElementAt(indexInList) as DataOfStyleOfPart;
 		string price = dataOfPart.Price.ToString();
 		priceText.text = price;
-		button bbyu = buttonBuy.GetComponent<button>();
+		button buyButton = buttonBuy.GetComponent<button>();
 		// Buying asks the part changer to swap the style, then destroys the whole list menu, so no
 		// row outlives a purchase.
-		bbyu.ButtonPressed += (object sender, System.EventArgs e) => {
+		buyButton.ButtonPressed += (object sender, System.EventArgs e) => {
 			castle_part_changer.Instance.TryToReplaceStyleOfPart(dataOfPart.SlotId, dataOfPart.StyleId);
 			Destroy(transform.parent.gameObject);
 		};
