@@ -942,13 +942,13 @@ public class board_2D_service : MonoBehaviour
         movesStack.Push(movePair);
 
         /* Физическое перемещение фигуры на доске */
-        GetBoardObjects()[(uint)to.X, (uint)to.Y] = moveInformation.piece;
+        GetBoardObjects()[to.X, to.Y] = moveInformation.piece;
         /* Физическое удаление фигуры с доски */
-        GetBoardObjects()[(uint)from.X, (uint)from.Y] = null;
+        GetBoardObjects()[from.X, from.Y] = null;
         /* Если клетка с захватом не совпадает с клеткой для хода */
         if (moveInformation.to != moveInformation.capturedPosition)
             /* Физическое удаление захваченной фигуры с доски */
-            GetBoardObjects()[(uint)moveInformation.capturedPosition.X, (uint)moveInformation.capturedPosition.Y] = null;
+            GetBoardObjects()[moveInformation.capturedPosition.X, moveInformation.capturedPosition.Y] = null;
     }
 
 
@@ -977,11 +977,11 @@ public class board_2D_service : MonoBehaviour
         MoveInformation moveInformationBefore = pair.Value;
 
         /* Освобождаем клетку, на которую был совершён ход */
-        GetBoardObjects()[(uint)moveInformation.to.X, (uint)moveInformation.to.Y] = null;
+        GetBoardObjects()[moveInformation.to.X, moveInformation.to.Y] = null;
         /* Перемещаем захваченную фигуру обратно */
-        GetBoardObjects()[(uint)moveInformation.capturedPosition.X, (uint)moveInformation.capturedPosition.Y] = moveInformation.captured;
+        GetBoardObjects()[moveInformation.capturedPosition.X, moveInformation.capturedPosition.Y] = moveInformation.captured;
         /* Перемещаем фигуру обратно */
-        GetBoardObjects()[(uint)moveInformation.from.X, (uint)moveInformation.from.Y] = moveInformation.piece;
+        GetBoardObjects()[moveInformation.from.X, moveInformation.from.Y] = moveInformation.piece;
 
         /* Возвращаем состояние последнего хода обратно */
         UpdateLastMoveInformation(moveInformationBefore);

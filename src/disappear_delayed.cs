@@ -11,7 +11,7 @@ public class disappear_delayed : MonoBehaviour {
     float currentTime = 0;
 
     void Start () {
-        disappear_object disappear = gameObject.AddComponent<disappear_object>() as disappear_object;
+        disappear_object disappear = gameObject.AddComponent<disappear_object>();
         disappear.duration = disappearTime;
         disappear.shaderColorToFade = "_Color";
         disappear.doDestroy = false;

@@ -124,10 +124,9 @@ public class queen_move_random : AbstractAnalyzer
         {
             mix.Add(new KeyValuePair<chess_piece, float>(item, UnityEngine.Random.value));
         }
-        var sortedL = mix.ToList();
-        sortedL.Sort((a, b) => a.Value.CompareTo(b.Value));
+        mix.Sort((a, b) => a.Value.CompareTo(b.Value));
         var retval = new List<chess_piece>();
-        foreach (var item in sortedL)
+        foreach (var item in mix)
         {
             retval.Add(item.Key);
         }

@@ -99,14 +99,14 @@ public class theme6_activity16_maze : MonoBehaviour
         // first segment.
         if (Input.GetMouseButtonDown(0))
         {
-            Vector3 touchPt = (Vector3)Camera.main.ScreenToWorldPoint (Input.mousePosition);
+            Vector3 touchPt = Camera.main.ScreenToWorldPoint (Input.mousePosition);
             Collider2D hitCollider = Physics2D.OverlapPoint(new Vector2(touchPt.x, touchPt.y));
             dragOK = hitCollider != null && hitCollider.gameObject == moleObject;
             lastDragPosition = touchPt;
         }
         if (Input.GetMouseButton(0) && dragOK)
         {
-            Vector3 touchPt = (Vector3)Camera.main.ScreenToWorldPoint (Input.mousePosition);
+            Vector3 touchPt = Camera.main.ScreenToWorldPoint (Input.mousePosition);
             
             // Each held frame adds one segment from the last point to the current one, so the path
             // is a chain of short segments.
@@ -155,7 +155,7 @@ public class theme6_activity16_maze : MonoBehaviour
         if (Input.GetMouseButtonUp(0) && dragOK)
         {
             // Check if end in at the house
-            Vector3 touchPt = (Vector3)Camera.main.ScreenToWorldPoint (Input.mousePosition);
+            Vector3 touchPt = Camera.main.ScreenToWorldPoint (Input.mousePosition);
             Collider2D hitCollider = Physics2D.OverlapPoint(new Vector2(touchPt.x, touchPt.y));
             if (hitCollider != null && hitCollider.gameObject == houseObject)
             {

@@ -135,7 +135,7 @@ public class theme7_activity17_balloons : MonoBehaviour
 
             if (Input.GetMouseButtonDown(0))
             {
-                Vector3 touchPt = (Vector3)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                Vector3 touchPt = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 Collider2D hitCollider = Physics2D.OverlapPoint(new Vector2(touchPt.x, touchPt.y));
                 if (hitCollider != null && hitCollider.gameObject == centralBallon)
                 {

@@ -102,7 +102,7 @@ public class theme7_activity17_clown : MonoBehaviour
             // on the wrong area repeats try_again each frame.
             if (Input.GetMouseButton(0))
             {
-                Vector3 touchPt = (Vector3)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                Vector3 touchPt = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 Collider2D[] hitColliders = Physics2D.OverlapPointAll(new Vector2(touchPt.x, touchPt.y));
                 // OverlapPointAll finds the lamp even when another collider overlaps it at the
                 // touch point.
