@@ -53,7 +53,7 @@ public static class GraphicService
 		
 		// 100 pixels per world unit. Example: a camera view 19.2×10.8 gives 1920×1080. CeilToInt
 		// rounds up partial pixels.
-		return new Texture2D(Mathf.CeilToInt(cameraBounds.x * 100.0f), Mathf.CeilToInt(cameraBounds.y * 100.0f));
+		return new Texture2D(Mathf.CeilToInt(cameraBounds.x * Consts.PIX_TO_UNITS), Mathf.CeilToInt(cameraBounds.y * Consts.PIX_TO_UNITS));
 	}
 	
 	// Создание пустых областей на пустой текстуре (области, вырезанные на ней (Unit per pixels == 100))
@@ -119,10 +119,10 @@ public static class GraphicService
 			
 			transparentRectangles.Add(
 				new Rectangle<int>(
-					Mathf.CeilToInt((gameObjectTopLeftpoint.x + (textureOffsets.x)) * 100.0f) - additionalSizeOfTransparentAreas,
-					Mathf.CeilToInt((-gameObjectTopLeftpoint.y + (textureOffsets.y)) * 100.0f) - additionalSizeOfTransparentAreas,
-					Mathf.CeilToInt(objectBounds.size.x * 100.0f) + additionalSizeOfTransparentAreas * 2,
-					Mathf.CeilToInt(objectBounds.size.y * 100.0f) + additionalSizeOfTransparentAreas * 2
+					Mathf.CeilToInt((gameObjectTopLeftpoint.x + (textureOffsets.x)) * Consts.PIX_TO_UNITS) - additionalSizeOfTransparentAreas,
+					Mathf.CeilToInt((-gameObjectTopLeftpoint.y + (textureOffsets.y)) * Consts.PIX_TO_UNITS) - additionalSizeOfTransparentAreas,
+					Mathf.CeilToInt(objectBounds.size.x * Consts.PIX_TO_UNITS) + additionalSizeOfTransparentAreas * 2,
+					Mathf.CeilToInt(objectBounds.size.y * Consts.PIX_TO_UNITS) + additionalSizeOfTransparentAreas * 2
 				)
 			);
 		}
@@ -164,8 +164,8 @@ public static class GraphicService
 			var gameObjectTopLeftpoint = GameObjectService.CalculatePointOfGameObject(targetGameObject, Sides.TopLeft);
 			
 			var objectTopLeftIntPoint = new Rectangle<int>(
-					Mathf.CeilToInt((gameObjectTopLeftpoint.x + (textureOffsets.x)) * 100.0f),
-					Mathf.CeilToInt((-gameObjectTopLeftpoint.y + (textureOffsets.y)) * 100.0f),
+					Mathf.CeilToInt((gameObjectTopLeftpoint.x + (textureOffsets.x)) * Consts.PIX_TO_UNITS),
+					Mathf.CeilToInt((-gameObjectTopLeftpoint.y + (textureOffsets.y)) * Consts.PIX_TO_UNITS),
 					transparentObjectTexture.width,
 					transparentObjectTexture.height
 			);
