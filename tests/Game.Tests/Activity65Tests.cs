@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Part 2, theme 16, activity 65 (J45): the bishop takes every target; picking another piece shows
+// Part 2, theme 16, activity 65: the bishop takes every target; picking another piece shows
 // which piece to move.
 public class Activity65Tests : BoardScene
 {

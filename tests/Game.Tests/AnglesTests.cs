@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// J25: theme 1's angles, from the three angles shown to the pause-button tutorial that ends the scene.
+// Theme 1's angles, from the three angles shown to the pause-button tutorial that ends the scene.
 public class AnglesTests : StorySceneTest
 {
 	[Fact]

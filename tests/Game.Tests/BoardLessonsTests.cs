@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J41: part 2 theme 5, from the opening comic (screen_98) through splitting the board and naming its
+// Part 2 theme 5, from the opening comic (screen_98) through splitting the board and naming its
 // ranks and files to the request of theme 6.
 public class BoardLessonsTests : StoryScene
 {

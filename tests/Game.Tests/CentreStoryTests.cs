@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J32: theme 8, from the comic of theme8_cut1_talk to the four centre squares and the centre lesson.
+// Theme 8, from the comic of theme8_cut1_talk to the four centre squares and the centre lesson.
 public class CentreStoryTests : StoryScene
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J46 connect the dots: point_liner on the camera joins the dots tapped in order; point_spriter
+// Connect the dots: point_liner on the camera joins the dots tapped in order; point_spriter
 // shows the curve between the stars tapped in order, then the whole figure.
 public class ConnectTheDotsTests : StorySceneTest
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J33: theme 9, from theme9_cut1_picture through the crown to theme9_final's reward.
+// Theme 9, from theme9_cut1_picture through the crown to theme9_final's reward.
 public class CrownStoryTests : StoryScene
 {
 	[Fact]

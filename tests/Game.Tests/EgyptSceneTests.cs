@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J29, gf_theme5: the walk to the pyramid, the letters collected on the board, the secret shapes,
+// gf_theme5: the walk to the pyramid, the letters collected on the board, the secret shapes,
 // the tunnel and the squares on the wall, from theme5_cut1_parallax to the request for gf_theme6.
 public class EgyptSceneTests : SceneTest
 {

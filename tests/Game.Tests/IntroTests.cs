@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J23: the intro scene, from the logo carried over from the main menu to the request of theme 1.
+// The intro scene, from the logo carried over from the main menu to the request of theme 1.
 public class IntroTests : StorySceneTest
 {
 	[Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J28, gf_theme4: the i-spy pictures, the mouse walked to the sushi over the board, and the eating
+// gf_theme4: the i-spy pictures, the mouse walked to the sushi over the board, and the eating
 // comic, all on one scene object, from theme4_activity11_ispy to the request for gf_theme5.
 public class JapanSceneTests : SceneTest
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J30: theme 6, from the comic and the dialogs of theme6_cut1_parallax to the maze on the camera.
+// Theme 6, from the comic and the dialogs of theme6_cut1_parallax to the maze on the camera.
 public class MazeStoryTests : StoryScene
 {
 	static void Drag(params Vector3[] path)

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// J31: theme 7, from theme7_cut1_chedder_incoming through the ice-cream walk, the bears, the clown
+// Theme 7, from theme7_cut1_chedder_incoming through the ice-cream walk, the bears, the clown
 // and the balloons to the next theme.
 public class ParkStoryTests : StoryScene
 {

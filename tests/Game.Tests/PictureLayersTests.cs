@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J47 picture layers: PhotoshopLayerUtils reads the layer description textures_to_objects.xml from
+// Picture layers: PhotoshopLayerUtils reads the layer description textures_to_objects.xml from
 // the data folder (the path joined with a backslash, as the Windows editor had it).
 public class PictureLayersTests : SceneTest
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J46 drag and drop: the tangram (puzzle_activity) takes the pieces the child drags onto their places,
+// Drag and drop: the tangram (puzzle_activity) takes the pieces the child drags onto their places,
 // and a piece with self_return_script and position_2D_monitor glides back where it was once let go,
 // when drag_and_drop_control_script has let the pieces of its tray move.
 public class TangramTests : StorySceneTest

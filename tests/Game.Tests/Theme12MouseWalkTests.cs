@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Part 2, theme 12 (J45): Cheddar walks with the camera to the end of the background, then a ninja
+// Part 2, theme 12: Cheddar walks with the camera to the end of the background, then a ninja
 // jumps in four stages. The scene takes no input.
 public class Theme12MouseWalkTests : StorySceneTest
 {

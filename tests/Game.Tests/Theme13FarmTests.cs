@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J37: the farm theme, one scene whose scripts sit on its scene processor and hand on to each other.
+// The farm theme, one scene whose scripts sit on its scene processor and hand on to each other.
 public class Theme13FarmTests : SceneTest
 {
 	// A sprite of the given size in world units, under a parent; a prefab waits under an inactive holder.

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J38: the mud theme, from the boat to the end of part 1.
+// The mud theme, from the boat to the end of part 1.
 public class Theme14MudTests : SceneTest
 {
 	static GameObject Sprite(string name, Transform parent, float size = 1, bool collider = false)

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Part 2, theme 16 (J45): spot the differences between two pictures, then the bishop walks in.
+// Part 2, theme 16: spot the differences between two pictures, then the bishop walks in.
 public class Theme16SpotTheDifferenceTests : StorySceneTest
 {
 	static episodes_manager Scene(scenes_enum next, System.Func<GameObject, visual_manager, AbstractEpisode> episode)

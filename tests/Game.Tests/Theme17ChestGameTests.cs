@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Part 2, theme 17 (J45): the king and Cheddar come down, walk with the camera to the end of the
+// Part 2, theme 17: the king and Cheddar come down, walk with the camera to the end of the
 // background, and the child counts the treasure on the chest.
 public class Theme17ChestGameTests : StorySceneTest
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J24: theme 1, from Cheddar's walk to the request of the angles scene.
+// Theme 1, from Cheddar's walk to the request of the angles scene.
 public class Theme1Tests : StorySceneTest
 {
 	// A shape the child may pick; it fades out and is destroyed when the square is shown.

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J26: theme 2's volcano, from Cheddar's walk to the request of theme 3.
+// Theme 2's volcano, from Cheddar's walk to the request of theme 3.
 public class Theme2Tests : StorySceneTest
 {
 	// A square the volcano throws and the clouds drop: Cheddar catches it and it slides to the ground.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Part 2, theme 9 (J44): the demo that walks a piece square by square, and activity 44, whose failure
+// Part 2, theme 9: the demo that walks a piece square by square, and activity 44, whose failure
 // counts the treasure squares again.
 public class Theme9MoveDemoTests : BoardScene
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The story scenes of themes 10 to 12 (J34-J36), built as their scenes hold them and played as a child would.
+// The story scenes of themes 10 to 12, built as their scenes hold them and played as a child would.
 public class Themes10To12Tests : SceneTest
 {
 	// What comes from earlier scenes: the camera, the reward panel with four coins and the scene dispatcher.

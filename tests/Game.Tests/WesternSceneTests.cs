@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// J27, gf_theme3: the i-spy rounds, the scared comic, the shooting gallery, the walk further and
+// gf_theme3: the i-spy rounds, the scared comic, the shooting gallery, the walk further and
 // the arrows, all on one scene object, from theme3_activity8_ispy to the request for gf_theme4.
 public class WesternSceneTests : SceneTest
 {
