@@ -42,8 +42,7 @@ public abstract class StorySceneTest : SceneTest
 	protected static TextMesh RewardSystem()
 	{
 		TextMesh counter;
-		List<GameObject> coins;
-		RewardsTests.BuildRewardScene(reward_enum.None, out counter, out coins);
+		RewardsTests.BuildRewardScene(reward_enum.None, out counter, out _);
 		return counter;
 	}
 
@@ -62,8 +61,7 @@ public abstract class StorySceneTest : SceneTest
 	// The scene's script beside its narrator, the hint system, and an inactive holder whose children are prefabs.
 	protected static T SceneScript<T>(string theme, out List<AbstractHint> hints, out GameObject prefabs) where T : Component
 	{
-		GameObject button;
-		hints = HintSystem(out button);
+		hints = HintSystem(out _);
 		prefabs = new GameObject("prefabs");
 		prefabs.SetActive(false);
 		var go = new GameObject("scene_processor");

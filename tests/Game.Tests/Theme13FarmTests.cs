@@ -37,8 +37,7 @@ public class Theme13FarmTests : SceneTest
 	internal static GameObject Processor(string theme, int coins, out GameObject prefabs)
 	{
 		HintsTests.MainCamera();
-		TextMesh counter; List<GameObject> made;
-		RewardsTests.BuildRewardScene(reward_enum.None, out counter, out made, coins);
+		RewardsTests.BuildRewardScene(reward_enum.None, out _, out _, coins);
 		prefabs = new GameObject("prefabs");
 		prefabs.SetActive(false);
 		var processor = new GameObject("scene_processor");

@@ -9,9 +9,7 @@ public class Themes10To12Tests : SceneTest
 	// What comes from earlier scenes: the camera, the reward panel with four coins and the scene dispatcher.
 	static void KeptObjects()
 	{
-		TextMesh counter;
-		List<GameObject> coins;
-		RewardsTests.BuildRewardScene(reward_enum.None, out counter, out coins, 4);
+		RewardsTests.BuildRewardScene(reward_enum.None, out _, out _, 4);
 	}
 
 	// A sprite of w by h units at a point; a tappable one has a collider.
