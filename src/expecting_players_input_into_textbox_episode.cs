@@ -138,10 +138,10 @@ public class expecting_players_input_into_textbox_episode : AbstractEpisode
                 else if (textboxScript.GetText() != string.Empty)
                 {
                     // The box is locked during the fail sound only in locked mode; otherwise the
-                    // child can type while the sound plays.
+                    // child can type while the sound plays, so the box is cleared before it.
                     if (episodeLockedWhileSoundIsPlaying) { textboxScript.readOnly = true; }
-                    yield return StartCoroutine(FailSound());
                     textboxScript.Clear();
+                    yield return StartCoroutine(FailSound());
                     textboxScript.readOnly = false;
                 }
             }
@@ -154,8 +154,8 @@ public class expecting_players_input_into_textbox_episode : AbstractEpisode
 					inputTime = 0;
 					textboxScript.StopEditing();
 					if (episodeLockedWhileSoundIsPlaying) { textboxScript.readOnly = true; }
-					yield return StartCoroutine(FailSound());
 					textboxScript.Reset();
+					yield return StartCoroutine(FailSound());
 					textboxScript.readOnly = false;
 				}
 				else

@@ -31,35 +31,48 @@ public class TextAndNumberInputTests : SceneTest
 		Host.RunFrames(3);
 	}
 
-	[Fact]
-	public void AWrongNumberInTheTextboxPlaysTheWrongAnswerSoundAndTheRightOneFinishesTheEpisode()
+	// A textbox episode that expects 7 and waits a second after the wrong answer's sound.
+	static expecting_players_input_into_textbox_episode TextboxEpisode(out GameObject box, out native_keyboard keyboard)
 	{
-		GameObject box = null;
-		native_keyboard keyboard = null;
+		GameObject madeBox = null;
+		native_keyboard madeKeyboard = null;
 		expecting_players_input_into_textbox_episode episode = null;
 		Host.Build(() =>
 		{
 			Camera();
 			var sounds = new GameObject("visual_manager").AddComponent<visual_manager>();
 			sounds.themeNumber = "14";
-			keyboard = new GameObject("keyboard").AddComponent<native_keyboard>();
-			box = Tappable("textbox", new Vector3(0, 1, 0));
+			madeKeyboard = new GameObject("keyboard").AddComponent<native_keyboard>();
+			madeBox = Tappable("textbox", new Vector3(0, 1, 0));
 			var field = new GameObject("text");
-			field.transform.SetParent(box.transform, false);
+			field.transform.SetParent(madeBox.transform, false);
 			field.AddComponent<TextMesh>();
 			field.AddComponent<MeshRenderer>();
-			var script = box.AddComponent<textbox>();
-			script.nativeKeyboard = keyboard;
+			var script = madeBox.AddComponent<textbox>();
+			script.nativeKeyboard = madeKeyboard;
 			script.textField = field;
 			episode = new GameObject("episode").AddComponent<expecting_players_input_into_textbox_episode>();
-			episode.textBox = box;
+			episode.textBox = madeBox;
 			episode.expectedText = "7";
 			episode.failedTrySound = "textbox_wrong_answer";
 			episode.succeededTrySound = "textbox_right_answer";
 			episode.visualManager = sounds;
+			episode.additionalDelayAfterFailedTry = 1;
 		});
 		Host.Frame();
+		box = madeBox;
+		keyboard = madeKeyboard;
+		return episode;
+	}
 
+	[Fact]
+	public void AWrongNumberInTheTextboxPlaysTheWrongAnswerSoundAndTheRightOneFinishesTheEpisode()
+	{
+		GameObject box;
+		native_keyboard keyboard;
+		var episode = TextboxEpisode(out box, out keyboard);
+
+		// The wrong answer is cleared as the sound starts, and the right one is typed while it plays.
 		TypeIntoBox(box, keyboard, "5");
 		Assert.Equal(new[] { "textbox_wrong_answer" }, AudioSource.requests);
 		Assert.Equal("", box.GetComponent<textbox>().GetText());
@@ -68,6 +81,23 @@ public class TextAndNumberInputTests : SceneTest
 		TypeIntoBox(box, keyboard, "7");
 		Assert.True(Host.RunUntil(episode.IsEpisodeFinished, 5));
 		Assert.Equal(new[] { "textbox_wrong_answer", "textbox_right_answer" }, AudioSource.requests);
+	}
+
+	[Fact]
+	public void AWrongFirstLetterLeftInTheBoxFailsAfterThreeSecondsAndTheAnswerTypedDuringTheSoundCounts()
+	{
+		GameObject box;
+		native_keyboard keyboard;
+		var episode = TextboxEpisode(out box, out keyboard);
+
+		Host.Click(box.transform.position);
+		Host.Type("5");
+		Host.RunFrames(100);
+		Assert.Equal(new[] { "textbox_wrong_answer" }, AudioSource.requests);
+		Assert.Equal("", box.GetComponent<textbox>().GetText());
+
+		TypeIntoBox(box, keyboard, "7");
+		Assert.True(Host.RunUntil(episode.IsEpisodeFinished, 5));
 	}
 
 	[Fact]
