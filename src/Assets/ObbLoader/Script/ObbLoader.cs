@@ -25,7 +25,7 @@ namespace Assets.ObbLoader.Script
 		private string errorFileOnServerNotFound = "Resource file not found";
 
 		// The folder of the game's file server, and the page that tells whether the Internet is reachable.
-		public string serverUrl = @"http://res.game-files.example/res/game_files/minichess/";
+		public string serverUrl = @"https://res.game-files.example/res/game_files/minichess/";
 		public string connectionCheckUrl = "http://google.com";
 
 		// Use this for initialization
