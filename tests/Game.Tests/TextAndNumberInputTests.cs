@@ -32,27 +32,25 @@ public class TextAndNumberInputTests : SceneTest
 	}
 
 	// A textbox episode that expects 7 and waits a second after the wrong answer's sound.
-	static expecting_players_input_into_textbox_episode TextboxEpisode(out GameObject box, out native_keyboard keyboard)
+	static expecting_players_input_into_textbox_episode TextboxEpisode()
 	{
-		GameObject madeBox = null;
-		native_keyboard madeKeyboard = null;
 		expecting_players_input_into_textbox_episode episode = null;
 		Host.Build(() =>
 		{
 			Camera();
 			var sounds = new GameObject("visual_manager").AddComponent<visual_manager>();
 			sounds.themeNumber = "14";
-			madeKeyboard = new GameObject("keyboard").AddComponent<native_keyboard>();
-			madeBox = Tappable("textbox", new Vector3(0, 1, 0));
+			var keyboard = new GameObject("keyboard").AddComponent<native_keyboard>();
+			var box = Tappable("textbox", new Vector3(0, 1, 0));
 			var field = new GameObject("text");
-			field.transform.SetParent(madeBox.transform, false);
+			field.transform.SetParent(box.transform, false);
 			field.AddComponent<TextMesh>();
 			field.AddComponent<MeshRenderer>();
-			var script = madeBox.AddComponent<textbox>();
-			script.nativeKeyboard = madeKeyboard;
+			var script = box.AddComponent<textbox>();
+			script.nativeKeyboard = keyboard;
 			script.textField = field;
 			episode = new GameObject("episode").AddComponent<expecting_players_input_into_textbox_episode>();
-			episode.textBox = madeBox;
+			episode.textBox = box;
 			episode.expectedText = "7";
 			episode.failedTrySound = "textbox_wrong_answer";
 			episode.succeededTrySound = "textbox_right_answer";
@@ -60,17 +58,15 @@ public class TextAndNumberInputTests : SceneTest
 			episode.additionalDelayAfterFailedTry = 1;
 		});
 		Host.Frame();
-		box = madeBox;
-		keyboard = madeKeyboard;
 		return episode;
 	}
 
 	[Fact]
 	public void AWrongNumberInTheTextboxPlaysTheWrongAnswerSoundAndTheRightOneFinishesTheEpisode()
 	{
-		GameObject box;
-		native_keyboard keyboard;
-		var episode = TextboxEpisode(out box, out keyboard);
+		var episode = TextboxEpisode();
+		var box = episode.textBox;
+		var keyboard = box.GetComponent<textbox>().nativeKeyboard;
 
 		// The wrong answer is cleared as the sound starts, and the right one is typed while it plays.
 		TypeIntoBox(box, keyboard, "5");
@@ -86,12 +82,13 @@ public class TextAndNumberInputTests : SceneTest
 	[Fact]
 	public void AWrongFirstLetterLeftInTheBoxFailsAfterThreeSecondsAndTheAnswerTypedDuringTheSoundCounts()
 	{
-		GameObject box;
-		native_keyboard keyboard;
-		var episode = TextboxEpisode(out box, out keyboard);
+		var episode = TextboxEpisode();
+		var box = episode.textBox;
+		var keyboard = box.GetComponent<textbox>().nativeKeyboard;
 
 		Host.Click(box.transform.position);
 		Host.Type("5");
+		// 100 frames at 30 a second are past the 3 seconds.
 		Host.RunFrames(100);
 		Assert.Equal(new[] { "textbox_wrong_answer" }, AudioSource.requests);
 		Assert.Equal("", box.GetComponent<textbox>().GetText());
